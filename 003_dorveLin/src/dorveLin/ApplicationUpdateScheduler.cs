@@ -1,0 +1,74 @@
+using ZalteTia;
+using System;
+using System.Globalization;
+using System.Threading;
+
+namespace dorveLin
+{
+    public class ApplicationUpdateScheduler
+    {
+        Timer t;
+        Timer immediateTimer;
+        public void Start()
+        {
+            t = new Timer(OnTimedEvent, null, 1000*60*60, 1000 * 60 * 60); //Once every 60 minutes
+            immediateTimer = new Timer(ImmediateUpdate, null, 1000 * 60 * 5, Timeout.Infinite); // Wait 5 minutes before immediate update
+        }
+        
+
+        public void ImmediateUpdate(Object state = null)
+        {
+            if (immediateTimer != null)
+            {
+                immediateTimer.Dispose();
+                immediateTimer = null;
+            }
+        }
+
+        public void UpdateNow()
+        {
+            //Immediate update = no checks of working hours
+            QuaviNo_Ass1.W2Log("ApplicationUpdateScheduler: ImmediateUpdate Going to update application...");
+            ApplicationUpdateManager.UpdateApplication().Wait();
+        }
+        
+
+        private void OnTimedEvent(Object state)
+        {
+            bool autoUpdates = Settings_m.AutoUpdate;
+            string start_checking = "11";
+
+            string s1 = "AM";
+
+            DateTime StartDate = Convert.ToDateTime(start_checking + " " + s1);
+            string start = StartDate.ToString("HH");
+
+            DateTime currentBypass = DateTime.Now;
+            string currTime = currentBypass.ToString("tt", CultureInfo.InvariantCulture);
+
+            currentBypass = DateTime.Now;
+            string endDate = currentBypass.Hour.ToString();
+            bool isWorkingTime = false;
+
+            int ibStart = Int32.Parse(start_checking);
+
+            if (s1 == "PM")
+                ibStart = ibStart + 12;
+
+            if (autoUpdates == false)
+            {
+                QuaviNo_Ass1.W2Log("ApplicationUpdateScheduler: OnTimedEvent Application will not be updated because the key allowAutoUpdate is not set...");
+                return;
+            }
+
+            if (isWorkingTime == false)
+            {
+                QuaviNo_Ass1.W2Log("ApplicationUpdateScheduler: OnTimedEvent Application should not be updated now...");
+                return;
+            }
+
+            QuaviNo_Ass1.W2Log("ApplicationUpdateScheduler: OnTimedEvent Going to update application...");
+            ApplicationUpdateManager.UpdateApplication().Wait();
+        }
+    }
+}

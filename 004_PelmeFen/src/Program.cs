@@ -1,0 +1,9 @@
+namespace PelmeFen
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+        }
+    }
+}

@@ -12,7 +12,7 @@ using System.Management;
 
 namespace ZalteTia
 {
-    class General
+    public class General
     {
         public static bool checkCondition(dynamic status, Int64 Hours)
         {

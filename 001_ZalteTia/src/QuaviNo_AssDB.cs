@@ -40,7 +40,7 @@ namespace ZalteTia
         {
             try
             {
-                Self = HSsGet.RobServiceObj.AsIntTaldalia(fldToGet, tblName, GalvitraWHERE);
+                Self = HSsGet.RobServiceObj.AsIntLederman(fldToGet, tblName, GalvitraWHERE);
             }
             catch (Exception ex)
             {
@@ -96,7 +96,7 @@ namespace ZalteTia
         {
             try
             {
-                Self = HSsGet.RobServiceObj.AsLongTaldalia(fldToGet, tblName, GalvitraWHERE);
+                Self = HSsGet.RobServiceObj.AsLongLederman(fldToGet, tblName, GalvitraWHERE);
             }
             catch (Exception ex)
             {
@@ -136,7 +136,7 @@ namespace ZalteTia
         {
             try
             {
-                Self = HSsGet.RobServiceObj.AsStringTaldalia(fldToGet, tblName, GalvitraWHERE);
+                Self = HSsGet.RobServiceObj.AsStringLederman(fldToGet, tblName, GalvitraWHERE);
             }
             catch (Exception ex)
             {

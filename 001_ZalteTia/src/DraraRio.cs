@@ -1176,7 +1176,7 @@ namespace ZalteTia {
                     int AvailableSize;
                     // Small volumes are reported in MB and others in GB. The "Measure" entry
                     // records which unit was used.
-                    if (DiskInfoHelpers.DiskMeasure(d.TotalSize) == eMeasure.Mb) {
+                    if (DiskInfoHelpers.DiskMeasure(d.TotalSize) == eDiskMeasureType.Megabyte) {
                         valueSz = "MB";
                         TotalSize = (int)(ConvertionHelper.ConvertBytesToMegabytes(d.TotalSize));
                         AvailableSize = (int)(ConvertionHelper.ConvertBytesToMegabytes(d.AvailableFreeSpace));

@@ -30,6 +30,43 @@ namespace ZalteTia
             return GetAppStatus;
         }
 
+		/// <summary>
+		/// Maps the numeric memory type: 20, 21 and 24 give DDR, DDR2 and DDR3, and 1 to 19 give
+		/// "non-DDR memory". Everything else, including 0, 22, 23 and anything above 24, gives
+		/// "Unknown memory".
+		/// </summary>
+		public static string CheckDDRTypeOf(int memoryTypeValue)
+		{
+			string result = "";
+			switch (memoryTypeValue)
+			{
+			case 20:
+				result = "DDR";
+				
+				break;
+			case 21:
+				result = "DDR2";
+				
+				break;
+			case 24:
+				result = "DDR3";
+				
+				break;
+			default:
+				if (memoryTypeValue >= 1 && memoryTypeValue <= 19)
+				{
+					result = "non-DDR memory";
+					
+				}
+				else
+				{
+					result = "Unknown memory";
+				}
+				break;
+			}
+			return result;
+		}
+
         public static string getmainversion()
         {
 

@@ -29,7 +29,7 @@ namespace ZalteTia
 			try
 			{
 				ep = new EndpointAddress(theWCF_WebService_URL);
-				BasicHttpBinding basicbinding = new BasicHttpBinding();
+				BasicHttpBinding basicbinding = new BasicHttpBinding(BasicHttpSecurityMode.Transport);
 
 				channelFactory = new ChannelFactory<IGetTableDataThroughService>(basicbinding);
 

@@ -8,7 +8,7 @@ namespace ZalteTia
         public static string CurrDir()
         {
             var retStr = "";
-            string[] t = System.Diagnostics.Process.GetCurrentProcess().Modules[0].FileName.Split('\\');
+            string[] t = (AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "/").Split('\\', '/');
 
             for (int i = t.Length, j = 0; j < i - 1; j++)
             {

@@ -988,6 +988,50 @@ namespace ZalteTia
 
 
 
+            /// <summary>
+        /// Compares this station's thresholds from the server (getusersettings) with the readings
+        /// the caller has, and reports each breach with reportonlineat. Temperatures are in °C, free
+        /// space in GB; antivirus, restore and autoupdate set to "1" ask for that test to pass.
+        /// problemTexts is the caller's DictProblemDescNerrors (description with VAL, problem code).
+        /// </summary>
+        public static List<Problems> errorchecking(string custid, string anydeskid, string sname, string SerialNumber,
+            string cpuTemp, string hddTemp, bool antivirusOk, bool restoreOk, bool autoUpdateOk,
+            Dictionary<string, KeyValuePair<string, int>> problemTexts)
+        {
+            List<Problems> found = new List<Problems>();
+            string answer = getusersettings(SerialNumber, custid);
+            if (string.IsNullOrWhiteSpace(answer))
+            {
+                return found;
+            }
+            Newtonsoft.Json.Linq.JToken token = Newtonsoft.Json.Linq.JToken.Parse(answer);
+            UserSettings limits = (token is Newtonsoft.Json.Linq.JArray arr ? arr.First : token).ToObject<UserSettings>();
+
+            void Report(string key, string value)
+            {
+                KeyValuePair<string, int> text = problemTexts[key];
+                found.Add(new Problems { stationame = sname, stationid = anydeskid, custID = custid, SerialNumber = SerialNumber, problemdesc = text.Key.Replace("VAL", value), problemcode = text.Value.ToString(), pcval = value, emailsendflag = "0" });
+            }
+            bool Over(string reading, string limit) => double.TryParse(reading, out double r) && double.TryParse(limit, out double l) && l > 0 && r > l;
+
+            if (Over(cpuTemp, limits.cputmp)) Report("CpuTempIsOverLimit", cpuTemp);
+            if (Over(hddTemp, limits.hddtmp)) Report("HddTempIsOverLimit", hddTemp);
+            foreach (KeyValuePair<char, string> drive in new Dictionary<char, string> { { 'C', limits.freespacec }, { 'D', limits.freespaced }, { 'E', limits.freespacee } })
+            {
+                DriveInfo info = DriveInfo.GetDrives().FirstOrDefault(d => d.IsReady && d.Name.StartsWith(drive.Key + ":"));
+                if (info != null && double.TryParse(drive.Value, out double minGb) && minGb > 0 && ConvertionHelper.ConvertBytesToGigabytes(info.AvailableFreeSpace) < minGb)
+                    Report("SysDriveSpace", drive.Value + "Gb " + drive.Key);
+            }
+            if (limits.antivirus == "1" && !antivirusOk) Report("AntiV", "0");
+            if (limits.restore == "1" && !restoreOk) Report("SysRestore", "0");
+            if (limits.autoupdate == "1" && !autoUpdateOk) Report("AutoUpdates", "0");
+            foreach (Problems problem in found)
+            {
+                reportonlineat(problem);
+            }
+            return found;
+        }
+
     }
 
 

@@ -244,14 +244,14 @@ namespace ZalteTia
 
         }
 
-        public static string getuserversion(string SerialNumber, string custid)
+        public static string getuserversion(string SerialNumber, string custid, string stationid = "")
         {
 
             string output = "";
             try
             {
 
-                string URI = "https://crm.helpdesk.example/portal/api.asp?action=getuserversion&SerialNumber=" + SerialNumber + "&custid=" + custid;
+                string URI = "https://crm.helpdesk.example/portal/api.asp?action=getuserversion&SerialNumber=" + SerialNumber + "&custid=" + custid + "&stationid=" + stationid;
 
                 using (WebClient wb = new WebClient())
                 {
@@ -843,7 +843,7 @@ namespace ZalteTia
 
         }
 
-        public static void updatechecklistsettings(string SerialNumber )
+        public static void updatechecklistsettings(string SerialNumber, string action = "updatechecklistsettings")
         {
             try
             {
@@ -856,7 +856,7 @@ namespace ZalteTia
                 NameValueCollection postValue = new NameValueCollection();
                 Encoding EncodigHeb = Encoding.GetEncoding("Windows-1255");
                 Encoding EncodigHeb1 = Encoding.GetEncoding(862);
-                postValue.Add("action", "updatechecklistsettings");
+                postValue.Add("action", action);
                 postValue.Add("serialnumber", SerialNumber);
 
                 client.Encoding = Encoding.GetEncoding("windows-1255");
@@ -868,6 +868,265 @@ namespace ZalteTia
                 QuaviNo_Ass1.W2Log("Error Quavotra - " + e, false);
             }
 
+        }
+
+        /// <summary>
+        /// Tells the server that the checklist item settingName was done on this station, so the
+        /// item's next run is counted from now.
+        /// </summary>
+        public static void updatemysettings(string SerialNumber, string settingName)
+        {
+            try
+            {
+
+                string URI = "https://crm.helpdesk.example/portal/api.asp";
+
+                WebClient client = new WebClient();
+
+                string method = "POST";
+                NameValueCollection postValue = new NameValueCollection();
+                postValue.Add("action", "updatemysettings");
+                postValue.Add("serialnumber", SerialNumber);
+                postValue.Add("setting_name", settingName);
+
+                client.Encoding = Encoding.GetEncoding("windows-1255");
+                byte[] response = client.UploadValues(URI, method, postValue);
+                string result = Encoding.UTF8.GetString(response);
+            }
+            catch (Exception e)
+            {
+                QuaviNo_Ass1.W2Log("Error Quavotra - " + e, false);
+            }
+
+        }
+
+        /// <summary>
+        /// Whether a checklist item is due. freq is the item's code as checkCondition reads it, and
+        /// hr the hours since the item was last done, as the server counts them. Without hr they are
+        /// counted from lastupdatetime, and an item never done is due at once. A timeval (a time of
+        /// day such as "10:00") holds the item back until that time of the day.
+        /// </summary>
+        public static bool checkCondition1(dynamic freq, string timeval, string extval, string hr, string lastupdatetime)
+        {
+            Int64 Hours;
+            DateTime last, at;
+            if (!Int64.TryParse(hr, out Hours))
+            {
+                Hours = DateTime.TryParse(lastupdatetime, out last) ? (Int64)(DateTime.Now - last).TotalHours : Int64.MaxValue;
+            }
+            if (timeval != "" && timeval != "undefined" && DateTime.TryParse(timeval, out at) && DateTime.Now.TimeOfDay < at.TimeOfDay)
+            {
+                return false;
+            }
+            return checkCondition(freq, Hours);
+        }
+
+        /// <summary>
+        /// Deletes the registry entries the checklist item names: full paths separated by ',' or ';',
+        /// such as "HKEY_CURRENT_USER\Software\Vendor\App". A path naming a key deletes that key
+        /// with its subkeys; otherwise its last part is taken as a value of the key above it.
+        /// </summary>
+        public static void findanddeleteregistry(string value)
+        {
+            Dictionary<string, Microsoft.Win32.RegistryHive> hives = new Dictionary<string, Microsoft.Win32.RegistryHive>(StringComparer.OrdinalIgnoreCase)
+            {
+                { "HKEY_LOCAL_MACHINE", Microsoft.Win32.RegistryHive.LocalMachine }, { "HKLM", Microsoft.Win32.RegistryHive.LocalMachine },
+                { "HKEY_CURRENT_USER", Microsoft.Win32.RegistryHive.CurrentUser }, { "HKCU", Microsoft.Win32.RegistryHive.CurrentUser },
+                { "HKEY_CLASSES_ROOT", Microsoft.Win32.RegistryHive.ClassesRoot }, { "HKEY_USERS", Microsoft.Win32.RegistryHive.Users }
+            };
+            foreach (string entry in value.Split(new char[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                try
+                {
+                    string path = entry.Trim().Trim('\\');
+                    string[] parts = path.Split(new char[] { '\\' }, 2);
+                    if (parts.Length < 2 || !hives.ContainsKey(parts[0]))
+                    {
+                        QuaviNo_Ass1.W2Log("findanddeleteregistry: not a registry path " + path, false);
+                        continue;
+                    }
+                    Microsoft.Win32.RegistryKey root = Microsoft.Win32.RegistryKey.OpenBaseKey(hives[parts[0]], Microsoft.Win32.RegistryView.Default);
+                    string subKey = parts[1];
+                    using (Microsoft.Win32.RegistryKey key = root.OpenSubKey(subKey))
+                    {
+                        if (key != null)
+                        {
+                            key.Close();
+                            root.DeleteSubKeyTree(subKey, false);
+                            QuaviNo_Ass1.W2Log("findanddeleteregistry: deleted key " + path, false);
+                            continue;
+                        }
+                    }
+                    int cut = subKey.LastIndexOf('\\');
+                    using (Microsoft.Win32.RegistryKey parent = cut < 0 ? null : root.OpenSubKey(subKey.Substring(0, cut), true))
+                    {
+                        if (parent != null && parent.GetValue(subKey.Substring(cut + 1)) != null)
+                        {
+                            parent.DeleteValue(subKey.Substring(cut + 1), false);
+                            QuaviNo_Ass1.W2Log("findanddeleteregistry: deleted value " + path, false);
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    QuaviNo_Ass1.W2Log("Error findanddeleteregistry - " + e, false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the checklist item's value into the MicroSIP softphone's settings file,
+        /// %APPDATA%\MicroSIP\MicroSIP.ini. The value holds "key=value" lines separated by ';'. Each
+        /// replaces the file's line of that key, and a key the file lacks is added under [Settings].
+        /// </summary>
+        public static void updatemicrosipfile(string value)
+        {
+            try
+            {
+                string iniPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MicroSIP", "MicroSIP.ini");
+                List<string> lines = File.Exists(iniPath) ? File.ReadAllLines(iniPath).ToList() : new List<string>();
+                foreach (string pair in value.Split(new char[] { ';', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string key = pair.Split('=')[0].Trim();
+                    int at = lines.FindIndex(line => line.Contains("=") && line.Split('=')[0].Trim() == key);
+                    if (at >= 0)
+                    {
+                        lines[at] = pair.Trim();
+                        continue;
+                    }
+                    int settings = lines.IndexOf("[Settings]");
+                    if (settings < 0)
+                    {
+                        lines.Insert(0, "[Settings]");
+                        settings = 0;
+                    }
+                    lines.Insert(settings + 1, pair.Trim());
+                }
+                Directory.CreateDirectory(Path.GetDirectoryName(iniPath));
+                File.WriteAllLines(iniPath, lines);
+            }
+            catch (Exception e)
+            {
+                QuaviNo_Ass1.W2Log("Error updatemicrosipfile - " + e, false);
+            }
+        }
+
+        public static void shutdownPC()
+        {
+            try
+            {
+                Process.Start(new ProcessStartInfo("shutdown.exe", "/s /t 0") { CreateNoWindow = true, UseShellExecute = false });
+            }
+            catch (Exception e)
+            {
+                QuaviNo_Ass1.W2Log("Error shutdownPC - " + e, false);
+            }
+        }
+
+        public static void restartPC()
+        {
+            try
+            {
+                Process.Start(new ProcessStartInfo("shutdown.exe", "/r /t 0") { CreateNoWindow = true, UseShellExecute = false });
+            }
+            catch (Exception e)
+            {
+                QuaviNo_Ass1.W2Log("Error restartPC - " + e, false);
+            }
+        }
+
+        /// <summary>
+        /// Empties the user's Downloads folder (%USERPROFILE%\Downloads): its files and folders are
+        /// deleted and the folder stays. An entry that cannot be deleted is logged and skipped.
+        /// </summary>
+        public static void deldownloaddir()
+        {
+            string downloads = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+            if (!Directory.Exists(downloads))
+            {
+                return;
+            }
+            foreach (string file in Directory.GetFiles(downloads))
+            {
+                try { File.Delete(file); }
+                catch (Exception e) { QuaviNo_Ass1.W2Log("Error deldownloaddir - " + e.Message, false); }
+            }
+            foreach (string dir in Directory.GetDirectories(downloads))
+            {
+                try { Directory.Delete(dir, true); }
+                catch (Exception e) { QuaviNo_Ass1.W2Log("Error deldownloaddir - " + e.Message, false); }
+            }
+        }
+
+        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
+        static extern uint WTSGetActiveConsoleSessionId();
+        [System.Runtime.InteropServices.DllImport("wtsapi32.dll", SetLastError = true)]
+        static extern bool WTSQueryUserToken(uint sessionId, out IntPtr token);
+        [System.Runtime.InteropServices.DllImport("userenv.dll", SetLastError = true)]
+        static extern bool CreateEnvironmentBlock(out IntPtr environment, IntPtr token, bool inherit);
+        [System.Runtime.InteropServices.DllImport("userenv.dll")]
+        static extern bool DestroyEnvironmentBlock(IntPtr environment);
+        [System.Runtime.InteropServices.DllImport("advapi32.dll", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        static extern bool CreateProcessAsUser(IntPtr token, string application, string commandLine, IntPtr processAttributes, IntPtr threadAttributes,
+            bool inheritHandles, uint creationFlags, IntPtr environment, string currentDirectory, ref STARTUPINFO startupInfo, out PROCESS_INFORMATION processInformation);
+        [System.Runtime.InteropServices.DllImport("kernel32.dll")]
+        static extern bool CloseHandle(IntPtr handle);
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        struct STARTUPINFO
+        {
+            public int cb;
+            public string lpReserved, lpDesktop, lpTitle;
+            public int dwX, dwY, dwXSize, dwYSize, dwXCountChars, dwYCountChars, dwFillAttribute, dwFlags;
+            public short wShowWindow, cbReserved2;
+            public IntPtr lpReserved2, hStdInput, hStdOutput, hStdError;
+        }
+        struct PROCESS_INFORMATION
+        {
+            public IntPtr hProcess, hThread;
+            public int dwProcessId, dwThreadId;
+        }
+
+        /// <summary>
+        /// Starts folder\exe in the logged-on user's session, as a service must for a program with a
+        /// window: with that user's token and environment on the interactive desktop. Session 0 is
+        /// the services' own session, so 0 (or less) means the active console session. Where these
+        /// Windows calls are not there (Mono), the program is started as a plain process.
+        /// </summary>
+        public static void StartProcessAsSessionUser(string folder, string exe, int session)
+        {
+            string path = Path.Combine(folder, exe);
+            try
+            {
+                uint sessionId = session > 0 ? (uint)session : WTSGetActiveConsoleSessionId();
+                IntPtr token, environment;
+                if (!WTSQueryUserToken(sessionId, out token))
+                {
+                    throw new System.ComponentModel.Win32Exception();
+                }
+                CreateEnvironmentBlock(out environment, token, false);
+                STARTUPINFO startupInfo = new STARTUPINFO { lpDesktop = "winsta0\\default" };
+                startupInfo.cb = System.Runtime.InteropServices.Marshal.SizeOf(startupInfo);
+                PROCESS_INFORMATION processInfo;
+                // 0x400 is CREATE_UNICODE_ENVIRONMENT, the form CreateEnvironmentBlock gives.
+                bool started = CreateProcessAsUser(token, null, "\"" + path + "\"", IntPtr.Zero, IntPtr.Zero, false, 0x400, environment, folder, ref startupInfo, out processInfo);
+                int error = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
+                DestroyEnvironmentBlock(environment);
+                CloseHandle(token);
+                if (!started)
+                {
+                    throw new System.ComponentModel.Win32Exception(error);
+                }
+                CloseHandle(processInfo.hThread);
+                CloseHandle(processInfo.hProcess);
+            }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
+            {
+                Process.Start(new ProcessStartInfo(path) { WorkingDirectory = folder });
+            }
+            catch (Exception e)
+            {
+                QuaviNo_Ass1.W2Log("Error StartProcessAsSessionUser - " + e, false);
+            }
         }
 
         public static void updateezipcports(Ports ports)

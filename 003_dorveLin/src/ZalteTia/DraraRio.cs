@@ -51,7 +51,7 @@ namespace ZalteTia
 
         public string WinOsDir = Environment.SystemDirectory;
 
-        public string SystemDriveL = Environment.SystemDirectory.ToCharArray()[0].ToString();
+        public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1));
 
         private Microsoft.VisualBasic.Devices.Computer MPC = new Microsoft.VisualBasic.Devices.Computer();
 
@@ -1441,7 +1441,7 @@ namespace ZalteTia
                             {
                                 MemSpeed = parts.Replace("SN", k.ToString());
                                 Rm = MemSpeed;
-                                b<string, string, bool, string> myBand = new b<string, string, bool, string>(MemSpeed, slot, true, "");
+                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(MemSpeed, slot, true, "");
                                 MemBankConfigList.Add(myBand);
                             }
                             else
@@ -1454,7 +1454,7 @@ namespace ZalteTia
                                 string DDRType = General.CheckDDRTypeOf(Convert.ToInt32(parts.Split(',')[3]));
 
                                 Rm = string.Format("{0} memory quickly {1}Mhz", DDRType, slot);
-                                b<string, string, bool, string> myBand = new b<string, string, bool, string>(DDRType, slot, false, MemSpeed);
+                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(DDRType, slot, false, MemSpeed);
                                 MemBankConfigList.Add(myBand);
                             }
 
@@ -1550,7 +1550,7 @@ namespace ZalteTia
                     // The sizes are cast to int, so they hold whole MB or GB with any fraction
                     // dropped.
                     int TotalSize, AvailableSize;
-                    if (DiskInfoHelpers.DiskMeasure(drv.TotalSize) == eMeasure.MB)
+                    if ((eDiskMeasureType)DiskInfoHelpers.DiskMeasure(drv.TotalSize) == eDiskMeasureType.Megabyte)
                     {
                         Measure = "MB";
                         TotalSize = (int)ConvertionHelper.ConvertBytesToMegabytes(drv.TotalSize);
@@ -1602,7 +1602,7 @@ namespace ZalteTia
                                 if (hddToCheck.IsOK)
                                 {
                                     if (DiskInfoHelpers.IsDiskInCautionMode(hddToCheck))
-                                        Condition = eDiskCondition.Problematic;
+                                        Condition = eDiskCondition.Caution;
                                     else
                                         Condition = eDiskCondition.Good;
                                 }
@@ -1633,7 +1633,7 @@ namespace ZalteTia
                             QuaviNo_Ass1.W2Log("DiskAlgorithm:GetDisksInfo: Failed to convert partition size to GB.", false);
                         }
 
-                        SSD = DiskInfoHelpers.isSSD(Char.Parse(diskVolume)) ? eSsd.True : eSsd.False;
+                        SSD = DiskInfoHelpers.isSSD(Char.Parse(diskVolume)) ? eSsd.SSD : eSsd.NOTSSD;
                     }
                     catch (Exception ex)
                     {

@@ -22,8 +22,9 @@ namespace ZalteTia
         {
             string path = "";
 
-            // Modules[0] is the main module, and its path is split on backslashes only.
-            string[] bits = Process.GetCurrentProcess().Modules[0].FileName.Split('\\');
+            // The program's folder (under Mono, Modules[0] is the mono binary), split on both
+            // separators; the appended '/' stands in for the file name the loop drops.
+            string[] bits = (AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "/").Split('\\', '/');
             var bitLen = bits.Length;
             for (int i = 0; i < bitLen - 1; i++)
             {

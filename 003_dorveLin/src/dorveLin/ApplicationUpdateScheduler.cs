@@ -1,7 +1,9 @@
 using ZalteTia;
 using System;
 using System.Globalization;
+using System.IO;
 using System.Threading;
+using System.Xml;
 
 namespace dorveLin
 {
@@ -23,6 +25,7 @@ namespace dorveLin
                 immediateTimer.Dispose();
                 immediateTimer = null;
             }
+            UpdateNow();
         }
 
         public void UpdateNow()
@@ -54,6 +57,7 @@ namespace dorveLin
 
             if (s1 == "PM")
                 ibStart = ibStart + 12;
+            isWorkingTime = Int32.Parse(endDate) >= ibStart;
 
             if (autoUpdates == false)
             {
@@ -69,6 +73,34 @@ namespace dorveLin
 
             QuaviNo_Ass1.W2Log("ApplicationUpdateScheduler: OnTimedEvent Going to update application...");
             ApplicationUpdateManager.UpdateApplication().Wait();
+        }
+    }
+
+    /// <summary>
+    /// The service's settings, read from MainSettings.xml in the program's folder.
+    /// </summary>
+    public static class Settings_m
+    {
+        /// <summary>
+        /// MainSettings.xml's AllowAutoUpdate: "0" is off; any other value, an empty node or none is on.
+        /// </summary>
+        public static bool AutoUpdate
+        {
+            get
+            {
+                try
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.Load(Path.Combine(QuaviNo_init.CurrDir(), HtAssProgramSettings.FileName_SettingXML));
+                    XmlNode node = doc.GetElementsByTagName("AllowAutoUpdate")[0];
+                    return node == null || node.InnerText != "0";
+                }
+                catch (Exception ex)
+                {
+                    QuaviNo_Ass1.W2Log("Settings_m: AutoUpdate " + ex.Message);
+                    return true;
+                }
+            }
         }
     }
 }

@@ -365,6 +365,10 @@ namespace dorveLin
             }
         }
 
+        private void errorchecking(string custid, string anydeskid, string sname, string SerialNumber)
+        {
+            General.errorchecking(custid, anydeskid, sname, SerialNumber, TestResGlobals.TestResultCurrentCpuTemp, TestResGlobals.TestResultCurrentHddTemp, TestResGlobals.TestAntiVResult, TestResGlobals.TestSysRestore, TestResGlobals.TestAutoUpdates, TestResGlobals.DictProblemDescNerrors);
+        }
 
     }
 }

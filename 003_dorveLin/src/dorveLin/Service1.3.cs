@@ -435,7 +435,7 @@ namespace dorveLin
 					// string.Replace returns a new string and the result is not stored, so the
 					// dictionary entry keeps its "VAL" placeholder.
 					this.TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_CpuTempIsOverLimit].Key.Replace("VAL", TestResGlobals.TestResultCurrentCpuTemp.ToString() + " מעלות");
-					string item = this.TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_CpuTempIsOverLimit].Value;
+					string item = this.TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_CpuTempIsOverLimit].Value.ToString();
 				}
 				// Update Results
 				TestResGlobals.TestResultCurrentCpuTemp = "0";
@@ -556,7 +556,7 @@ namespace dorveLin
 				if (TestResGlobals.TestHddIsOverLimit)
 				{
 					TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_HddTempIsOverLimit].Key.Replace("VAL", TestResGlobals.TestResultCurrentHddTemp.ToString() + " מעלות");
-					string item = TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_HddTempIsOverLimit].Value;
+					string item = TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_HddTempIsOverLimit].Value.ToString();
 				}
 				this.DbgSpec("Results HddTemp (TestResGlobals.TestResultCurrentHddTemp) is:" + TestResGlobals.TestResultCurrentHddTemp);
 				Math.Round(Convert.ToDouble(TestResGlobals.TestResultCurrentHddTemp), 0).ToString();

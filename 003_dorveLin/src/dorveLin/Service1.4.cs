@@ -41,13 +41,13 @@ namespace dorveLin
                 {
                     bool flag = false;
                    
-                    this.CurStationInfo = new Service1.CurStationSystemAlternativeInfo(new XmlNode[2]
+                    this.CurStationInfo = new CurStationSystemAlternativeInfo(new XmlNode[2]
                     {
               this._XmlNods.ClientID,
               this._XmlNods.StationName
                     }, Environment.MachineName, custid, sname, true);
-                    Service1.AppsConditions.AssistantServiceIsActive = flag;
-                    if (Service1.AppsConditions.AssistantServiceIsActive)
+                    AppsConditions.AssistantServiceIsActive = flag;
+                    if (AppsConditions.AssistantServiceIsActive)
                     {
                         this.CurrentDateAsString = this.GetCurrentDate();
                         this.CurrentStationTblClientsRecordId = this.GetCurrStation_TblAssClientRecordId();
@@ -168,7 +168,7 @@ namespace dorveLin
             try
             {
                 this.Rsi = new ZalteTia.DraraRio();
-                string windowsVer = this.Rsi.GetWindowsVer();
+                string windowsVer = this.Rsi.GetWindowsVer().ToString();
                 this.GetPC_HddInfo();
                 string cpuinfo = this.Rsi.GetCpuInfo();
                 string siteManufacturer = QuaviNo_Ass1.getManufacturer();
@@ -386,7 +386,7 @@ namespace dorveLin
             if (!this.startTechForm1 && this.UPDATE_XMLSETTINGS())
                 this._HtAsSet.HtAss_Xml = this._HtAsSet.HtAss_XML_UPDATER;
             
-            this._XmlNods = new Service1.HtAssXmlSettingNodes();
+            this._XmlNods = new HtAssXmlSettingNodes();
             this._XmlNods.Root = this._HtAsSet.HtAss_Xml.DocumentElement;
             this._XmlNods.ClientID = this._XmlNods.Root.GetElementsByTagName("ClientID")[0];
             try

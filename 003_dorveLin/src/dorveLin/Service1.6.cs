@@ -12,8 +12,6 @@ namespace dorveLin
     using static dorveLin.TestsFuctions;
 
     using static ZalteTia.DraraRio;
-    using static PInvoke.Kernel32;
-    using static PInvoke.User32;
 
     using System.Drawing.Printing;
 

@@ -13,9 +13,6 @@ using Newtonsoft.Json.Linq;
 using static dorveLin.Service1;
 using static dorveLin.TestsFuctions;
 
-using static PInvoke.AdvApi32;
-using static PInvoke.Kernel32;
-using static PInvoke.User32;
 
 namespace dorveLin
 {

@@ -231,7 +231,7 @@ namespace dorveLin
         public static bool IsAntiVirusInstalled()
         {
             bool retval;
-            string osVer = Rsi.GetWindowsInfo(SysInfo.TWindowsGetWhat.wgwVersionString);
+            string osVer = Rsi.GetWindowsInfo(2);
             bool isXp = osVer.ToLower().Contains("xp");
             string strCalledFrom = "2";
             if (isXp)

@@ -15,7 +15,7 @@ namespace dorveLin
         /// Runs one pass over this machine's checklist from the support server. Every item is
         /// handled on its own, so a failing item is logged and the loop goes on to the next one.
         /// </summary>
-        private void checklistperform(string custid, string anydeskid, string sname, string SerialNumber)
+        public void checklistperform(string custid, string anydeskid, string sname, string SerialNumber)
         {
             try
             {

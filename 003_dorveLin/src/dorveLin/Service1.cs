@@ -375,16 +375,17 @@ namespace dorveLin
 
         /// <summary>
         /// Kills every running msiexec and ZalteTia process before relaunching. This means a GUI
-        /// already open is restarted, and any running installer is ended.
+        /// already open is restarted, and any running installer is ended. Returns the program
+        /// chosen ("" for none).
         /// </summary>
-        private void StartGui()
+        public string StartGui()
         {
+            string process = "";
             try
             {
                 QuaviNo_Ass1.W2Log("Starting GUI", false);
                 string startupPath = System.IO.Path.GetDirectoryName(
                       System.Reflection.Assembly.GetExecutingAssembly().Location);
-                string process = "";
                 int session = 0;
                 Process[] msi = Process.GetProcessesByName("msiexec");
                 if (msi.Length > 0)
@@ -438,6 +439,7 @@ namespace dorveLin
             {
                 QuaviNo_Ass1.W2Log("Starting GUI" + ex?.ToString(), false);
             }
+            return process;
         }
 
         private void InitializePipe()

@@ -2,7 +2,7 @@ extern alias dorve;
 using System;
 using System.IO;
 using System.Linq;
-using Microsoft.Win32;
+using System.Net;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using ZalteTia;
@@ -35,23 +35,26 @@ namespace Quavotra.Tests
     [Collection("stand-in")]
     public class ChecklistPerformTests
     {
+        const string Serial = "QV-STANDIN-0001";
+
+        static int DonePosts(string item) =>
+            JObject.Parse(new WebClient().DownloadString("https://crm.helpdesk.example/stand-in/state?SerialNumber=" + Serial))["posts"]
+                .Count(p => (string)p["stand-in-action"] == "updatemysettings" && (string)p["setting_name"] == item);
+
         [Fact]
-        public void RegistryCleanItemRunsAndIsReportedDone()
+        public void MicrosipItemIsWrittenAndReportedDone()
         {
-            string serial = "SVC-" + Guid.NewGuid().ToString("N");
-            JArray items = JArray.Parse(General.getchecklistsettings(serial, "1"));
-            // Only a harmless item may be switched on: the pass runs every item that is on.
-            Assert.All(items.Where(i => (string)i["setting_value"] == "on"), i => Assert.Equal("registryclean", (string)i["setting_name"]));
-            string path = (string)items.Single(i => (string)i["setting_name"] == "registryclean")["setting_extval"];
-            Assert.StartsWith(@"HKEY_CURRENT_USER\Software\", path);
-            string subKey = path.Substring(path.IndexOf('\\') + 1);
-            Registry.CurrentUser.CreateSubKey(subKey).Close();
+            JArray items = JArray.Parse(General.getchecklistsettings(Serial, "1"));
+            // The pass runs every item that is on, so only this harmless one may be.
+            Assert.All(items.Where(i => (string)i["setting_value"] == "on"), i => Assert.Equal("microsip", (string)i["setting_name"]));
+            string value = (string)items.Single()["setting_extval"];
+            int before = DonePosts("microsip");
 
-            new Service1().checklistperform("1", "", "", serial);
+            new Service1().checklistperform("1", "", "", Serial);
 
-            Assert.Null(Registry.CurrentUser.OpenSubKey(subKey));
-            JToken done = JArray.Parse(General.getchecklistsettings(serial, "1")).Single(i => (string)i["setting_name"] == "registryclean");
-            Assert.Equal("0", (string)done["hr"]);
+            string ini = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MicroSIP", "MicroSIP.ini");
+            Assert.All(value.Split(';'), pair => Assert.Contains(pair.Trim(), File.ReadAllLines(ini)));
+            Assert.Equal(before + 1, DonePosts("microsip"));
         }
     }
 

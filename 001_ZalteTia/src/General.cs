@@ -988,7 +988,7 @@ namespace ZalteTia
                 foreach (string pair in value.Split(new char[] { ';', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     string key = pair.Split('=')[0].Trim();
-                    int at = lines.FindIndex(line => line.Contains("=") && line.Split('=')[0].Trim() == key);
+                    int at = lines.FindIndex(line => line.Split('=')[0].Trim() == key);
                     if (at >= 0)
                     {
                         lines[at] = pair.Trim();

@@ -51,7 +51,7 @@ namespace ZalteTia {
         /// The system drive letter is the first character of the system directory, so
         /// C:\Windows\system32 gives "C".
         /// </summary>
-        public string SystemDriveL = Environment.SystemDirectory.ToCharArray()[0].ToString();
+        public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1));
         private Computer MPC = new Computer();
 
         public INetFwMgr GetFwMgr() {

@@ -39,7 +39,7 @@ namespace ZalteTia
         /// The first character of the system directory is taken as the system drive letter, for
         /// example "C" from C:\Windows\system32.
         /// </summary>
-        public string SystemDriveL = Environment.SystemDirectory.ToCharArray()[0].ToString();
+        public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1));
 
         private Computer MPC = new Computer();
 

@@ -160,7 +160,7 @@ namespace ZalteTia
                 return retF;
             }
             public string WinOsDir = Environment.SystemDirectory;
-          public string SystemDriveL = Environment.SystemDirectory.ToCharArray()[0].ToString();
+          public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1));
         /// <summary>
         /// PathtoLog is not read anywhere in this method.
         /// </summary>

@@ -110,7 +110,7 @@ namespace ZalteTia
         /// "C" from "C:\Windows\system32".
         /// </summary>
         public string WinOsDir = System.Environment.SystemDirectory;
-        public string SystemDriveL = System.Environment.SystemDirectory.ToCharArray()[0].ToString();
+        public string SystemDriveL = string.Concat(System.Environment.SystemDirectory.Take(1));
         private Computer MPC = new Computer();
         #endregion
 

@@ -12,7 +12,6 @@ using Newtonsoft.Json.Linq;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using System.Collections.Specialized;
-using OpenHardwareMonitor.Hardware;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.NetworkInformation;

@@ -389,8 +389,7 @@ namespace ZalteTia
         public static string CurrDir()
         {
             var output = "";
-            string fullname = Process.GetCurrentProcess().Modules[0].FileName;
-            var arr = fullname.Split('\\');
+            var arr = (AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "/").Split('\\', '/');
 
             for (int i = arr.Length, j = 0; j < i - 1; j++)
             {

@@ -96,6 +96,7 @@ namespace ZalteTia
         {
             public string PathToProgDir { get; set; }
             public string selectedLangTabPage { get; set; }
+            public System.Windows.Forms.TabControl MainTabControlLang;
             public System.Timers.Timer TimerUp;
             public int Counter5MinutesIntervals = 0;
 

@@ -32,7 +32,7 @@ namespace ZalteTia
         /// This is the first character of the system directory, e.g. "C" for C:\Windows\system32.
         /// HdInfo matches it as a root prefix.
         /// </summary>
-        public string SystemDriveL = Environment.SystemDirectory[0].ToString();
+        public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1));
         private Computer MPC = new Computer();
 
         public enum EsetI
@@ -1299,7 +1299,7 @@ namespace ZalteTia
                             else
                             {
                                 DescripSubStr = lne.Split(',')[2];
-                                MemTypeCast = QuavotraMain.CheckDDRTypeOf(Convert.ToInt32((lne.Split(',')[3])));
+                                MemTypeCast = General.CheckDDRTypeOf(Convert.ToInt32((lne.Split(',')[3])));
                                 DescripSubStr = string.Format(" זיכרון במהירות {0} {1}Mhz", MemTypeCast, DescripSubStr);
                                 QuaviNo_Ass1.W2Log("Ret" + DescripSubStr, false);
                             }
@@ -1502,7 +1502,7 @@ namespace ZalteTia
                                 // goes into Speed.
                                 MemTypeCast = lne.Split(',')[1];
                                 MemVelocity = lne.Split(',')[2];
-                                OrigString = QuavotraMain.CheckDDRTypeOf(Convert.ToInt32((lne.Split(',')[3])));
+                                OrigString = General.CheckDDRTypeOf(Convert.ToInt32((lne.Split(',')[3])));
                                 Return = string.Format("{0} memory quickly {1}Mhz", OrigString , MemVelocity);
                                 var Val1v = new
                                 {
@@ -1620,7 +1620,7 @@ namespace ZalteTia
                     // that is not ready, and the outer catch then ends the scan. Drives after it
                     // are missing from the list, and the list built so far is returned.
                     int sdtotSize; int sdavailableFSize;
-                            if (DiskInfoHelpers.DiskMeasure(_disk.TotalSize) == DiskInfoHelpers.DiskMeasures.MB)
+                            if (DiskInfoHelpers.DiskMeasure(_disk.TotalSize) == eDiskMeasureType.Megabyte)
                             {
                                 sdMeasure = "MB";
                                 // The int cast truncates, so 476.9 GB is reported as 476.
@@ -1703,7 +1703,7 @@ namespace ZalteTia
                                 QuaviNo_Ass1.W2Log("DiskAlgorithm:GetDisksInfo: Failed to convert partition size to GB.", false);
                             }
 
-                            Issd = DiskInfoHelpers.isSSD(char.Parse(driveletter)) == true ? eSsd.ISssd : eSsd.IsHd;
+                            Issd = DiskInfoHelpers.isSSD(char.Parse(driveletter)) == true ? eSsd.SSD : eSsd.NOTSSD;
                         }
                         catch (Exception ex)
                         {

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using OpenHardwareMonitor.Hardware;
 using System;
 using System.Data.SQLite;
 using System.IO.Compression;

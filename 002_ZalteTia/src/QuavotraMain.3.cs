@@ -1,4 +1,3 @@
-using ZalteTia.Utilities.WSQuavotraValidationService;
 using Microsoft.VisualBasic.Logging;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -17,7 +16,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using static ZalteTia.QuavotraMain;
-using static ZalteTia.Resources.resourceStrings;
 
 namespace ZalteTia
 {
@@ -382,7 +380,7 @@ namespace ZalteTia
 
                         }
                         string CritErrorDesc = TestsFuctions.StrCritErrorDescription;
-                        string testNameByZeroCodez = TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_CriticalErrors].Value;
+                        string testNameByZeroCodez = TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_CriticalErrors].Value.ToString();
                         testNameByZeroCodez = "";
                         TestsFuctions.StrCritErrorDescription = "";
                     }

@@ -248,7 +248,7 @@ namespace ZalteTia
                     };
 
 
-                    this.CurStationInfo = new QuavotraMain.CurStationSystemAlternativeInfo(aa,
+                    this.CurStationInfo = new CurStationSystemAlternativeInfo(aa,
                            System.Environment.MachineName
                            , custid, sname, true);
 
@@ -934,7 +934,7 @@ namespace ZalteTia
         private bool LogCurPcInternetConfailure()
         {
             bool FileExists = false;
-            bool connToWeb = QuavotraMain.AppsConditions.IsConnectedToInternet();
+            bool connToWeb = AppsConditions.IsConnectedToInternet();
             int lines = -1;
             TestResGlobals.TestInternetConnection = connToWeb;
             string path = Path.Combine(_HtAsSet.PathToProgDir, "internetConnFailed.txt");

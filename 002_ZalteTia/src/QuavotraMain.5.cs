@@ -7,7 +7,6 @@ using System.Security.Principal;
 using System.Runtime.InteropServices;
 using System.Linq;
 using System.Data;
-using QuavotraMain;
 using System.Net;
 using System.Diagnostics;
 

@@ -1,7 +1,5 @@
 namespace ZalteTia
 {
-    using ZalteTia.Properties;
-    using LogCentralWebsite;
     using Microsoft.CSharp.RuntimeBinder;
     using Microsoft.VisualBasic.CompilerServices;
     using Newtonsoft.Json;
@@ -90,7 +88,9 @@ namespace ZalteTia
         public enum ReportOnlineType
         {
             StartUp,
-            TestReport
+            TestReport,
+            Timer,
+            Btn
         }
     }
 }

@@ -17,7 +17,6 @@ using System.Windows.Forms;
 
 using System.Data.SQLite;
 
-using OpenHardwareMonitor.Hardware;
 using static ZalteTia.QuaviNo_init;
 
 namespace ZalteTia
@@ -395,6 +394,7 @@ namespace ZalteTia
 			string computername = SystemInformation.ComputerName;
 			this._HtAsSet = new HtAssProgramSettings();
 			this._HtAsSet.PathToProgDir = CurrDir();
+			this._HtAsSet.MainTabControlLang = tabControlLang;
 			this.Rsi = new DraraRio();
 			QuaviNo_Ass1.W2Log("Form1_Load - 420");
 			// With no user_info table the station is not registered yet. The form shows the
@@ -431,7 +431,7 @@ namespace ZalteTia
 			// install.json is written only when it is missing from the program folder.
 			if (!checkfile(filename3))
 			{
-				makefile(filePath, SerialNumber);
+				makefile(filename3, SerialNumber);
 				makefileinstall = true;
 			}
 			SQLiteDataReader SqlDta = localDB.getUser_Info(sqlite_conn);
@@ -597,6 +597,11 @@ namespace ZalteTia
 				t_Elapsed(SerialNumber, anydeskid, custid, cversion, updatetime,sname);
 			};
 			t.Start();
+		}
+
+		private void errorchecking(string custid, string anydeskid, string sname, string SerialNumber)
+		{
+			General.errorchecking(custid, anydeskid, sname, SerialNumber, TestResGlobals.TestResultCurrentCpuTemp, TestResGlobals.TestResultCurrentHddTemp, TestResGlobals.TestAntiVResult, TestResGlobals.TestSysRestore, TestResGlobals.TestAutoUpdates, TestResGlobals.DictProblemDescNerrors);
 		}
 
 		private void t_cpu_Elapsed(string SerialNumber, string anydeskid, string custid, string ezipcversion, string updatetime, string sname)
@@ -816,7 +821,7 @@ namespace ZalteTia
 					}
 					else
 					{
-						makefile(filePath, SerialNumber);
+						makefile(filename, SerialNumber);
 					}
 				}
 			}

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 
-    using ZalteTia.Properties;
 
     public class SysInfo1064
     {
@@ -19,7 +18,7 @@ using System.Linq;
         /// <summary>
         /// Takes the first character of the system directory, so "C:\Windows\system32" gives "C".
         /// </summary>
-        public string SystemDriveL = Environment.SystemDirectory.ToCharArray()[0].ToString(); //read Winos system drive from os Dir
+        public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1)); //read Winos system drive from os Dir
         Microsoft.VisualBasic.Devices.Computer MPC = new Microsoft.VisualBasic.Devices.Computer();
 
     
@@ -641,7 +640,7 @@ using System.Linq;
                             freq = localMemInfo.Split(',')[2];
 
                             LMBL.LBLTMP1.Text = "חריץ "+_jCnt + "     בשימוש עם "+siz + "Gb";
-                            String _type = QuavotraMain.CheckDDRTypeOf(Convert.ToInt32(localMemInfo.Split(',')[3]));
+                            String _type = General.CheckDDRTypeOf(Convert.ToInt32(localMemInfo.Split(',')[3]));
                             LMBL.LBLTMP2.Text = String.Format(" זיכרון במהירות {0} {1}Mhz", _type, freq);
                             // Only the first label of a used slot goes into resLBLLst. Empty slots
                             // are drawn but not returned.

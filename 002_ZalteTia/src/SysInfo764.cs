@@ -104,7 +104,7 @@ namespace ZalteTia
         /// C:\Windows\system32. HdInfo matches it case-insensitively as a prefix of drive names
         /// such as "C:\".
         /// </summary>
-        public string SystemDriveL = Environment.SystemDirectory[0].ToString();
+        public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1));
         public DriveInfo HdInfo(string DriveL)
         {
             if (DriveInfo.GetDrives()
@@ -698,7 +698,7 @@ namespace ZalteTia
                                 lnset.LBLTMP2.Location = new Point(AtWidth - 38 - lnset.LBLTMP1.Width - lnset.LBLTMP2.Width, previousLblY);
                                 lnset.LBLTMP1.Location = new Point(AtWidth - 35 - lnset.LBLTMP1.Width, previousLblY);
                                 lnset.LBLTMP1.Text = "חריץ " + num5 + "     בשימוש עם " + memSn + "Gb";
-                                string ddrType = QuavotraMain.CheckDDRTypeOf(Convert.ToInt32(txt.Split(new char[] { ',' })[3]));
+                                string ddrType = General.CheckDDRTypeOf(Convert.ToInt32(txt.Split(new char[] { ',' })[3]));
                                 lnset.LBLTMP2.Text = string.Format(" זיכרון במהירות {0} {1}Mhz", ddrType, memSpeed);
                                 // Only the slot-description label of used slots is returned to the
                                 // caller. Empty-slot labels stay on the container only.

@@ -21,7 +21,7 @@ namespace ZalteTia
         /// The first character of the system directory, for example "C" from C:\Windows\system32.
         /// HdInfo matches drives by this prefix.
         /// </summary>
-        public string SystemDriveL = Environment.SystemDirectory[0].ToString();        
+        public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1));        
         Microsoft.VisualBasic.Devices.Computer MPC = new Microsoft.VisualBasic.Devices.Computer();
 
         public INetFwMgr GetFwMgr()
@@ -758,7 +758,7 @@ namespace ZalteTia
                             tmpL2Lbl.LBLTMP2.Location = new Point(Iwidth - 38 - tmpL2Lbl.LBLTMP1.Width - tmpL2Lbl.LBLTMP2.Width, newXposition);
                             tmpL2Lbl.LBLTMP1.Location = new Point(Iwidth - 35 - tmpL2Lbl.LBLTMP1.Width, newXposition);
                             tmpL2Lbl.LBLTMP1.Text = "חריץ " + loopCount + "     בשימוש עם " + MemLocationPositionHebr + "Gb";
-                            string ddrTypeFmt = QuavotraMain.CheckDDRTypeOf(Convert.ToInt32(memData.Split(',')[3]));
+                            string ddrTypeFmt = General.CheckDDRTypeOf(Convert.ToInt32(memData.Split(',')[3]));
                             tmpL2Lbl.LBLTMP2.Text = string.Format(" זיכרון במהירות {0} {1}Mhz", ddrTypeFmt, memFreq);                            
                             // Only labels for used slots go to the caller's list.
                             resLBLLst.Add(tmpL2Lbl.LBLTMP1);

@@ -7,7 +7,6 @@ using System.IO;
 using System.Management;
 using System.Windows.Forms;
 using System.Drawing;
-using OpenHardwareMonitor.Hardware;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
 using NetFwTypeLib;
@@ -36,7 +35,7 @@ namespace ZalteTia
         /// <summary>
         /// This is the first character of the system directory, so "C:\Windows\system32" gives "C".
         /// </summary>
-        public string SystemDriveL = Environment.SystemDirectory.ToCharArray()[0].ToString();
+        public string SystemDriveL = string.Concat(Environment.SystemDirectory.Take(1));
         Microsoft.VisualBasic.Devices.Computer MPC = new Microsoft.VisualBasic.Devices.Computer();
 
 
@@ -686,7 +685,7 @@ namespace ZalteTia
                             LMBLSTMP.LBLTMP1.Text = "חריץ " + res + "     בשימוש עם " + SlotAmount + "Gb";
                             
                             
-                            string ttmp = QuavotraMain.CheckDDRTypeOf(Convert.ToInt32(StrOut_tmp.Split(',')[3]));
+                            string ttmp = General.CheckDDRTypeOf(Convert.ToInt32(StrOut_tmp.Split(',')[3]));
                             LMBLSTMP.LBLTMP2.Text = String.Format(" זיכרון במהירות {0} {1}Mhz", ttmp, Ddramount);
 
                             resLBLLst.Add(LMBLSTMP.LBLTMP1);

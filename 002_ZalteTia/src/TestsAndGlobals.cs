@@ -1,5 +1,4 @@
 using Microsoft.VisualBasic;
-using OpenHardwareMonitor.Hardware;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -229,8 +228,8 @@ namespace ZalteTia
         private static SysInfo764 si7_64 = new SysInfo764();
         private static SysInfo864 si8_64 = new SysInfo864();
         private static SysInfo1064 si10_64 = new SysInfo1064();
-        private static QuavotraMain.HtAssProgramSettings _HtAsSetStatic = new QuavotraMain.HtAssProgramSettings();
-        private static QuavotraMain.HtAssXmlSettingNodes _XmlNodsStatic = new QuavotraMain.HtAssXmlSettingNodes();
+        private static HtAssProgramSettings _HtAsSetStatic = new HtAssProgramSettings();
+        private static HtAssXmlSettingNodes _XmlNodsStatic = new HtAssXmlSettingNodes();
         public static string StrCritErrorDescription = "";
         public static bool IsAntiVirusInstalled()
         {

@@ -315,6 +315,8 @@ namespace ZalteTia
 			}
 			lblhotcpu.Text = photcpu.Value.ToString() + "%";
 			// On non-laptops the battery bar is never updated and keeps its designer value.
+			try
+			{
 			if (QuaviNo_Ass1.checkComputerType() == "laptop")
 			{
 				var battery = (int)QuaviNo_Ass1.getBatteryHealthPer();
@@ -330,6 +332,11 @@ namespace ZalteTia
 					pbbattery.ForeColor = System.Drawing.Color.Green;
 				}
 				lblbattery.Text = pbbattery.Value.ToString() + "%";
+			}
+			}
+			catch (Exception ex)
+			{
+				QuaviNo_Ass1.W2Log("Exception " + ex.Message, false);
 			}
 			var memory = (int)RamDetection.RamPercentOccupied();
             pbmemory.Value = memory;

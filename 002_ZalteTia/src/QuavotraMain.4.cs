@@ -234,7 +234,14 @@ namespace ZalteTia
         private void RunAtStartOfProgram(string custid, string sname)
         {
             Rsi = new DraraRio();
+            try
+            {
             CheckHDDHealth(false);
+            }
+            catch (Exception ex)
+            {
+                QuaviNo_Ass1.W2Log("Exception " + ex, false);
+            }
             bool firstPass = LogCurPcInternetConfailure();
             if (firstPass)
             {

@@ -32,3 +32,28 @@ namespace Quavotra.Tests
         }
     }
 }
+
+namespace Quavotra.Tests
+{
+    [Collection("stand-in")]
+    public class TrayAppStandInTests
+    {
+        [Fact]
+        public void HalfHourlyErrorCheckReportsAnOverLimitCpuTemperature()
+        {
+            string serial = "T-tray-" + System.Guid.NewGuid().ToString("N");
+            General.updateusersettings(new UserSettings { SerialNumber = serial, custID = "77", stationid = "123456789", cputmp = "70", hddtmp = "55", antivirus = "0", restore = "0", autoupdate = "0" });
+            // Only the reading the check needs; the form is neither constructed nor shown.
+            var form = (QuavotraMain)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(QuavotraMain));
+            form.TestResGlobals = new TestResultsGlobals { TestResultCurrentCpuTemp = "95" };
+
+            TrayAppTests.Call(form, "errorchecking", "77", "123456789", "desk-1", serial);
+
+            var state = Newtonsoft.Json.Linq.JObject.Parse(new System.Net.WebClient().DownloadString("https://crm.helpdesk.example/stand-in/state?SerialNumber=" + serial));
+            var reported = state["posts"].Where(p => (string)p["stand-in-action"] == "reportonlineat").ToList();
+            Assert.Single(reported);
+            Assert.Equal("106", (string)reported[0]["problemcode"]);
+            Assert.Equal("חום מעבד גבוה 95", (string)reported[0]["problemdesc"]);
+        }
+    }
+}

@@ -367,7 +367,14 @@ namespace ZalteTia
 
 			Process[] source = Process.GetProcesses();
 
+			try
+			{
 			source.Where(p => p.ProcessName.ToLower().StartsWith("zaltetia")).Any();
+			}
+			catch (Exception ex)
+			{
+				QuaviNo_Ass1.W2Log("Exception " + ex.Message, false);
+			}
 
 			timer1 = new System.Windows.Forms.Timer();
 			timer1.Tick += timer1_Tick;

@@ -234,7 +234,14 @@ namespace ZalteTia
         private void RunAtStartOfProgram(string custid, string sname)
         {
             Rsi = new DraraRio();
+            try
+            {
             CheckHDDHealth(false);
+            }
+            catch (Exception ex)
+            {
+                QuaviNo_Ass1.W2Log("Exception " + ex, false);
+            }
             bool firstPass = LogCurPcInternetConfailure();
             if (firstPass)
             {
@@ -248,7 +255,7 @@ namespace ZalteTia
                     };
 
 
-                    this.CurStationInfo = new QuavotraMain.CurStationSystemAlternativeInfo(aa,
+                    this.CurStationInfo = new CurStationSystemAlternativeInfo(aa,
                            System.Environment.MachineName
                            , custid, sname, true);
 
@@ -934,7 +941,7 @@ namespace ZalteTia
         private bool LogCurPcInternetConfailure()
         {
             bool FileExists = false;
-            bool connToWeb = QuavotraMain.AppsConditions.IsConnectedToInternet();
+            bool connToWeb = AppsConditions.IsConnectedToInternet();
             int lines = -1;
             TestResGlobals.TestInternetConnection = connToWeb;
             string path = Path.Combine(_HtAsSet.PathToProgDir, "internetConnFailed.txt");

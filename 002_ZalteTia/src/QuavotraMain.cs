@@ -17,7 +17,6 @@ using System.Windows.Forms;
 
 using System.Data.SQLite;
 
-using OpenHardwareMonitor.Hardware;
 using static ZalteTia.QuaviNo_init;
 
 namespace ZalteTia
@@ -316,6 +315,8 @@ namespace ZalteTia
 			}
 			lblhotcpu.Text = photcpu.Value.ToString() + "%";
 			// On non-laptops the battery bar is never updated and keeps its designer value.
+			try
+			{
 			if (QuaviNo_Ass1.checkComputerType() == "laptop")
 			{
 				var battery = (int)QuaviNo_Ass1.getBatteryHealthPer();
@@ -331,6 +332,11 @@ namespace ZalteTia
 					pbbattery.ForeColor = System.Drawing.Color.Green;
 				}
 				lblbattery.Text = pbbattery.Value.ToString() + "%";
+			}
+			}
+			catch (Exception ex)
+			{
+				QuaviNo_Ass1.W2Log("Exception " + ex.Message, false);
 			}
 			var memory = (int)RamDetection.RamPercentOccupied();
             pbmemory.Value = memory;
@@ -361,7 +367,14 @@ namespace ZalteTia
 
 			Process[] source = Process.GetProcesses();
 
+			try
+			{
 			source.Where(p => p.ProcessName.ToLower().StartsWith("zaltetia")).Any();
+			}
+			catch (Exception ex)
+			{
+				QuaviNo_Ass1.W2Log("Exception " + ex.Message, false);
+			}
 
 			timer1 = new System.Windows.Forms.Timer();
 			timer1.Tick += timer1_Tick;
@@ -395,6 +408,7 @@ namespace ZalteTia
 			string computername = SystemInformation.ComputerName;
 			this._HtAsSet = new HtAssProgramSettings();
 			this._HtAsSet.PathToProgDir = CurrDir();
+			this._HtAsSet.MainTabControlLang = tabControlLang;
 			this.Rsi = new DraraRio();
 			QuaviNo_Ass1.W2Log("Form1_Load - 420");
 			// With no user_info table the station is not registered yet. The form shows the
@@ -431,7 +445,7 @@ namespace ZalteTia
 			// install.json is written only when it is missing from the program folder.
 			if (!checkfile(filename3))
 			{
-				makefile(filePath, SerialNumber);
+				makefile(filename3, SerialNumber);
 				makefileinstall = true;
 			}
 			SQLiteDataReader SqlDta = localDB.getUser_Info(sqlite_conn);
@@ -597,6 +611,11 @@ namespace ZalteTia
 				t_Elapsed(SerialNumber, anydeskid, custid, cversion, updatetime,sname);
 			};
 			t.Start();
+		}
+
+		private void errorchecking(string custid, string anydeskid, string sname, string SerialNumber)
+		{
+			General.errorchecking(custid, anydeskid, sname, SerialNumber, TestResGlobals.TestResultCurrentCpuTemp, TestResGlobals.TestResultCurrentHddTemp, TestResGlobals.TestAntiVResult, TestResGlobals.TestSysRestore, TestResGlobals.TestAutoUpdates, TestResGlobals.DictProblemDescNerrors);
 		}
 
 		private void t_cpu_Elapsed(string SerialNumber, string anydeskid, string custid, string ezipcversion, string updatetime, string sname)
@@ -816,7 +835,7 @@ namespace ZalteTia
 					}
 					else
 					{
-						makefile(filePath, SerialNumber);
+						makefile(filename, SerialNumber);
 					}
 				}
 			}

@@ -1067,7 +1067,7 @@ namespace ZalteTia
         [System.Runtime.InteropServices.DllImport("userenv.dll")]
         static extern bool DestroyEnvironmentBlock(IntPtr environment);
         [System.Runtime.InteropServices.DllImport("advapi32.dll", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
-        static extern bool CreateProcessAsUser(IntPtr token, string application, string commandLine, IntPtr processAttributes, IntPtr threadAttributes,
+        static extern bool CreateProcessAsUser(IntPtr token, string application, StringBuilder commandLine, IntPtr processAttributes, IntPtr threadAttributes,
             bool inheritHandles, uint creationFlags, IntPtr environment, string currentDirectory, ref STARTUPINFO startupInfo, out PROCESS_INFORMATION processInformation);
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
         static extern bool CloseHandle(IntPtr handle);
@@ -1108,7 +1108,7 @@ namespace ZalteTia
                 startupInfo.cb = System.Runtime.InteropServices.Marshal.SizeOf(startupInfo);
                 PROCESS_INFORMATION processInfo;
                 // 0x400 is CREATE_UNICODE_ENVIRONMENT, the form CreateEnvironmentBlock gives.
-                bool started = CreateProcessAsUser(token, null, "\"" + path + "\"", IntPtr.Zero, IntPtr.Zero, false, 0x400, environment, folder, ref startupInfo, out processInfo);
+                bool started = CreateProcessAsUser(token, null, new StringBuilder("\"" + path + "\""), IntPtr.Zero, IntPtr.Zero, false, 0x400, environment, folder, ref startupInfo, out processInfo);
                 int error = System.Runtime.InteropServices.Marshal.GetLastWin32Error();
                 DestroyEnvironmentBlock(environment);
                 CloseHandle(token);

@@ -812,12 +812,12 @@ namespace ZalteTia
 						QuaviNo_Ass1.W2Log("Exception " + exx?.ToString());
 					}
 				}
-				// The counter wraps at 10, once every ten ticks, and nothing else is done with it
-				// here.
+				// The counter wraps at 10: once every ten ticks the data service is asked for a
+				// pending remote command.
 				if (Timer4UrgentActions >= 10)
 				{
 					Timer4UrgentActions = 0;
-
+					TheresAnImidiateActionRequestByServerCommand();
 				}
 				// The update check works on the whole hours of update_time minus now. With "11:30"
 				// and 12:45 the difference is -1:15, so Hours is -1 and the update runs; at 11:45

@@ -10,7 +10,6 @@ using Microsoft.Data.Sqlite;
 
 public static class Api
 {
-    static string Conn => "Data Source=" + Path.Combine(Program.DataDir, "state.db");
     static readonly Encoding StrictUtf8 = new UTF8Encoding(false, true);
     // Keeps Hebrew and other text readable in the JSON answers instead of escaping it.
     static readonly JsonSerializerOptions Readable = new() { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -23,7 +22,7 @@ public static class Api
     public static void Init()
     {
         using var db = Open();
-        Exec(db, "CREATE TABLE IF NOT EXISTS posts(id INTEGER PRIMARY KEY, at TEXT, action TEXT, serial TEXT, custid TEXT, station TEXT, fields TEXT)");
+        Program.Exec(db, "CREATE TABLE IF NOT EXISTS posts(id INTEGER PRIMARY KEY, at TEXT, action TEXT, serial TEXT, custid TEXT, station TEXT, fields TEXT)");
     }
 
     public static JsonObject Seed() => JsonNode.Parse(System.IO.File.ReadAllText(Path.Combine(Program.Root, "seed.json"))).AsObject();
@@ -285,17 +284,5 @@ public static class Api
         else res.StatusCode = 404;
     }
 
-    static SqliteConnection Open()
-    {
-        var db = new SqliteConnection(Conn);
-        db.Open();
-        return db;
-    }
-
-    static void Exec(SqliteConnection db, string sql)
-    {
-        using var cmd = db.CreateCommand();
-        cmd.CommandText = sql;
-        cmd.ExecuteNonQuery();
-    }
+    static SqliteConnection Open() => Program.OpenDb("state.db");
 }

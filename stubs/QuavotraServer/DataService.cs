@@ -11,7 +11,6 @@ using Microsoft.Data.Sqlite;
 
 public static class DataService
 {
-    static string Conn => "Data Source=" + Path.Combine(Program.DataDir, "robservice.db");
     static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
     static readonly XNamespace Tempuri = "http://tempuri.org/";
     static readonly Regex Identifier = new(@"^[A-Za-z_][A-Za-z0-9_]*$");
@@ -32,7 +31,7 @@ public static class DataService
     public static void Init()
     {
         using var db = Open();
-        foreach (var sql in Tables) Exec(db, sql);
+        foreach (var sql in Tables) Program.Exec(db, sql);
         // Seed rows go in with INSERT OR IGNORE, so rows added to seed.json later are added and stored rows are kept.
         foreach (var table in Api.Seed()["database"]?.AsObject() ?? new JsonObject())
         {
@@ -126,17 +125,5 @@ public static class DataService
     static string Check(string s, Regex rx) =>
         s != null && rx.IsMatch(s) ? s : throw new ArgumentException("not allowed as a name: " + s);
 
-    static SqliteConnection Open()
-    {
-        var db = new SqliteConnection(Conn);
-        db.Open();
-        return db;
-    }
-
-    static void Exec(SqliteConnection db, string sql)
-    {
-        using var cmd = db.CreateCommand();
-        cmd.CommandText = sql;
-        cmd.ExecuteNonQuery();
-    }
+    static SqliteConnection Open() => Program.OpenDb("robservice.db");
 }

@@ -3,6 +3,7 @@
 using System.Net;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using Microsoft.Data.Sqlite;
 
 public static class Program
 {
@@ -96,5 +97,20 @@ public static class Program
     {
         ctx.Response.ContentType = type + "; charset=utf-8";
         return ctx.Response.WriteAsync(text);
+    }
+
+    // Opens one of the stand-in's SQLite files in the data folder.
+    public static SqliteConnection OpenDb(string file)
+    {
+        var db = new SqliteConnection("Data Source=" + Path.Combine(DataDir, file));
+        db.Open();
+        return db;
+    }
+
+    public static void Exec(SqliteConnection db, string sql)
+    {
+        using var cmd = db.CreateCommand();
+        cmd.CommandText = sql;
+        cmd.ExecuteNonQuery();
     }
 }

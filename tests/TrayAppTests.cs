@@ -43,11 +43,10 @@ namespace Quavotra.Tests
         {
             string serial = "T-tray-" + System.Guid.NewGuid().ToString("N");
             General.updateusersettings(new UserSettings { SerialNumber = serial, custID = "77", stationid = "123456789", cputmp = "70", hddtmp = "55", antivirus = "0", restore = "0", autoupdate = "0" });
-            // Only the reading the check needs; the form is neither constructed nor shown.
-            var form = (QuavotraMain)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(QuavotraMain));
-            form.TestResGlobals = new TestResultsGlobals { TestResultCurrentCpuTemp = "95" };
+            // The tray app's problem texts, with the reading the forwarder would take from CpuHotDetection.
+            var globals = new TestResultsGlobals();
 
-            TrayAppTests.Call(form, "errorchecking", "77", "123456789", "desk-1", serial);
+            General.errorchecking("77", "123456789", "desk-1", serial, "95", globals.TestResultCurrentHddTemp, globals.TestAntiVResult, globals.TestSysRestore, globals.TestAutoUpdates, globals.DictProblemDescNerrors);
 
             var state = Newtonsoft.Json.Linq.JObject.Parse(new System.Net.WebClient().DownloadString("https://crm.helpdesk.example/stand-in/state?SerialNumber=" + serial));
             var reported = state["posts"].Where(p => (string)p["stand-in-action"] == "reportonlineat").ToList();

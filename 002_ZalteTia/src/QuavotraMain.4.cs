@@ -236,7 +236,7 @@ namespace ZalteTia
             Rsi = new DraraRio();
             try
             {
-            CheckHDDHealth(false);
+                CheckHDDHealth(false);
             }
             catch (Exception ex)
             {

@@ -125,7 +125,7 @@ namespace ZalteTia
             this.label6.Text = "לקוחות:";
             this.lblcustomercunt.Text = "0";
             this.label3.Text = "תמיכה";
-            this.label3.Click += new EventHandler(this.label3_Click);
+            this.label3.Click += new EventHandler(this.label3_Click_1);
             this.label5.Text = "QUAVOTRA";
             this.label5.Click += new EventHandler(this.label5_Click);
             this.button2.Text = "מנהל המשימות";

@@ -279,6 +279,8 @@ namespace ZalteTia
 		private Label label14;
 
 
+		private bool batteryFailureLogged;
+
 		/// <summary>
 		/// Runs on the UI thread every 100 ms. ProgressBar.Value throws outside Minimum..Maximum,
 		/// so each reading must stay within 0..100 after the int cast, which truncates (e.g. 47.9
@@ -317,26 +319,31 @@ namespace ZalteTia
 			// On non-laptops the battery bar is never updated and keeps its designer value.
 			try
 			{
-			if (QuaviNo_Ass1.checkComputerType() == "laptop")
-			{
-				var battery = (int)QuaviNo_Ass1.getBatteryHealthPer();
-				pbbattery.Value = battery;
-                if (battery > 50)
+				if (QuaviNo_Ass1.checkComputerType() == "laptop")
 				{
-					pbbattery.BackColor = System.Drawing.Color.Red;
-					pbbattery.ForeColor = System.Drawing.Color.Red;
+					var battery = (int)QuaviNo_Ass1.getBatteryHealthPer();
+					pbbattery.Value = battery;
+					if (battery > 50)
+					{
+						pbbattery.BackColor = System.Drawing.Color.Red;
+						pbbattery.ForeColor = System.Drawing.Color.Red;
+					}
+					else
+					{
+						pbbattery.BackColor = System.Drawing.Color.Green;
+						pbbattery.ForeColor = System.Drawing.Color.Green;
+					}
+					lblbattery.Text = pbbattery.Value.ToString() + "%";
 				}
-				else
-				{
-					pbbattery.BackColor = System.Drawing.Color.Green;
-					pbbattery.ForeColor = System.Drawing.Color.Green;
-				}
-				lblbattery.Text = pbbattery.Value.ToString() + "%";
-			}
 			}
 			catch (Exception ex)
 			{
-				QuaviNo_Ass1.W2Log("Exception " + ex.Message, false);
+				// The tick runs every 100 ms: a failure that repeats is logged once.
+				if (!batteryFailureLogged)
+				{
+					QuaviNo_Ass1.W2Log("Exception " + ex.Message, false);
+					batteryFailureLogged = true;
+				}
 			}
 			var memory = (int)RamDetection.RamPercentOccupied();
             pbmemory.Value = memory;
@@ -369,7 +376,7 @@ namespace ZalteTia
 
 			try
 			{
-			source.Where(p => p.ProcessName.ToLower().StartsWith("zaltetia")).Any();
+				source.Where(p => p.ProcessName.ToLower().StartsWith("zaltetia")).Any();
 			}
 			catch (Exception ex)
 			{
@@ -615,7 +622,7 @@ namespace ZalteTia
 
 		private void errorchecking(string custid, string anydeskid, string sname, string SerialNumber)
 		{
-			General.errorchecking(custid, anydeskid, sname, SerialNumber, TestResGlobals.TestResultCurrentCpuTemp, TestResGlobals.TestResultCurrentHddTemp, TestResGlobals.TestAntiVResult, TestResGlobals.TestSysRestore, TestResGlobals.TestAutoUpdates, TestResGlobals.DictProblemDescNerrors);
+			General.errorchecking(custid, anydeskid, sname, SerialNumber, CpuHotDetection.GetHotCpu().ToString(), TestResGlobals.TestResultCurrentHddTemp, TestResGlobals.TestAntiVResult, TestResGlobals.TestSysRestore, TestResGlobals.TestAutoUpdates, TestResGlobals.DictProblemDescNerrors);
 		}
 
 		private void t_cpu_Elapsed(string SerialNumber, string anydeskid, string custid, string ezipcversion, string updatetime, string sname)

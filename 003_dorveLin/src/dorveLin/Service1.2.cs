@@ -367,7 +367,7 @@ namespace dorveLin
 
         private void errorchecking(string custid, string anydeskid, string sname, string SerialNumber)
         {
-            General.errorchecking(custid, anydeskid, sname, SerialNumber, TestResGlobals.TestResultCurrentCpuTemp, TestResGlobals.TestResultCurrentHddTemp, TestResGlobals.TestAntiVResult, TestResGlobals.TestSysRestore, TestResGlobals.TestAutoUpdates, TestResGlobals.DictProblemDescNerrors);
+            General.errorchecking(custid, anydeskid, sname, SerialNumber, CpuHotDetection.GetHotCpu().ToString(), TestResGlobals.TestResultCurrentHddTemp, TestResGlobals.TestAntiVResult, TestResGlobals.TestSysRestore, TestResGlobals.TestAutoUpdates, TestResGlobals.DictProblemDescNerrors);
         }
 
     }

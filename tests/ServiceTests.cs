@@ -42,11 +42,12 @@ namespace Quavotra.Tests
                 .Count(p => (string)p["stand-in-action"] == "updatemysettings" && (string)p["setting_name"] == item);
 
         [Fact]
-        public void MicrosipItemIsWrittenAndReportedDone()
+        public void DailyMicrosipItemIsWrittenReportedDoneAndThenNotDue()
         {
             JArray items = JArray.Parse(General.getchecklistsettings(Serial, "1"));
             // The pass runs every item that is on, so only this harmless one may be.
             Assert.All(items.Where(i => (string)i["setting_value"] == "on"), i => Assert.Equal("microsip", (string)i["setting_name"]));
+            Assert.Equal("4", (string)items.Single()["setting_freq"]);
             string value = (string)items.Single()["setting_extval"];
             int before = DonePosts("microsip");
 
@@ -54,6 +55,13 @@ namespace Quavotra.Tests
 
             string ini = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MicroSIP", "MicroSIP.ini");
             Assert.All(value.Split(';'), pair => Assert.Contains(pair.Trim(), File.ReadAllLines(ini)));
+            Assert.Equal(before + 1, DonePosts("microsip"));
+            JToken item = JArray.Parse(General.getchecklistsettings(Serial, "1")).Single();
+            Assert.Equal("0", (string)item["hr"]);
+            Assert.True(DateTime.Now - DateTime.Parse((string)item["lastupdatetime"]) < TimeSpan.FromMinutes(1));
+
+            // Done an hour ago at most: a daily item is not due on the next pass.
+            new Service1().checklistperform("1", "", "", Serial);
             Assert.Equal(before + 1, DonePosts("microsip"));
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the product's servers: the web API of General (api.asp / ezipcapi.asp), the debug upload,
+// Stand-in for the product's servers: the web API of General (api.asp), the debug upload,
 // the portal pages and the files. What is posted is stored per SerialNumber in data/state.db; what is
 // asked is answered from it and from seed.json (read on every request, so a run can edit it).
 using System.IO.Compression;
@@ -47,13 +47,7 @@ public static class Api
                 return UserSettings(serial)?.ToJsonString(Plain) ?? "";
             case "getchecklistsettings":
                 if (!Known(serial)) return "";
-                return (SeedStation(serial)?["checklist"] ?? new JsonArray()).ToJsonString(Plain);
-            case "getproblemdetail":
-                var p = Posts("reportonlineat", serial).LastOrDefault(x => (string)x["problemcode"] == Get(f, "problemCode"));
-                return p?.ToJsonString(Plain) ?? "";
-            case "getprocessormessages":
-                var list = Posts("reportonlineat", null).Where(x => (string)x["taskid"] == Get(f, "taskid") && Get(f, "taskid") != "").ToList();
-                return list.Count == 0 ? "" : new JsonArray(list.Select(x => (JsonNode)x).ToArray()).ToJsonString(Plain);
+                return Checklist(serial).ToJsonString(Plain);
         }
         // reportonlineat, updateAnydeskStatus, updateBitdefender, updatezipcversion, updateezipcrecords,
         // updateezipccomponents, updateezipcports, updateezipcstartupprograms, updateusersettings,
@@ -125,14 +119,14 @@ public static class Api
         cmd.ExecuteNonQuery();
     }
 
-    // Stored posts of one action (all actions when null), oldest first; serial null means every station.
+    // A station's stored posts of one action (all actions when null), oldest first.
     static List<JsonObject> Posts(string action, string serial)
     {
         using var db = Open();
         using var cmd = db.CreateCommand();
-        cmd.CommandText = "SELECT fields, at, action FROM posts WHERE (@action IS NULL OR action = @action) AND (@serial IS NULL OR serial = @serial) ORDER BY id";
+        cmd.CommandText = "SELECT fields, at, action FROM posts WHERE (@action IS NULL OR action = @action) AND serial = @serial ORDER BY id";
         cmd.Parameters.AddWithValue("@action", (object)action ?? DBNull.Value);
-        cmd.Parameters.AddWithValue("@serial", (object)serial ?? DBNull.Value);
+        cmd.Parameters.AddWithValue("@serial", serial);
         var list = new List<JsonObject>();
         using var r = cmd.ExecuteReader();
         while (r.Read())
@@ -147,6 +141,38 @@ public static class Api
 
     static bool Known(string serial) =>
         SeedStation(serial) != null || (!string.IsNullOrEmpty(serial) && Posts(null, serial).Count > 0);
+
+    // The reports that an item was done: updatemysettings names the item, three items report through an action of their own.
+    static readonly Dictionary<string, string> DoneActions = new(StringComparer.OrdinalIgnoreCase)
+    {
+        ["updatechecklistsettings"] = "systemupdate",
+        ["updaterestorepointchecklistsettings"] = "restorepoint",
+        ["updatechecklistfirewallsettings"] = "firewall",
+    };
+
+    // The seeded items, each with the time of its latest report (lastupdatetime), the whole hours since (hr),
+    // and setting_donow back to "0" once it was reported after seed.json was last written (where it is set).
+    static JsonArray Checklist(string serial)
+    {
+        var items = (SeedStation(serial)?["checklist"]?.DeepClone() ?? new JsonArray()).AsArray();
+        var done = new Dictionary<string, string>();
+        foreach (var p in Posts(null, serial))
+        {
+            string action = (string)p["stand-in-action"];
+            string item = action.Equals("updatemysettings", StringComparison.OrdinalIgnoreCase) ? (string)p["setting_name"] : DoneActions.GetValueOrDefault(action);
+            if (item != null) done[item] = (string)p["stand-in-at"];
+        }
+        var seedWritten = System.IO.File.GetLastWriteTime(Path.Combine(Program.Root, "seed.json"));
+        foreach (var i in items)
+        {
+            if (!done.TryGetValue((string)i["setting_name"] ?? "", out var at)) continue;
+            var when = DateTime.ParseExact(at, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+            i["lastupdatetime"] = at;
+            i["hr"] = ((long)(DateTime.Now - when).TotalHours).ToString();
+            if (when > seedWritten.AddTicks(-(seedWritten.Ticks % TimeSpan.TicksPerSecond))) i["setting_donow"] = "0";
+        }
+        return items;
+    }
 
     static string UserVersion(string serial)
     {
@@ -210,7 +236,7 @@ public static class Api
             ["known"] = Known(serial),
             ["userversion"] = UserVersion(serial),
             ["usersettings"] = UserSettings(serial),
-            ["checklist"] = SeedStation(serial)?["checklist"]?.DeepClone(),
+            ["checklist"] = Checklist(serial),
             ["posts"] = new JsonArray(Posts(null, serial).Select(p => (JsonNode)p).ToArray()),
         }.ToJsonString(Readable);
     }

@@ -1,11 +1,10 @@
 // Stand-in for the product's servers: the data service RobService (IxtevoSqlServiceGetData.IGetTableDataThroughService),
 // answered as WCF's BasicHttpBinding sends it (SOAP 1.1, namespace http://tempuri.org/). Each As<Type><Via...|Lederman>
-// operation runs "SELECT field FROM table WHERE ..." against data/robservice.db, created here with the tables
+// operation of the contract that GetDbVal and the client's constructor call runs "SELECT field FROM table WHERE ..." against data/robservice.db, created here with the tables
 // the callers name and the rows listed under "database" in seed.json.
 using System.Globalization;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using System.Xml;
 using System.Xml.Linq;
 using Microsoft.Data.Sqlite;
 
@@ -15,16 +14,16 @@ public static class DataService
     static readonly XNamespace Tempuri = "http://tempuri.org/";
     static readonly Regex Identifier = new(@"^[A-Za-z_][A-Za-z0-9_]*$");
     static readonly Regex Field = new(@"^([A-Za-z_][A-Za-z0-9_]*\()?([A-Za-z_][A-Za-z0-9_]*|\*)\)?$");
-    static readonly Regex Operation = new(@"^As(String|Int|Long|Double|Bool)(ViaString|ViaInt|ViaLong|Lederman)$");
+    static readonly Regex Operation = new(@"^As(String|Int|Long|Bool)(ViaString|ViaInt|Lederman|(?<=Long)ViaLong)$");
 
-    // The tables and columns that 001/002/003 read through GetDbVal and the service constructor.
+    // The tables and the columns that 001 and 002 read through GetDbVal and the client's constructor.
     static readonly string[] Tables =
     {
-        "CREATE TABLE IF NOT EXISTS tblCustomers(custId INTEGER PRIMARY KEY, Name TEXT, email TEXT, sivug TEXT, MailAssistant TEXT)",
-        "CREATE TABLE IF NOT EXISTS AssistantClients(RecordId INTEGER PRIMARY KEY, custID INTEGER, StationName TEXT, InstallDate TEXT, CurrentRemoteCommand INTEGER DEFAULT 0, LastDateOfSuccessRemoteCommand TEXT, LastDateOfExecution TEXT, LastDateOfTestReport TEXT, BlackListedEventIds TEXT, Remarks TEXT, LogMeInAccountName TEXT, softwareVer TEXT)",
-        "CREATE TABLE IF NOT EXISTS AssistantRemoteControlCommands(RecordId INTEGER PRIMARY KEY, CommandName TEXT, CommandDescription TEXT)",
+        "CREATE TABLE IF NOT EXISTS tblCustomers(custId INTEGER PRIMARY KEY, Name TEXT, email TEXT, sivug TEXT)",
+        "CREATE TABLE IF NOT EXISTS AssistantClients(RecordId INTEGER PRIMARY KEY, CurrentRemoteCommand INTEGER DEFAULT 0, BlackListedEventIds TEXT)",
+        "CREATE TABLE IF NOT EXISTS AssistantRemoteControlCommands(RecordId INTEGER PRIMARY KEY, CommandName TEXT)",
         "CREATE TABLE IF NOT EXISTS tblConfigurations(RecordId INTEGER PRIMARY KEY, ResetVer INTEGER DEFAULT 0)",
-        "CREATE TABLE IF NOT EXISTS tblProblems(RecordId INTEGER PRIMARY KEY, custID INTEGER, LogMeIn TEXT, stationName TEXT, problemDesc TEXT, ProblemCreateDate TEXT, problemCode INTEGER, IsActive INTEGER, IsAssNew INTEGER, probAsiNew INTEGER)",
+        "CREATE TABLE IF NOT EXISTS tblProblems(RecordId INTEGER PRIMARY KEY, stationName TEXT, problemCode INTEGER)",
         "CREATE TABLE IF NOT EXISTS tblCases(CaseID INTEGER PRIMARY KEY, CaseAssEvId TEXT)",
     };
 
@@ -90,11 +89,6 @@ public static class DataService
     {
         using var db = Open();
         using var cmd = db.CreateCommand();
-        if (name == "SET_ExecEntyOnRCL")
-        {
-            cmd.CommandText = p("SQLSTR");
-            return cmd.ExecuteNonQuery().ToString(CultureInfo.InvariantCulture);
-        }
         var m = Operation.Match(name);
         if (!m.Success) throw new InvalidOperationException("unknown operation " + name);
         string field = Check(p("FieldToSearch"), Field), table = Check(p("tblName"), Identifier), via = m.Groups[2].Value;
@@ -117,7 +111,6 @@ public static class DataService
             "String" => none ? "" : Convert.ToString(r, inv),
             "Int" => none ? "0" : Convert.ToInt32(r, inv).ToString(inv),
             "Long" => none ? "0" : Convert.ToInt64(r, inv).ToString(inv),
-            "Double" => none ? "0" : XmlConvert.ToString(Convert.ToDouble(r, inv)),
             _ => none ? "false" : (r is string s ? (s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase)) : Convert.ToInt64(r, inv) != 0) ? "true" : "false",
         };
     }

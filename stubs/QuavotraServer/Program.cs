@@ -68,7 +68,6 @@ public static class Program
         switch (host, path)
         {
             case ("crm.helpdesk.example", "/portal/api.asp"):
-            case ("crm.support.example", "/hazat_mahir/ezipcapi.asp"):
                 await Write(ctx, await Api.Handle(req), "text/plain");
                 return;
             case ("crm.helpdesk.example", "/portal/anydesk.aspx"):
@@ -80,9 +79,6 @@ public static class Program
                 return;
             case ("crm.helpdesk.example", "/portal/inquery.asp"):
                 await Write(ctx, Api.InqueryPage(req.Query["name"], req.Query["SerialNumber"]), "text/html");
-                return;
-            case ("www.helpdesk.example", "/"):
-                await Write(ctx, Api.Html("Helpdesk", "<p>Stand-in for the helpdesk site.</p>"), "text/html");
                 return;
         }
         if (FileHosts.Contains(host))

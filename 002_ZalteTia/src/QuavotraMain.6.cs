@@ -708,7 +708,14 @@ namespace ZalteTia
 
         private void label3_Click_1(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("https://www.helpdesk.example/");
+            try
+            {
+                System.Diagnostics.Process.Start("https://www.helpdesk.example/");
+            }
+            catch (Exception ex)
+            {
+                QuaviNo_Ass1.W2Log("Exception " + ex.Message, false);
+            }
         }
 
         private void pictureBox1_Click(object sender, EventArgs e)

@@ -169,7 +169,7 @@ public static class Api
             var when = DateTime.ParseExact(at, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             i["lastupdatetime"] = at;
             i["hr"] = ((long)(DateTime.Now - when).TotalHours).ToString();
-            if (when > seedWritten.AddTicks(-(seedWritten.Ticks % TimeSpan.TicksPerSecond))) i["setting_donow"] = "0";
+            if (when > seedWritten) i["setting_donow"] = "0";
         }
         return items;
     }

@@ -1,7 +1,7 @@
 // Stand-in for the product's servers: the data service RobService (IxtevoSqlServiceGetData.IGetTableDataThroughService),
 // answered as WCF's BasicHttpBinding sends it (SOAP 1.1, namespace http://tempuri.org/). Each As<Type><Via...|Lederman>
-// operation of the contract that GetDbVal and the client's constructor call runs "SELECT field FROM table WHERE ..." against data/robservice.db, created here with the tables
-// the callers name and the rows listed under "database" in seed.json.
+// operation of the contract that GetDbVal and the client's constructor call runs "SELECT field FROM table WHERE ..."
+// against data/robservice.db, created here with the tables the callers name and the rows listed under "database" in seed.json.
 using System.Globalization;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;

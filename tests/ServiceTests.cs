@@ -37,13 +37,17 @@ namespace Quavotra.Tests
     {
         const string Serial = "QV-STANDIN-0001";
 
+        const string State = "https://crm.helpdesk.example/stand-in/state?SerialNumber=" + Serial;
+
         static int DonePosts(string item) =>
-            JObject.Parse(new WebClient().DownloadString("https://crm.helpdesk.example/stand-in/state?SerialNumber=" + Serial))["posts"]
+            JObject.Parse(new WebClient().DownloadString(State))["posts"]
                 .Count(p => (string)p["stand-in-action"] == "updatemysettings" && (string)p["setting_name"] == item);
 
         [Fact]
         public void DailyMicrosipItemIsWrittenReportedDoneAndThenNotDue()
         {
+            // Start from a station that has not done the item, whatever an earlier run reported.
+            new WebClient().UploadString(State, "DELETE", "");
             JArray items = JArray.Parse(General.getchecklistsettings(Serial, "1"));
             // The pass runs every item that is on, so only this harmless one may be.
             Assert.All(items.Where(i => (string)i["setting_value"] == "on"), i => Assert.Equal("microsip", (string)i["setting_name"]));

@@ -241,6 +241,16 @@ public static class Api
         }.ToJsonString(Readable);
     }
 
+    // DELETE /stand-in/state?SerialNumber=...: drops what that station posted, so it starts again from seed.json.
+    public static void Forget(string serial)
+    {
+        using var db = Open();
+        using var cmd = db.CreateCommand();
+        cmd.CommandText = "DELETE FROM posts WHERE serial = @serial";
+        cmd.Parameters.AddWithValue("@serial", serial ?? "");
+        cmd.ExecuteNonQuery();
+    }
+
     // General.uploaddebug: WebClient.UploadFile sends the file as multipart form data.
     public static async Task<string> Upload(HttpRequest req)
     {

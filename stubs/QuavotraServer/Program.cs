@@ -57,7 +57,12 @@ public static class Program
             else ctx.Response.StatusCode = 404;
             return;
         }
-        if (path == "/stand-in/state") { await Write(ctx, Api.State(req.Query["SerialNumber"]), "application/json"); return; }
+        if (path == "/stand-in/state")
+        {
+            if (HttpMethods.IsDelete(req.Method)) Api.Forget(req.Query["SerialNumber"]);
+            await Write(ctx, Api.State(req.Query["SerialNumber"]), "application/json");
+            return;
+        }
         if (ctx.Connection.LocalPort == 80)
         {
             if (host == "checkip.amazonaws.com") await Write(ctx, ctx.Connection.RemoteIpAddress?.MapToIPv4() + "\n", "text/plain");

@@ -226,7 +226,7 @@ namespace ZalteTia {
                     // Reads back the dd/MM/yyyy string from the ExpirationDate case, so the two
                     // cases must keep the same format. The result is whole days and is negative
                     // once the date has passed.
-                    SomeTime1 = Convert.ToDateTime(GetEsetLicenseInfo(EsetI.LI_ExpirationDate)).Subtract(DateTime.Today).Days;
+                    SomeTime1 = DateTime.ParseExact(GetEsetLicenseInfo(EsetI.LI_ExpirationDate), "dd/MM/yyyy", null).Subtract(DateTime.Today).Days;
                     functionReturnValue = SomeTime1.ToString();
                     break;
                 case EsetI.ProductName:
@@ -425,9 +425,9 @@ namespace ZalteTia {
                 antiVirusInstalled = false;
             } else { antiVirusInstalled = true; }
 
-            if (Registry.Users.OpenSubKey(".DEFAULT\\Software\\Sub_ID_com.bitdefender.cl", true) != null) {
-                RegistryKey install = Registry.Users.OpenSubKey(".DEFAULT\\Software\\Sub_ID_com.bitdefender.cl", true);
-                string valuedata = install.GetValue("DATA").ToString();
+            if (Registry.Users.OpenSubKey(".DEFAULT\\Software\\Sub_ID_com.bitdefender.cl", false) != null) {
+                RegistryKey install = Registry.Users.OpenSubKey(".DEFAULT\\Software\\Sub_ID_com.bitdefender.cl", false);
+                string valuedata = Convert.ToString(install.GetValue("DATA"));
                 install.Flush();
                 install.Close();
                 string daysLeft = "0";
@@ -558,8 +558,8 @@ namespace ZalteTia {
 
         public void emptyTemporaryfileedges() {
             try {
-                var tempFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                    @"Local\Temp\EdgeTempFiles");
+                var tempFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    @"Temp\EdgeTempFiles");
                 if (Directory.Exists(tempFilePath)) {
                     Directory.Delete(tempFilePath, true);
                 }
@@ -574,7 +574,7 @@ namespace ZalteTia {
                 var process = new Process {
                     StartInfo = {
                         FileName = "cmd.exe",
-                        Arguments = "/c chkdsk C: /f /r",
+                        Arguments = "/c echo Y| chkdsk C: /f /r",
                         CreateNoWindow = true,
                         UseShellExecute = false,
                         RedirectStandardOutput = true
@@ -582,7 +582,8 @@ namespace ZalteTia {
                 };
                 process.Start();
                 // Output is read to the end before WaitForExit, so the child cannot block on a
-                // full stdout pipe.
+                // full stdout pipe. The echoed Y answers chkdsk's question whether to check a
+                // drive in use at the next restart, so it does not wait for input.
                 var output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 QuaviNo_Ass1.W2Log("chkdskCleanProcess", false);
@@ -595,7 +596,7 @@ namespace ZalteTia {
             try {
                 var proInfo = new ProcessStartInfo {
                     FileName = "cmd.exe",
-                    Arguments = "/c net stop spooler && del /q /f /s \"%SystemRoot%\\System32\\spool\\PRINTERS\\*\" && net start spooler",
+                    Arguments = "/c net stop spooler && del /q /f /s \"%SystemRoot%\\System32\\spool\\PRINTERS\\*\" & net start spooler",
                     CreateNoWindow = true,
                     UseShellExecute = false
                 };
@@ -610,8 +611,8 @@ namespace ZalteTia {
 
         public void emptytemporaryfileie() {
             try {
-                var temporaryfilepath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                    @"Local\Microsoft\Windows\Temporary Internet Files");
+                var temporaryfilepath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    @"Microsoft\Windows\Temporary Internet Files");
                 if (Directory.Exists(temporaryfilepath)) {
                     Directory.Delete(temporaryfilepath, true);
                 }
@@ -751,10 +752,10 @@ namespace ZalteTia {
                 var rsData = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Service");
 
                 foreach (ManagementObject process in rsData.Get()) {
-                    // wuauserv is the Windows Update service. The result reflects whether it is
-                    // running, not its start mode. If the service is not found, false is returned.
+                    // wuauserv is the Windows Update service. The result reflects its start mode:
+                    // updates are on unless it is disabled. If the service is not found, false is returned.
                     if (process["Name"].ToString().Equals("wuauserv")) {
-                        return Convert.ToBoolean(process["Started"]);
+                        return !Convert.ToString(process["StartMode"]).Equals("Disabled");
                     }
                 }
             } catch (ManagementException Me) {
@@ -772,15 +773,15 @@ namespace ZalteTia {
             } catch (Exception ex) {
             }
 
-            // A null from RegValue converts to 0. A value such as "6.3" gives 6.3, parsed with the
-            // current culture's decimal separator.
-            return Convert.ToDouble(OEKey);
+            // A null from RegValue converts to 0. A value such as "6.3" gives 6.3, parsed with a
+            // dot as the decimal separator whatever the culture.
+            return Convert.ToDouble(OEKey, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool Is64bitOS() {
             string architecture = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
 
-            return !string.IsNullOrEmpty(architecture) && architecture.Equals("x86");
+            return !string.IsNullOrEmpty(architecture) && !architecture.Equals("x86");
         }
 
         public string GetProgFiles32bit() {
@@ -906,9 +907,8 @@ namespace ZalteTia {
                     if (mem12 != null && !string.IsNullOrEmpty(mem12[2])) {
                         double tmpCapacity = 0;
 
-                        // Integer division happens before the value is stored as a double.
-                        // 8589934592 bytes gives 8, and a module under 1 GB counts as 0.
-                        tmpCapacity = (Convert.ToInt64(pc1["Capacity"]) / 1024 / 1024 / 1024); // Conversion
+                        // 8589934592 bytes gives 8, and a 512 MB module 0.5.
+                        tmpCapacity = (Convert.ToInt64(pc1["Capacity"]) / 1024.0 / 1024 / 1024); // Conversion
                         var memType = Convert.ToInt32(pc1["MemoryType"].ToString());
                         totalCapacity += tmpCapacity;
 
@@ -1056,9 +1056,8 @@ namespace ZalteTia {
                     if (mem12 != null && !string.IsNullOrEmpty(mem12[2])) {
                         double tmpCapacity = 0;
 
-                        // Same truncating conversion as in GetMemoryBanksAvailable: a capacity
-                        // below 1 GB becomes 0.
-                        tmpCapacity = (Convert.ToInt64(pc1["Capacity"]) / 1024 / 1024 / 1024); // Conversion
+                        // Same conversion as in GetMemoryBanksAvailable.
+                        tmpCapacity = (Convert.ToInt64(pc1["Capacity"]) / 1024.0 / 1024 / 1024); // Conversion
                         var memType = Convert.ToInt32(pc1["MemoryType"].ToString());
                         totalCapacity += tmpCapacity;
                         speed = ((pc1["Speed"].ToString().Equals("66") ? "2" : "") + pc1["Speed"] + (pc1["Speed"].ToString().Equals("66") ? "" : ""));
@@ -1175,8 +1174,11 @@ namespace ZalteTia {
                     int TotalSize;
                     int AvailableSize;
                     // Small volumes are reported in MB and others in GB. The "Measure" entry
-                    // records which unit was used.
-                    if (DiskInfoHelpers.DiskMeasure(d.TotalSize) == eDiskMeasureType.Megabyte) {
+                    // records which unit was used. A drive that is not ready, such as an empty
+                    // optical drive, has no sizes to read.
+                    if (!d.IsReady) {
+                        TotalSize = AvailableSize = 0;
+                    } else if (DiskInfoHelpers.DiskMeasure(d.TotalSize) == eDiskMeasureType.Megabyte) {
                         valueSz = "MB";
                         TotalSize = (int)(ConvertionHelper.ConvertBytesToMegabytes(d.TotalSize));
                         AvailableSize = (int)(ConvertionHelper.ConvertBytesToMegabytes(d.AvailableFreeSpace));

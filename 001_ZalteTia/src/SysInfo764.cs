@@ -245,10 +245,9 @@ namespace ZalteTia
                 case EsetI.LI_ExpirationNotifyDays:
                     {
                         int days = 0;
-                        // This re-parses the dd/MM/yyyy string produced above with the current
-                        // culture, so the day count depends on the culture reading day before
-                        // month. Past dates give a negative number.
-                        days = DateTime.Parse(GetEsetLicenseInfo(EsetI.LI_ExpirationDate)).Subtract(DateTime.Today).Days;
+                        // This re-parses the dd/MM/yyyy string produced above with the same
+                        // format. Past dates give a negative number.
+                        days = DateTime.ParseExact(GetEsetLicenseInfo(EsetI.LI_ExpirationDate), "dd/MM/yyyy", null).Subtract(DateTime.Today).Days;
                         result = days.ToString();
                         break;
                     }
@@ -351,12 +350,11 @@ namespace ZalteTia
             RegistryKey systemRestoreKeys = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\SystemRestore");
             // XP and Server 2003 use DisableSR, where "0" means on. Other versions are judged by
             // RPSessionInterval equal to "1".
-            string osfullname = GetWindowsInfo(2).ToLower();
+            string osfullname = (GetWindowsInfo(2) ?? "").ToLower();
             if (osfullname.Contains("xp") || osfullname.Contains("server 2003"))
             {
-                // A missing key or value throws here instead of returning false; the IsNullOrEmpty
-                // check only covers an empty string.
-                string SysRestSet = systemRestoreKeys.GetValue("DisableSR").ToString();
+                // A missing key or value reads as "" and gives false.
+                string SysRestSet = Convert.ToString(systemRestoreKeys?.GetValue("DisableSR"));
                 if (string.IsNullOrEmpty(SysRestSet))
                     return false;
                 else
@@ -364,7 +362,7 @@ namespace ZalteTia
             }
             else
             {
-                string SysRestSet2 = systemRestoreKeys.GetValue("RPSessionInterval").ToString();
+                string SysRestSet2 = Convert.ToString(systemRestoreKeys?.GetValue("RPSessionInterval"));
                 if (string.IsNullOrEmpty(SysRestSet2))
                     return false;
                 else
@@ -469,18 +467,18 @@ namespace ZalteTia
 
         public double GetWindowsVer()
         {
-            return Convert.ToDouble(RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"));
+            return Convert.ToDouble(RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool Is64bitOS()
         {
             string pArch = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
-            // Returns true only when PROCESSOR_ARCHITECTURE is exactly "x86"; a missing variable
+            // Returns true unless PROCESSOR_ARCHITECTURE is exactly "x86"; a missing variable
             // gives false.
             if (string.IsNullOrEmpty(pArch))
                 return false;
             else
-                return pArch.Equals("x86");
+                return !pArch.Equals("x86");
         }
 
         public string GetProgFiles32bit()
@@ -626,10 +624,9 @@ namespace ZalteTia
                         // outer catch.
                         if (memLoc != null && !string.IsNullOrEmpty(memLoc[2]))
                         {
-                            // Integer division runs before the assignment to double, so capacity
-                            // is floored to whole GB: a 512 MB module (536870912 bytes) gives 0
-                            // and 8589934592 bytes gives 8.
-                            double Avail = Convert.ToInt64(oBj["Capacity"]) / 1024 / 1024 / 1024;
+                            // A 512 MB module (536870912 bytes) gives 0.5 GB and 8589934592
+                            // bytes gives 8.
+                            double Avail = Convert.ToInt64(oBj["Capacity"]) / 1024.0 / 1024 / 1024;
                             var mType = Convert.ToInt32(oBj["MemoryType"].ToString());
                             TotalMemGb += Avail;
                             TotalMemAvailAmountGb = TotalMemGb;
@@ -728,11 +725,11 @@ namespace ZalteTia
                                 ps.LBLTMP2.Show();
                             }
                         }
-                    }
 
-                    // An empty string means success, while the Hebrew text returned further down
-                    // signals that memory data was unavailable.
-                    return "";
+                        // An empty string means success, while the Hebrew text returned further down
+                        // signals that memory data was unavailable.
+                        return "";
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -202,9 +202,9 @@ namespace ZalteTia
                     break;
                 case EsetI.LI_ExpirationNotifyDays:
                     int intTmp = 0;
-                    // This parses the dd/MM/yyyy text produced above using the current culture. A
+                    // This parses the dd/MM/yyyy text produced above with that format. A
                     // negative result means the licence has already expired.
-                    intTmp = (DateTime.Parse(GetEsetLicenseInfo(EsetI.LI_ExpirationDate)).Subtract(DateTime.Today)).Days;
+                    intTmp = (DateTime.ParseExact(GetEsetLicenseInfo(EsetI.LI_ExpirationDate), "dd/MM/yyyy", null).Subtract(DateTime.Today)).Days;
                     strResVal = intTmp.ToString();
                     break;
                 case EsetI.LI_LicenseType:
@@ -306,13 +306,13 @@ namespace ZalteTia
         public bool isSysResIsOn()
         {
             RegistryKey sFrcKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\SystemRestore", false);
-            // GetWindowsInfo returns null on failure, so ToLower throws here. If the SystemRestore
-            // key is missing, sFrcKey is null and the GetValue calls below throw too.
-            string osVersion = GetWindowsInfo(2).ToLower();
+            // GetWindowsInfo returns null on failure, read as no name. If the SystemRestore
+            // key or value is missing, the value reads as "" and gives false.
+            string osVersion = (GetWindowsInfo(2) ?? "").ToLower();
             string retS;
             if (osVersion.Contains("xp") || osVersion.Contains("server 2003"))
             {
-                retS = Convert.ToString(sFrcKey.GetValue("DisableSR"));
+                retS = Convert.ToString(sFrcKey?.GetValue("DisableSR"));
                 if (string.IsNullOrEmpty(retS))
                 {
                     return false;
@@ -324,7 +324,7 @@ namespace ZalteTia
             }
             else
             {
-                retS = Convert.ToString(sFrcKey.GetValue("RPSessionInterval"));
+                retS = Convert.ToString(sFrcKey?.GetValue("RPSessionInterval"));
                 if (string.IsNullOrEmpty(retS))
                 {
                     return false;
@@ -435,19 +435,19 @@ namespace ZalteTia
 
         public double GetWindowsVer()
         {
-            // This throws when the value cannot be converted to a double, and it depends on the
-            // current culture's decimal separator.
+            // This throws when the value cannot be converted to a double; a dot is the decimal
+            // separator whatever the culture.
             return (Convert.ToDouble(RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion",
-                                             "CurrentVersion")));
+                                             "CurrentVersion"), System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public bool Is64bitOS()
         {
             string sOSVersion;
             sOSVersion = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
-            // This returns true only when PROCESSOR_ARCHITECTURE is "x86", so GetProgFiles32bit
+            // This returns true when PROCESSOR_ARCHITECTURE is set and is not "x86", so GetProgFiles32bit
             // depends on that exact result.
-            return ((!String.IsNullOrEmpty(sOSVersion)) && (sOSVersion.Equals("x86")));
+            return ((!String.IsNullOrEmpty(sOSVersion)) && (!sOSVersion.Equals("x86")));
         }
 
 
@@ -711,11 +711,11 @@ namespace ZalteTia
                             tmpLinerSet.LBLTMP1.Show();
                             tmpLinerSet.LBLTMP2.Show();
                         }
+                        // An empty string means the labels were built. The Hebrew text below is
+                        // returned when a run stopped early with success set to false, or when the
+                        // WMI setup or the parsing threw an exception.
+                        return ("");
                     }
-                    // An empty string means the labels were built, and so does a run that stopped
-                    // early with success set to false. The Hebrew text below is returned only when
-                    // the WMI setup or the parsing threw an exception.
-                    return ("");
                 }
                 catch (Exception ex)
                 {

@@ -211,14 +211,14 @@ namespace ZalteTia
                     // so the result is 01/01/1970.
                     DateTime ExpireTime = Microsoft.VisualBasic.DateAndTime.DateAdd("s", EsetExpireVal, "1970/01/01 00:00:00");
                     // The day/month order is fixed here, and LI_ExpirationNotifyDays parses this
-                    // text back with the current culture, so both must agree on the format.
+                    // text back with the same format, so both must agree on it.
                     RetVal = ExpireTime.ToString("dd/MM/yyyy");
                     break;
                 case EsetI.LI_ExpirationNotifyDays:
                     int esetExpDays = 0;
                     // Recurses once into LI_ExpirationDate. A negative result means the licence
                     // has already expired.
-                    esetExpDays = DateTime.Parse(GetEsetLicenseInfo(EsetI.LI_ExpirationDate)).Subtract(DateTime.Today).Days;
+                    esetExpDays = DateTime.ParseExact(GetEsetLicenseInfo(EsetI.LI_ExpirationDate), "dd/MM/yyyy", null).Subtract(DateTime.Today).Days;
                     RetVal = esetExpDays.ToString();
                     break;
                 // These selectors are declared but return "N/A".
@@ -354,13 +354,12 @@ namespace ZalteTia
         public bool isSysResIsOn()
         {
             RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\SystemRestore");
-            // GetWindowsInfo returns null on failure, and a missing key or value makes the
-            // GetValue(...).ToString() calls below throw. This method has no catch, so those
-            // exceptions reach the caller.
-            string srKey = GetWindowsInfo(2).ToLower();
+            // GetWindowsInfo returns null on failure, read as no name; a missing key or value
+            // reads as "" and gives false.
+            string srKey = (GetWindowsInfo(2) ?? "").ToLower();
             if (!srKey.Contains("xp") && !srKey.Contains("server 2003"))
             {
-                string srVal = key.GetValue("RPSessionInterval").ToString();
+                string srVal = Convert.ToString(key?.GetValue("RPSessionInterval"));
                 if (string.IsNullOrEmpty(srVal))
                 {
                     return false;
@@ -376,7 +375,7 @@ namespace ZalteTia
             }
             else
             {
-                string srVal = key.GetValue("DisableSR").ToString();
+                string srVal = Convert.ToString(key?.GetValue("DisableSR"));
                 if (string.IsNullOrEmpty(srVal))
                 {
                     return false;
@@ -515,10 +514,10 @@ namespace ZalteTia
         #region ------------------/ OS ENVORINMENT CALCS /-------
         public double GetWindowsVer()
         {
-            // Parses a value such as "6.1" with the current culture, so a comma decimal separator
-            // could misread it. A missing value makes Convert return 0.
+            // Parses a value such as "6.1" with a dot as the decimal separator, whatever the
+            // culture. A missing value makes Convert return 0.
             return Convert.ToDouble(RegValue(RegistryHive.LocalMachine,
-                @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"));
+                @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"), System.Globalization.CultureInfo.InvariantCulture);
         }
         public bool Is64bitOS()
         {
@@ -841,7 +840,6 @@ namespace ZalteTia
 
 
 
-                    return "";
                 }
                 catch (Exception ex)
                 {

@@ -301,9 +301,8 @@ namespace ZalteTia
                 case EsetI.LI_ExpirationNotifyDays:
                     int exp = 0;
                     var tmpe11 = GetEsetLicenseInfo(EsetI.LI_ExpirationDate);
-                    // The date text comes back as dd/MM/yyyy, and DateTime.Parse reads it with the
-                    // current culture.
-                    var tmpe12 = DateTime.Parse(tmpe11);
+                    // The date text comes back as dd/MM/yyyy, and is read back with that format.
+                    var tmpe12 = DateTime.ParseExact(tmpe11, "dd/MM/yyyy", null);
                     // The result is whole days until expiry and is negative once expired: an
                     // expiry two days ago gives -2.
                     exp = tmpe12.Subtract(DateTime.Today).Days;
@@ -583,12 +582,11 @@ namespace ZalteTia
                 result = true;
             }
 
-            // The key is opened writable, so missing write access to HKEY_USERS\.DEFAULT throws
-            // out of this method; nothing here catches it.
-            if (Microsoft.Win32.Registry.Users.OpenSubKey(".DEFAULT\\Software\\Sub_ID_com.bitdefender.cl", true) != null)
+            // The key is opened for reading only; a missing DATA value reads as "".
+            if (Microsoft.Win32.Registry.Users.OpenSubKey(".DEFAULT\\Software\\Sub_ID_com.bitdefender.cl", false) != null)
             {
-                Microsoft.Win32.RegistryKey keyd = Microsoft.Win32.Registry.Users.OpenSubKey(".DEFAULT\\Software\\Sub_ID_com.bitdefender.cl", true);
-                string dout = keyd.GetValue("DATA").ToString();
+                Microsoft.Win32.RegistryKey keyd = Microsoft.Win32.Registry.Users.OpenSubKey(".DEFAULT\\Software\\Sub_ID_com.bitdefender.cl", false);
+                string dout = Convert.ToString(keyd.GetValue("DATA"));
                 keyd.Flush();
                 keyd.Close();
                 string dayssince1 = "0";
@@ -754,7 +752,8 @@ namespace ZalteTia
         /// <summary>
         /// ReadToEnd must come before WaitForExit. If the process fills the redirected output pipe
         /// while we wait, it blocks on the write and WaitForExit never returns. The check always
-        /// targets C: with /f /r, whatever SystemDriveL holds.
+        /// targets C: with /f /r, whatever SystemDriveL holds; the echoed Y answers chkdsk's
+        /// question whether to check a drive in use at the next restart.
         /// </summary>
         public void chkdskCleanProcess()
         {
@@ -762,7 +761,7 @@ namespace ZalteTia
             {
                 Process p = new Process();
                 p.StartInfo.FileName = "cmd.exe";
-                p.StartInfo.Arguments = @"/c chkdsk C: /f /r";
+                p.StartInfo.Arguments = @"/c echo Y| chkdsk C: /f /r";
                 p.StartInfo.CreateNoWindow = true;
                 p.StartInfo.UseShellExecute = false;
                 p.StartInfo.RedirectStandardOutput = true;
@@ -783,11 +782,10 @@ namespace ZalteTia
             {
                 ProcessStartInfo startinfo = new ProcessStartInfo();
                 startinfo.FileName = "cmd.exe";
-                // The three commands are chained with &&, so each runs only if the one before it
-                // succeeded. If the spooler fails to stop, nothing is deleted and it is not
-                // restarted. If the delete fails, the spooler is left stopped. cmd expands
-                // %SystemRoot% before the delete runs.
-                startinfo.Arguments = @"/c net stop spooler && del /q /f /s ""%SystemRoot%\System32\spool\PRINTERS\*"" && net start spooler";
+                // The delete runs only if the spooler stopped; the spooler is started again
+                // whether or not the delete succeeded. cmd expands %SystemRoot% before the
+                // delete runs.
+                startinfo.Arguments = @"/c net stop spooler && del /q /f /s ""%SystemRoot%\System32\spool\PRINTERS\*"" & net start spooler";
                 startinfo.CreateNoWindow = true;
                 startinfo.UseShellExecute = false;
                 Process proc = new Process();
@@ -973,8 +971,8 @@ namespace ZalteTia
         }
 
         /// <summary>
-        /// This is true only while the wuauserv service is running. It is false when the service is
-        /// stopped, absent or the WMI query fails. Errors other than ManagementException propagate.
+        /// This is true unless the wuauserv service is disabled. It is false when the service is
+        /// disabled, absent or the WMI query fails. Errors other than ManagementException propagate.
         /// </summary>
         public bool GetAutoUpdates()
         {
@@ -986,7 +984,7 @@ namespace ZalteTia
                 foreach (ManagementObject service in searcher.Get())
                 {
                     if (service["Name"].ToString().Equals("wuauserv")) {
-                        return Convert.ToBoolean(service["Started"]);
+                        return !Convert.ToString(service["StartMode"]).Equals("Disabled");
                     }
                 }
             }
@@ -1008,17 +1006,17 @@ namespace ZalteTia
             catch (Exception)
             {
             }
-            return Convert.ToDouble(tmp);
+            return Convert.ToDouble(tmp, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
-        /// This is true only when PROCESSOR_ARCHITECTURE is exactly "x86", compared
+        /// This is true when PROCESSOR_ARCHITECTURE is set and is not exactly "x86", compared
         /// case-sensitively, which is the value a 32-bit process sees.
         /// </summary>
         public bool Is64bitOS()
         {
             string environmentVariable = System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
-            return !string.IsNullOrEmpty(environmentVariable) && environmentVariable.Equals("x86");
+            return !string.IsNullOrEmpty(environmentVariable) && !environmentVariable.Equals("x86");
         }
 
         /// <summary>
@@ -1232,10 +1230,9 @@ namespace ZalteTia
                         if (MemoryTags != null && string.IsNullOrEmpty(MemoryTags[2]) == false)
                         {
                             var MemCapacity = 0.0;   // Memory physical size    
-                            // Capacity is divided with whole-number integer division before being
-                            // stored as double. For example, 8589934592 bytes gives 8, and a 512
-                            // MiB module gives 0.
-                            MemCapacity = Convert.ToInt64(MEMInstance["Capacity"]) / 1024 / 1024 / 1024;
+                            // For example, 8589934592 bytes gives 8, and a 512 MiB module
+                            // gives 0.5.
+                            MemCapacity = Convert.ToInt64(MEMInstance["Capacity"]) / 1024.0 / 1024 / 1024;
                             var memType = Convert.ToInt32(MEMInstance["MemoryType"].ToString());   // Memory type (Manuf)    
                             tmpMemSizeTot += MemCapacity;
                             TotalMemAvailAmountGb = tmpMemSizeTot;
@@ -1349,7 +1346,7 @@ namespace ZalteTia
         /// <summary>
         /// This uses the same Tag and slot parsing as GetMemoryBanksAvailable, but returns a JSON
         /// array with one object per slot in index order. A filled slot gives Type from
-        /// CheckDDRTypeOf, Speed in MHz, presenceMessg with the capacity in whole GB, and
+        /// CheckDDRTypeOf, Speed in MHz, presenceMessg with the capacity in GB, and
         /// NoPresence false. An empty slot gives Type "slot N", an empty Speed and NoPresence true.
         /// The result is an empty string when no slot could be listed or on an exception.
         /// </summary>
@@ -1431,7 +1428,7 @@ namespace ZalteTia
                         if (MemoryTags != null && string.IsNullOrEmpty(MemoryTags[2]) == false)
                         {
                             var MemCapacity = 0.0;   // Memory physical size    
-                            MemCapacity = Convert.ToInt64(MEMInstance["Capacity"]) / 1024 / 1024 / 1024;
+                            MemCapacity = Convert.ToInt64(MEMInstance["Capacity"]) / 1024.0 / 1024 / 1024;
                             var memType = Convert.ToInt32(MEMInstance["MemoryType"].ToString());   // Memory type (Manuf)    
                             tmpMemSizeTot += MemCapacity;
 
@@ -1616,11 +1613,14 @@ namespace ZalteTia
                     string status = GetModelFromDrive(_disk.Name.Replace(@"\", ""));
 
                     string sdMeasure = "GB";
-                    // Sizes are read before the drive-type check. TotalSize throws for a drive
-                    // that is not ready, and the outer catch then ends the scan. Drives after it
-                    // are missing from the list, and the list built so far is returned.
+                    // Sizes are read before the drive-type check. A drive that is not ready, such
+                    // as an empty optical drive, has no sizes to read.
                     int sdtotSize; int sdavailableFSize;
-                            if (DiskInfoHelpers.DiskMeasure(_disk.TotalSize) == eDiskMeasureType.Megabyte)
+                            if (!_disk.IsReady)
+                            {
+                                sdtotSize = sdavailableFSize = 0;
+                            }
+                            else if (DiskInfoHelpers.DiskMeasure(_disk.TotalSize) == eDiskMeasureType.Megabyte)
                             {
                                 sdMeasure = "MB";
                                 // The int cast truncates, so 476.9 GB is reported as 476.

@@ -159,9 +159,9 @@ using System.Linq;
                     break;
                 case EsetI.LI_ExpirationNotifyDays:
                     int NotifyDays = 0;
-                    // This parses the dd/MM/yyyy text made above, so it relies on the current
-                    // culture reading the day first. Past expiry gives a negative count.
-                    NotifyDays = DateTime.Parse(GetEsetLicenseInfo(EsetI.LI_ExpirationDate)).Subtract
+                    // This parses the dd/MM/yyyy text made above with that format. Past expiry
+                    // gives a negative count.
+                    NotifyDays = DateTime.ParseExact(GetEsetLicenseInfo(EsetI.LI_ExpirationDate), "dd/MM/yyyy", null).Subtract
                         (DateTime.Today).Days;
                     PD = NotifyDays.ToString();
                     break;
@@ -255,19 +255,19 @@ using System.Linq;
             //"RPSessionInterval" = "1" --> exists "DisableSR" = "0"
             RegistryKey sysResLocalMachineSoft = Registry.LocalMachine.OpenSubKey
                 (@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\SystemRestore");
-            String windowsNameInfo = GetWindowsInfo(2).ToLower();
+            String windowsNameInfo = (GetWindowsInfo(2) ?? "").ToLower();
             //in XP
             if (windowsNameInfo.Contains("xp") | windowsNameInfo.Contains("server 2003"))
             {
-                Object _result = sysResLocalMachineSoft.GetValue("DisableSR");
-                if (String.IsNullOrEmpty(_result.ToString())) return false;
+                Object _result = sysResLocalMachineSoft?.GetValue("DisableSR");
+                if (String.IsNullOrEmpty(Convert.ToString(_result))) return false;
                 return _result.ToString().Equals("0");
             }
             else
             {
                 //not XP
-                Object _result = sysResLocalMachineSoft.GetValue("RPSessionInterval");
-                if (String.IsNullOrEmpty(_result.ToString())) return false;
+                Object _result = sysResLocalMachineSoft?.GetValue("RPSessionInterval");
+                if (String.IsNullOrEmpty(Convert.ToString(_result))) return false;
                 return _result.ToString().Equals("1");
             }
         }
@@ -384,7 +384,7 @@ using System.Linq;
         public double GetWindowsVer()
         {
             //windows 7 -->win7ver
-            return Convert.ToDouble(RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"));
+            return Convert.ToDouble(RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool Is64bitOS()
@@ -392,7 +392,7 @@ using System.Linq;
             //Get The Enviroment Data
             String envOsArc = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
             //is ewqual 'Runtime Sys DLL 32bit Execution Context'
-            return (String.IsNullOrEmpty(envOsArc) ? false : envOsArc.Equals("x86"));
+            return (String.IsNullOrEmpty(envOsArc) ? false : !envOsArc.Equals("x86"));
         }
 
         public string GetProgFiles32bit()
@@ -536,10 +536,9 @@ using System.Linq;
                             }
                             #endregion notice EOC
                             
-                            // Integer division by 2^30 truncates each module to whole gigabytes:
-                            // 4294967296 bytes gives 4, while a 512 MB module gives 0 and adds
-                            // nothing to the total.
-                            GbPerSlotTmp = (Convert.ToInt64(mo["Capacity"])) / 1073741824;
+                            // Division by 2^30 gives gigabytes: 4294967296 bytes gives 4, and a
+                            // 512 MB module 0.5.
+                            GbPerSlotTmp = (Convert.ToInt64(mo["Capacity"])) / 1073741824.0;
                             int DDRType = (Convert.ToInt32((mo["MemoryType"]).ToString()));
                             GbPerSlot = GbPerSlot + GbPerSlotTmp;
                             TotalMemAvailAmountGb = GbPerSlot;
@@ -659,12 +658,10 @@ using System.Linq;
                         }
                         
 
+                        // This returns an empty string on success. When a bad Tag stopped the bank
+                        // loop, no labels are drawn and the unavailable text is returned.
+                        return "";
                     }
-
-
-                    // This returns an empty string on success, and also when a bad Tag stopped the
-                    // bank loop. In that case no labels are drawn.
-                    return "";
                 }
                 catch (Exception exc)
                 {

@@ -271,19 +271,19 @@ namespace ZalteTia
         public bool isSysResIsOn()
         {
             RegistryKey r = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\SystemRestore");
-            string nVer = GetWindowsInfo(2).ToLower();
+            string nVer = (GetWindowsInfo(2) ?? "").ToLower();
             // Outside XP and Server 2003, restore is treated as on when RPSessionInterval is "1".
             // On those two systems it is treated as on when DisableSR is "0".
             if (!nVer.Contains("xp") && !nVer.Contains("server 2003"))
             {
-                string s = r.GetValue("RPSessionInterval").ToString();
+                string s = Convert.ToString(r?.GetValue("RPSessionInterval"));
                 if (string.IsNullOrEmpty(s))
                 {
                     return false;
                 }
                 return s.Equals(@"1");
             }
-            string sr = r.GetValue("DisableSR").ToString();
+            string sr = Convert.ToString(r?.GetValue("DisableSR"));
             if (string.IsNullOrEmpty(sr))
             {
                 return false;
@@ -397,9 +397,9 @@ namespace ZalteTia
         //Sys.System
         public double GetWindowsVer()
         {
-            // The text is parsed with the current culture's decimal separator. A null value gives
+            // The text is parsed with a dot as the decimal separator. A null value gives
             // 0.
-            return Convert.ToDouble(this.RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"));
+            return Convert.ToDouble(this.RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"), System.Globalization.CultureInfo.InvariantCulture);
         }
         //Sys.System
         public bool Is64bitOS()
@@ -409,7 +409,7 @@ namespace ZalteTia
             {
                 return false;
             }
-            return environmentVariable.Equals("x86");
+            return !environmentVariable.Equals("x86");
         }
         //Sys.System
         public string GetProgFiles32bit() // get true programFiles
@@ -597,10 +597,9 @@ namespace ZalteTia
                         string[] strArray = str11.Split(new char[] { ' ' });
                         if (strArray != null && !string.IsNullOrEmpty(strArray[2]))
                         {
-                            // Capacity is divided as an integer before it becomes a double, so the
-                            // result is whole gigabytes rounded down: 4294967296 bytes gives 4,
-                            // and a module under 1 GB gives 0.
-                            double res = Convert.ToInt64(mObj["Capacity"]) / 1024 / 1024 / 1024;
+                            // Capacity in gigabytes: 4294967296 bytes gives 4, and a 512 MB
+                            // module 0.5.
+                            double res = Convert.ToInt64(mObj["Capacity"]) / 1024.0 / 1024 / 1024;
                             int memDDRTypeNum = Convert.ToInt32(mObj["MemoryType"].ToString());
                             num4 = Convert.ToDouble(num4 + res);
                             TotalMemAvailAmountGb = num4;
@@ -715,11 +714,11 @@ namespace ZalteTia
                             lnset.LBLTMP1.Show();
                             lnset.LBLTMP2.Show();
                         }
+                        // An empty string means the query finished. A Tag problem above logs,
+                        // places no labels and returns the unavailable text below.
+                        // TotalMemAvailAmountGb stays -1 if no module was read.
+                        return "";
                     }
-                    // An empty string means the query finished. This includes a Tag problem above,
-                    // which logs, places no labels and still returns an empty string here.
-                    // TotalMemAvailAmountGb stays -1 if no module was read.
-                    return "";
                 }
                 catch (Exception e)
                 {

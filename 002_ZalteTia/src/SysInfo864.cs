@@ -206,9 +206,8 @@ namespace ZalteTia
                     double.TryParse(RegValue(Microsoft.Win32.RegistryHive.LocalMachine, @"SOFTWARE\ESET\ESET Security\CurrentVersion\LicenseInfo", "ExpirationDate"), out ticks);
                     //Date Expr : In Seconds.
                     DateTime dtExp = Microsoft.VisualBasic.DateAndTime.DateAdd("s", ticks, "1970/01/01 00:00:00");
-                    // LI_ExpirationNotifyDays parses this text back with DateTime.Parse under the
-                    // current culture, so this format and the culture's day/month order have to
-                    // agree.
+                    // LI_ExpirationNotifyDays parses this text back with the same format, so the two
+                    // have to agree.
                     resVal = dtExp.ToString("dd/MM/yyyy");
                     break;
                 case EsetI.LI_ExpirationNotifyDays:
@@ -216,7 +215,7 @@ namespace ZalteTia
                     // This calls the expiry-date case recursively and counts whole days from
                     // today. An expiry of 10/03 seen on 01/03 gives 9, and the count goes negative
                     // once the date has passed.
-                    DayNum = (DateTime.Parse(GetEsetLicenseInfo(EsetI.LI_ExpirationDate)).Subtract(DateTime.Today).Days);
+                    DayNum = (DateTime.ParseExact(GetEsetLicenseInfo(EsetI.LI_ExpirationDate), "dd/MM/yyyy", null).Subtract(DateTime.Today).Days);
                     resVal = DayNum.ToString();
                     break;
                 case EsetI.ProductName:
@@ -321,10 +320,10 @@ namespace ZalteTia
             // Depends on the OS name text from GetWindowsInfo(2). XP and Server 2003 keep
             // DisableSR, where "0" means restore is on. Later systems are judged by
             // RPSessionInterval equal to "1".
-            string reg = GetWindowsInfo(2).ToLower();
+            string reg = (GetWindowsInfo(2) ?? "").ToLower();
             if ((reg.Contains("xp") || reg.Contains("server 2003")))
             {
-                result = result_key.GetValue("DisableSR").ToString();
+                result = Convert.ToString(result_key?.GetValue("DisableSR"));
                 if (string.IsNullOrEmpty(result))
                 {
                     return false;
@@ -338,7 +337,7 @@ namespace ZalteTia
                 return false;
             }
 
-            result = result_key.GetValue("RPSessionInterval").ToString();
+            result = Convert.ToString(result_key?.GetValue("RPSessionInterval"));
             if (string.IsNullOrEmpty(result))
             {
                 return false;
@@ -464,7 +463,7 @@ namespace ZalteTia
 
         public double GetWindowsVer()
         {
-            return Convert.ToDouble(RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"));            
+            return Convert.ToDouble(RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion"), System.Globalization.CultureInfo.InvariantCulture);            
         }
 
         public bool Is64bitOS()
@@ -660,15 +659,14 @@ namespace ZalteTia
                         // throws, and the catch handles it.
                         if (pos.Split(' ') != null && !string.IsNullOrEmpty(pos.Split(' ')[2]))
                         {
-                            // The division is done on long integers before conversion to double,
-                            // so capacity is whole GiB only: 8,589,934,592 bytes gives 8, and a
-                            // 536,870,912-byte module gives 0.
-                            double _capacBytes = (Convert.ToInt64(memPlace["Capacity"]) / (1024 * 1024 * 1024));
+                            // Capacity in GiB: 8,589,934,592 bytes gives 8, and a
+                            // 536,870,912-byte module gives 0.5.
+                            double _capacBytes = (Convert.ToInt64(memPlace["Capacity"]) / (1024.0 * 1024 * 1024));
                             int memTypeID = Convert.ToInt32(memPlace["MemoryType"].ToString());
 
                             MemCurrPossibleFreeGb = MemCurrPossibleFreeGb + _capacBytes;
                             // TotalMemAvailAmountGb stays -1 when no module is read. Otherwise it
-                            // is the running sum of whole-GiB capacities.
+                            // is the running sum of the capacities in GiB.
                             TotalMemAvailAmountGb = MemCurrPossibleFreeGb;
 
                             #region Memory speed fix.
@@ -772,10 +770,10 @@ namespace ZalteTia
                             item.LBLTMP1.Show();
                             item.LBLTMP2.Show();
                         }                        
+                        // An empty string is returned whenever the layout block finishes without an
+                        // exception; an unreadable Tag places no labels and gives the unavailable text.
+                        return "";
                     }
-                    // An empty string is returned whenever the layout block finishes without an
-                    // exception, including when a Tag was unreadable and no labels were placed.
-                    return "";
                 }
                 catch (Exception ex)
                 {

@@ -199,10 +199,10 @@ namespace ZalteTia
                     break;
                 case EsetI.LI_ExpirationNotifyDays:
                     int iii = 0;
-                    // The recursive call returns dd/MM/yyyy text, which DateTime.Parse reads with
-                    // the current culture. Days counts whole days, so an expiry ten days from
+                    // The recursive call returns dd/MM/yyyy text, which is read back with that
+                    // format. Days counts whole days, so an expiry ten days from
                     // today gives "10" and a past date gives a negative number.
-                    iii = DateTime.Parse(GetEsetLicenseInfo(EsetI.LI_ExpirationDate)).Subtract(DateTime.Today).Days;
+                    iii = DateTime.ParseExact(GetEsetLicenseInfo(EsetI.LI_ExpirationDate), "dd/MM/yyyy", null).Subtract(DateTime.Today).Days;
                     Res = iii.ToString();
                     break;
             }
@@ -293,15 +293,15 @@ namespace ZalteTia
            RegistryKey MRstar = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\SystemRestore");
            // Names without "xp" or "server 2003" are read through RPSessionInterval, where "1"
            // means on. XP and Server 2003 use DisableSR, where "0" means on.
-           string winV = GetWindowsInfo(2).ToLower();
+           string winV = (GetWindowsInfo(2) ?? "").ToLower();
            if (!winV.Contains("xp") && !winV.Contains("server 2003"))
            {//Window 7
-               string tmp7 = MRstar.GetValue("RPSessionInterval").ToString();
+               string tmp7 = Convert.ToString(MRstar?.GetValue("RPSessionInterval"));
                if (string.IsNullOrEmpty(tmp7)) { return false; }
                if (tmp7.Equals("1")) { return true; } else { return false; }
            }
            // Window XP/Server2003
-           string txpMAM = MRstar.GetValue("DisableSR").ToString();
+           string txpMAM = Convert.ToString(MRstar?.GetValue("DisableSR"));
            if (string.IsNullOrEmpty(txpMAM)) { return false; }
            if (txpMAM.Equals("0")) { return true; } else { return false; }
         }
@@ -407,7 +407,7 @@ namespace ZalteTia
         public double GetWindowsVer()
         {
             // CurrentVersion text such as "6.1" is converted to the number 6.1.
-            return Convert.ToDouble(RegValue(RegistryHive.LocalMachine, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", "CurrentVersion"));
+            return Convert.ToDouble(RegValue(RegistryHive.LocalMachine, "SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", "CurrentVersion"), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool Is64bitOS()
@@ -701,8 +701,8 @@ namespace ZalteTia
                             labTmp.LBLTMP1.Show();
                             labTmp.LBLTMP2.Show();
                         }
+                        return "";
                     }
-                    return "";
                 }
                 catch (Exception ex) { QuaviNo_Ass1.W2Log("שגיאה בקבלת נתון חריצי זיכרון פנויים\r\n" + ex.Message,false); }
             }

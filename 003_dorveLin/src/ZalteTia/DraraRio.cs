@@ -550,11 +550,11 @@ namespace ZalteTia
             }
 
             // When the key exists its DaysLeft decides the result and overrides the process check
-            // above; a missing DATA value throws from this method since there is no catch.
-            if (Registry.Users.OpenSubKey(@".DEFAULT\Software\Sub_ID_com.bitdefender.cl", true) != null)
+            // above; a missing DATA value reads as "".
+            if (Registry.Users.OpenSubKey(@".DEFAULT\Software\Sub_ID_com.bitdefender.cl", false) != null)
             {
-                RegistryKey rkey = Registry.Users.OpenSubKey(@".DEFAULT\Software\Sub_ID_com.bitdefender.cl", true);
-                string value = rkey.GetValue("DATA").ToString();
+                RegistryKey rkey = Registry.Users.OpenSubKey(@".DEFAULT\Software\Sub_ID_com.bitdefender.cl", false);
+                string value = Convert.ToString(rkey.GetValue("DATA"));
                 rkey.Flush();
                 rkey.Close();
                 string DaysLeft = "0";
@@ -782,11 +782,12 @@ namespace ZalteTia
             {
                 var p = new Process
                 {
-                    StartInfo = { FileName = "cmd.exe", Arguments = "/c chkdsk C: /f /r", CreateNoWindow = true, UseShellExecute = false, RedirectStandardOutput = true }
+                    StartInfo = { FileName = "cmd.exe", Arguments = "/c echo Y| chkdsk C: /f /r", CreateNoWindow = true, UseShellExecute = false, RedirectStandardOutput = true }
                 };
                 p.Start();
                 // Standard output is read to the end before waiting, so a full output pipe cannot
-                // stall the child while this thread waits.
+                // stall the child while this thread waits. The echoed Y answers chkdsk's question
+                // whether to check a drive in use at the next restart.
                 p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
                 QuaviNo_Ass1.W2Log("chkdskCleanProcess", false);
@@ -826,38 +827,41 @@ namespace ZalteTia
                 p.WaitForExit();
 
 
-                if (setting_freq != null)
+                try
                 {
-
-                    // Unknown or "1" frequencies keep the default of two minutes; each later match
-                    // overwrites, so only one threshold applies.
-                    DateTime time = DateTime.Now.AddMinutes(-2);
-                    if (setting_freq.Equals("2")) time = DateTime.Now.AddHours(-2);
-                    if (setting_freq.Equals("3")) time = DateTime.Now.AddHours(-4);
-                    if (setting_freq.Equals("4")) time = DateTime.Now.AddDays(-1);
-                    if (setting_freq.Equals("5")) time = DateTime.Now.AddDays(-2);
-                    if (setting_freq.Equals("6")) time = DateTime.Now.AddDays(-7);
-                    if (setting_freq.Equals("7")) time = DateTime.Now.AddDays(-15);
-                    if (setting_freq.Equals("8")) time = DateTime.Now.AddMonths(-1);
-
-                    // On 64-bit Windows SystemX86 points to SysWOW64, so the spool folder searched
-                    // there differs from the one under System32.
-                    string Windows_System_path = System.Environment.Is64BitOperatingSystem ?
-                                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.SystemX86), @"spool\PRINTERS") :
-                                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), @"spool\PRINTERS");
-
-                    // Files are filtered by last access time, not creation time, so recently read
-                    // spool files are kept.
-                    foreach (var file in Directory.GetFiles(Windows_System_path))
+                    if (setting_freq != null)
                     {
-                        var fi = new FileInfo(file);
-                        if (fi.LastAccessTime < time)
-                            fi.Delete();
+
+                        // Unknown or "1" frequencies keep the default of two minutes; each later match
+                        // overwrites, so only one threshold applies.
+                        DateTime time = DateTime.Now.AddMinutes(-2);
+                        if (setting_freq.Equals("2")) time = DateTime.Now.AddHours(-2);
+                        if (setting_freq.Equals("3")) time = DateTime.Now.AddHours(-4);
+                        if (setting_freq.Equals("4")) time = DateTime.Now.AddDays(-1);
+                        if (setting_freq.Equals("5")) time = DateTime.Now.AddDays(-2);
+                        if (setting_freq.Equals("6")) time = DateTime.Now.AddDays(-7);
+                        if (setting_freq.Equals("7")) time = DateTime.Now.AddDays(-15);
+                        if (setting_freq.Equals("8")) time = DateTime.Now.AddMonths(-1);
+
+                        // The spool folder is under System32 on 32- and 64-bit Windows alike.
+                        string Windows_System_path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), @"spool\PRINTERS");
+
+                        // Files are filtered by last access time, not creation time, so recently read
+                        // spool files are kept.
+                        foreach (var file in Directory.GetFiles(Windows_System_path))
+                        {
+                            var fi = new FileInfo(file);
+                            if (fi.LastAccessTime < time)
+                                fi.Delete();
+                        }
                     }
                 }
+                catch (Exception ext)
+                {
+                    QuaviNo_Ass1.W2Log("Exception " + ext, false);
+                }
 
-                // The spooler is restarted only if nothing above threw; an exception skips
-                // straight to the log and leaves the service stopped.
+                // The spooler is restarted even when the cleanup above threw.
                 var ProcessStartInfo = new ProcessStartInfo();
                 ProcessStartInfo.FileName = "cmd.exe";
                 ProcessStartInfo.Arguments = @"/c net start spooler";
@@ -1139,11 +1143,11 @@ namespace ZalteTia
 
                 foreach (ManagementObject queryObj in searcher1.Get())
                 {
-                    // Returns whether the Windows Update service is running, which is not the same
-                    // as the automatic update setting; a row without Name throws a
-                    // NullReferenceException that the catch does not handle.
+                    // Returns whether the Windows Update service is set to start, that is, not
+                    // disabled; a row without Name throws a NullReferenceException that the catch
+                    // does not handle.
                     if (queryObj["Name"].ToString().Equals("wuauserv"))
-                        return Convert.ToBoolean(queryObj["Started"]);
+                        return !Convert.ToString(queryObj["StartMode"]).Equals("Disabled");
                 }
             }
             catch (ManagementException e)
@@ -1179,9 +1183,9 @@ namespace ZalteTia
         public  bool Is64bitOS()
         {
             string arch = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
-            // Returns true only when the architecture reported is x86, so GetProgFiles32bit picks
+            // Returns true when an architecture other than x86 is reported, so GetProgFiles32bit picks
             // ProgramFiles(x86) in exactly that case.
-            return !string.IsNullOrEmpty(arch) && arch.Equals("x86");
+            return !string.IsNullOrEmpty(arch) && !arch.Equals("x86");
         }
 
         public  string GetProgFiles32bit()
@@ -1364,10 +1368,9 @@ namespace ZalteTia
 
                             double val4 = 0;
 
-                            // Integer division truncates before the value reaches the double, so a
-                            // 512 MB module gives 0 and a 12 GB module gives 12; Math.Round later
-                            // has no fraction to keep.
-                            val4 = Convert.ToInt64(queryObj["Capacity"]) / 1024 / 1024 / 1024;
+                            // A 512 MB module gives 0.5 and a 12 GB module gives 12; Math.Round
+                            // later keeps two decimals.
+                            val4 = Convert.ToInt64(queryObj["Capacity"]) / 1024.0 / 1024 / 1024;
 
                             int val22;
                             #region
@@ -1548,9 +1551,14 @@ namespace ZalteTia
 
                     var Measure = "GB";
                     // The sizes are cast to int, so they hold whole MB or GB with any fraction
-                    // dropped.
+                    // dropped. A drive that is not ready, such as an empty optical drive, has no
+                    // sizes to read.
                     int TotalSize, AvailableSize;
-                    if ((eDiskMeasureType)DiskInfoHelpers.DiskMeasure(drv.TotalSize) == eDiskMeasureType.Megabyte)
+                    if (!drv.IsReady)
+                    {
+                        TotalSize = AvailableSize = 0;
+                    }
+                    else if ((eDiskMeasureType)DiskInfoHelpers.DiskMeasure(drv.TotalSize) == eDiskMeasureType.Megabyte)
                     {
                         Measure = "MB";
                         TotalSize = (int)ConvertionHelper.ConvertBytesToMegabytes(drv.TotalSize);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -47,6 +48,29 @@ namespace Quavotra.Tests
             Assert.True(QuaviNo_AssDB.ResultTestService);
             Assert.Equal(1, 0.GetDbVal("custId", "tblCustomers", "Name", "Stand-in Safe Computers"));
             Assert.Equal("client@helpdesk.example", "".GetDbVal("email", "tblCustomers", "custId", 1));
+        }
+
+        [Fact]
+        public void DataServiceStaysOpenAfterAnEmailLookup()
+        {
+            typeof(IxtevoSqlServiceGetData).GetMethod("GatEmailViaIntCustId", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(QuaviNo_AssDB.HSsGet, new object[] { 1 });
+            Assert.Equal(1, 0.GetDbVal("custId", "tblCustomers", "Name", "Stand-in Safe Computers"));
+        }
+
+        static string SavedMail(string from) => System.IO.Directory.GetFiles(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "stubs", "QuavotraServer", "data", "mail"))
+            .Select(f => new System.IO.StreamReader(f).ReadToEnd()).Single(m => m.Contains("From: " + from));
+
+        [Fact]
+        public void CriticalAndTechFormMailsReachBothAddressesWithTheFormTextEscaped()
+        {
+            mail.aReciver = null;
+            Assert.True(mail.SendCriticalFailureEmail(mail.CriticalFailureType.Generic, "desk-1", "test"));
+            string sender = NewSerial() + "@helpdesk.example";
+            Assert.Equal("הפרטים נקלטו תודה על פנייתך", AssSendEmail.SendEmailFromTechForm(1, sender, "<b>Dana</b>", "Acme", "1", "2", "m", "s"));
+            string saved = SavedMail(sender);
+            Assert.Contains("info@helpdesk.example", saved);
+            string body = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(saved.Substring(saved.IndexOf("\r\n\r\n")).Trim()));
+            Assert.Contains("<td>&lt;b&gt;Dana&lt;/b&gt;</td>", body);
         }
 
         [Fact]

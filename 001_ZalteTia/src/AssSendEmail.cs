@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 
 namespace ZalteTia
 {
@@ -17,24 +18,24 @@ namespace ZalteTia
                                mail.aReciver = "support@helpdesk.example";
                 mail.bSubject = "★תמיכה חן טל - אסיסטנט★ קריאת שירות urgent";
                 mail.cBody = "<div dir=\"rtl\">" + $"<br />{bodyStart}" + "<table border=\"1\">" + "<tr>" + 
-                    $"<td>פרטי הפונה: </td><td>{cName}</td></tr><tr><td>מחברה: </td><td>{cCompanyName}</td></tr><tr>" +
-                    $"<td>כתובת מייל: </td><td>{sender}</td>"+
+                    $"<td>פרטי הפונה: </td><td>{WebUtility.HtmlEncode(cName)}</td></tr><tr><td>מחברה: </td><td>{WebUtility.HtmlEncode(cCompanyName)}</td></tr><tr>" +
+                    $"<td>כתובת מייל: </td><td>{WebUtility.HtmlEncode(sender)}</td>"+
                     $"</tr>" +
                     $"<tr>"+
                         $"<td>טלפון: </td>"+
-                        $"<td>{cPhone}</td>"+
+                        $"<td>{WebUtility.HtmlEncode(cPhone)}</td>"+
                     $"</tr>" +
                     $"<tr>" +
                         $"<td>שם סקייפ: </td>" +
-                        $"<td>{cSkypeName}</td>" +
+                        $"<td>{WebUtility.HtmlEncode(cSkypeName)}</td>" +
                         $"</tr>" +
                     $"<tr>" +
                         $"<td>מהות התקלה: </td>"+
-                        $"<td>{cMessage}</td>" +
+                        $"<td>{WebUtility.HtmlEncode(cMessage)}</td>" +
                         $"</tr>"+
                         $"<tr>" +
                             $"<td>דחיפות: </td>" +
-                            $"<td>{cUrgency}</td>" +
+                            $"<td>{WebUtility.HtmlEncode(cUrgency)}</td>" +
                         $"</tr>" +
                         $"<tr>" +
                             $"<td>שייך לסניף: </td>" +

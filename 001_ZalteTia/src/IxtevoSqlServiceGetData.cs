@@ -57,7 +57,6 @@ namespace ZalteTia
 			{
 
 			}
-			channelFactory.Close();
 			return ret;
 		}
 		[ServiceContract]

@@ -40,8 +40,9 @@ namespace ZalteTia
 					}
 
 				}
-				catch (Exception)
+				catch (Exception e)
 				{
+					throw new Exception("No Can Do: " + e.Message);
 				}
 
 				return ret;
@@ -93,8 +94,9 @@ namespace ZalteTia
 					}
 
 				}
-				catch (Exception)
+				catch (Exception e)
 				{
+					throw new Exception("No Can Do: " + e.Message);
 				}
 
 				return ret;
@@ -189,9 +191,10 @@ namespace ZalteTia
 
 					bulkCopy.WriteToServer(TheLocalDtToPush);
 				}
-				catch (Exception)
+				catch (Exception e)
 				{
-
+					QuaviNo_Ass1.W2Log("ERROR : Bulk copy to " + TheOnlineSQLTableName + " failed, Exception thrown:\r\n" + e.Message);
+					throw new Exception("No Can Do: " + e.Message);
 				}
 			}
 

@@ -26,7 +26,7 @@ namespace ZalteTia
                 }
             }
 
-            using (StreamWriter writer = new StreamWriter(inputPath, false, Encoding.Default))
+            using (StreamWriter writer = new StreamWriter(inputPath, false, new UTF8Encoding(false)))
             {
                 foreach (var line in list)
                 {

@@ -55,6 +55,13 @@ namespace ZalteTia
                    : new FileStream(p, FileMode.Append, FileAccess.Write);
                 streamWriterError = new StreamWriter(fileStreamError);
             }
+            else
+            {
+                fileStreamErrorSpec = !File.Exists(pSpec)
+                   ? new FileStream(pSpec, FileMode.Create, FileAccess.Write)
+                   : new FileStream(pSpec, FileMode.Append, FileAccess.Write);
+                streamWriterErrorSpec = new StreamWriter(fileStreamErrorSpec);
+            }
         }
 
         public static string _Curdir = "";

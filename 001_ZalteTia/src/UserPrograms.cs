@@ -63,15 +63,15 @@ namespace ZalteTia
             SQLiteConnection sqlite_conn;
             // New=True and Compress=True are passed through in the connection string as written.
             sqlite_conn = new SQLiteConnection("Data Source=" + full_db_path + ";Version=3;New=True;Compress=True;");
-            // If opening fails, the error is swallowed and a closed connection is returned.
+            // If opening fails, the error is logged and a closed connection is returned.
             // Helpers that check State then throw ArgumentException instead.
             try
             {
                 sqlite_conn.Open();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                QuaviNo_Ass1.W2Log("Exception Error opening " + full_db_path + ": " + ex.Message);
             }
             return sqlite_conn;
         }
@@ -174,6 +174,7 @@ namespace ZalteTia
                     result = sql_ret["sysval"].ToString();
                 }
             }
+            sql_ret.Close();
             return result;
         }
 
@@ -190,7 +191,7 @@ namespace ZalteTia
                 
 
                 
-                // The reader from the lookup is still open when the write runs on the same
+                // The reader from the lookup is closed before the write runs on the same
                 // connection.
                 if (!sql_ret.HasRows)
                 {
@@ -199,6 +200,7 @@ namespace ZalteTia
                 {
                     createCommand.CommandText = "update temprature set sysval=@val where symbol=@col";
                 }
+                sql_ret.Close();
                 AddParam(createCommand, "@col", col);
                 AddParam(createCommand, "@val", val);
 
@@ -308,6 +310,7 @@ namespace ZalteTia
                         ",bluscreen=@bluscreen" +
                         ",SerialNumber=@SerialNumber ";
                 }
+                sql_ret.Close();
                 AddParam(createCommand, "@custID", registerOBJ.custID);
                 AddParam(createCommand, "@stationid", registerOBJ.stationid);
                 AddParam(createCommand, "@lang", registerOBJ.lang);
@@ -396,6 +399,7 @@ namespace ZalteTia
                         ",HDD=@HDD" +
                         ",SerialNumber=@SerialNumber ";
                 }
+                sql_ret.Close();
                 AddParam(createCommand, "@AssVer", registerOBJ.AssVer);
                 AddParam(createCommand, "@OS", registerOBJ.OS);
                 AddParam(createCommand, "@UpDatetime", registerOBJ.UpDatetime);
@@ -455,6 +459,7 @@ namespace ZalteTia
                 AddParam(createCommand, "@SerialNumber", registerOBJ.SerialNumber);
                 createCommand.ExecuteNonQuery();
             }
+            sql_ret.Close();
 
 
         }
@@ -547,10 +552,14 @@ namespace ZalteTia
             string sqlCheckTable = "SELECT name FROM sqlite_master WHERE type='table' AND name=@name;";
             if (openConnection.State == ConnectionState.Open)
             {
-                SQLiteCommand checkCommand = new SQLiteCommand(sqlCheckTable, openConnection);
-                AddParam(checkCommand, "@name", tableName);
-                SQLiteDataReader sql_ret = checkCommand.ExecuteReader();
-                return sql_ret.HasRows ? true : false;
+                using (SQLiteCommand checkCommand = new SQLiteCommand(sqlCheckTable, openConnection))
+                {
+                    AddParam(checkCommand, "@name", tableName);
+                    using (SQLiteDataReader sql_ret = checkCommand.ExecuteReader())
+                    {
+                        return sql_ret.HasRows ? true : false;
+                    }
+                }
             }
             else
             {

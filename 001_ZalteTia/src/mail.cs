@@ -25,7 +25,7 @@ namespace ZalteTia
         /// </returns>
         public static bool SendCriticalFailureEmail(CriticalFailureType Cet, string ClinetAndPCIdentification, string exeptionMessage)
         {
-            eReciver2 = " support@helpdesk.example; info@helpdesk.example";
+            eReciver2 = " support@helpdesk.example, info@helpdesk.example";
             bSubject = "תקלה קריטית באסיסטנט מסוג " + Cet.ToString();
             string failureTypeExplanation = "";
             switch (Cet)
@@ -74,7 +74,9 @@ namespace ZalteTia
             string To2 = eReciver2;
             string Subject = bSubject;
             string Body = cBody;
-            string Account = "mailer@helpdesk.example";string PassWord = "<SMTP_PASSWORD>";
+            // The mail account is a setting of the library: appSettings in ZalteTiaLib.dll.config.
+            var smtpSettings = System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(mail).Assembly.Location).AppSettings.Settings;
+            string Account = smtpSettings["SmtpAccount"]?.Value;string PassWord = smtpSettings["SmtpPassword"]?.Value;
             MailSent = Send(smtpServer, Port, Account, PassWord, From, To, Subject, Body, To2, AttFileName);
             return MailSent;
         }
@@ -84,7 +86,10 @@ namespace ZalteTia
             MailMessage mail = new MailMessage();
             SmtpClient SmtpServer = new SmtpClient(smtpServer);
             mail.From = new MailAddress(From);
-            mail.To.Add(To);
+            if (!string.IsNullOrEmpty(To))
+            {
+                mail.To.Add(To);
+            }
             if (!string.IsNullOrEmpty(To2))
             {
                 mail.To.Add(To2);

@@ -34,6 +34,9 @@ namespace NetFwTypeLib
     [TypeIdentifier]
     public interface INetFwProfile
     {
+        // The slot of Type (DispId 1), which comes first in the type library and is not used here.
+        void _VtblGap1_1();
+
         /// <summary>
         /// The setter exists, and setting this property would change the live firewall state for
         /// the current profile.

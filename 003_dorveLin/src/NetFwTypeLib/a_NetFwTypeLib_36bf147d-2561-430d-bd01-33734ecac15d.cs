@@ -37,6 +37,9 @@ namespace NetFwTypeLib
     [System.Runtime.InteropServices.ComImport, System.Runtime.InteropServices.Guid("174A0DDA-E9F9-449D-993B-21AB667CA456"), System.Runtime.InteropServices.TypeIdentifier]
     public interface INetFwProfile
     {
+        // The slot of Type (DispId 1), which comes first in the type library and is not used here.
+        void _VtblGap1_1();
+
         [System.Runtime.InteropServices.DispId(2)]
         bool FirewallEnabled {
             [System.Runtime.InteropServices.DispId(2), System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using ZalteTia;
@@ -93,6 +94,51 @@ namespace Quavotra.Tests
             Assert.Equal("", service.StartGui());
             File.WriteAllText(sr, "{}");
             Assert.Equal("ZalteTia.exe", service.StartGui());
+        }
+    }
+
+    public class ServiceFileTests
+    {
+        internal static void Call(Service1 service, string method, params object[] args) =>
+            typeof(Service1).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, args);
+
+        [Fact]
+        public void WritingShorterContentLeavesNoOldBytes()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "{\"currentversion\":\"10.0.0\"}");
+            Call(new Service1(), "writefile", file, "{}");
+            Assert.Equal("{}", File.ReadAllText(file));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void UpdateReplacesTheVersionFileOnlyWhenTheServerVersionDiffers()
+        {
+            string remote = new WebClient().DownloadString("https://downloads.example/Programs/version/currentversion.json");
+            string local = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "currentversion.json");
+            string same = "{ \"currentversion\": \"" + (string)JObject.Parse(remote)["currentversion"] + "\" }";
+            File.WriteAllText(local, same);
+            Call(new Service1(), "Update_Click", null, EventArgs.Empty);
+            Assert.Equal(same, File.ReadAllText(local));
+
+            File.WriteAllText(local, "{ \"currentversion\": \"0.0.1\" }");
+            Call(new Service1(), "Update_Click", null, EventArgs.Empty);
+            Assert.Equal(remote, File.ReadAllText(local));
+            File.Delete(local);
+        }
+
+        [Fact]
+        public void StartupWithInternetAndValidSettingsRunsTheStationSteps()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MainSettings.xml"), Path.Combine(dir, "MainSettings.xml"));
+            Service1 service = new Service1 { _HtAsSet = new HtAssProgramSettings { PathToProgDir = dir } };
+            Call(service, "StartProgram", "1", "station");
+            Assert.Equal(999, service.CurrentStationTblClientsRecordId);
+            Assert.NotNull(service.CurrentDateAsString);
+            Directory.Delete(dir, true);
         }
     }
 }

@@ -417,6 +417,10 @@ namespace dorveLin
 		}
 		private void DoTest_CPUTemp(string NumUpDown_TestCpuTempOverLimit)
 		{
+			// The results are reset before the sensor read, so a failed read leaves "0" and
+			// not-over-limit instead of the values from the last run.
+			TestResGlobals.TestResultCurrentCpuTemp = "0";
+			TestResGlobals.TestCpuIsOverLimit = false;
 			try
 			{
 				this.RefreshSensorData(NumUpDown_TestCpuTempOverLimit);
@@ -437,9 +441,6 @@ namespace dorveLin
 					this.TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_CpuTempIsOverLimit].Key.Replace("VAL", TestResGlobals.TestResultCurrentCpuTemp.ToString() + " מעלות");
 					string item = this.TestResGlobals.DictProblemDescNerrors[TestResGlobals.Str_CpuTempIsOverLimit].Value.ToString();
 				}
-				// Update Results
-				TestResGlobals.TestResultCurrentCpuTemp = "0";
-				TestResGlobals.TestCpuIsOverLimit = false;
 			}
 		}
 		private void HddSensorData(string hddtmplimit)
@@ -920,7 +921,7 @@ namespace dorveLin
 		public void checkRegistry(bool CheckedBox)
 		{
 			
-			string AssistantPath = AppDomain.CurrentDomain.BaseDirectory;
+			string AssistantPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZalteTia.exe");
 			if (CheckedBox)
 			{
 				// The version checks are independent ifs, so more than one can write the Run
@@ -928,7 +929,7 @@ namespace dorveLin
 				if (MPC.Info.OSFullName.ToUpper().Contains("XP"))
 				{
 					RegistryKey AutoRunKeyXp = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\microsoft\windows\currentversion\run", true);
-					// The autorun value is the base directory in quotes, not an executable path.
+					// The autorun value is the tray application's path in quotes.
 					AutoRunKeyXp.SetValue(@"Quavotra", '"' + AssistantPath + '"');
 					AutoRunKeyXp.Flush();
 					AutoRunKeyXp.Close();

@@ -39,7 +39,7 @@ namespace dorveLin
             {
                 if (this.validateServiceIsOn_FirstPoint_IfNotFirstInstalViaXmlClientID())
                 {
-                    bool flag = false;
+                    bool flag = true;
                    
                     this.CurStationInfo = new CurStationSystemAlternativeInfo(new XmlNode[2]
                     {
@@ -602,11 +602,14 @@ namespace dorveLin
                     ///Delete File
                     if (checkfile(currentversionpath))
                     {
+                        string localVersion;
                         using (StreamReader file1 = System.IO.File.OpenText(currentversionpath))
                         {
                             dynamic rdj = JsonConvert.DeserializeObject(file1.ReadToEnd());
-                            string localVersion = rdj.currentversion.Value;
+                            localVersion = rdj.currentversion.Value;
                         }
+                        if (localVersion == latestVersion)
+                            return;
                         File.Delete(currentversionpath);
                         makefile(currentversionpath, downloadedString);
                         ///Run Update

@@ -47,7 +47,7 @@ namespace dorveLin
             var headers = table.SelectNodes(".//th").Cast<XmlNode>().Select(th => th.InnerText.Trim()).ToList();
 
             // Extract rows
-            var rows = table.SelectNodes(".//tr[position()>1]").Cast<XmlNode>().ToList();
+            var rows = table.SelectNodes("(.//tr)[position()>1]").Cast<XmlNode>().ToList();
             var data = new List<TableItem>();
             foreach (var row in rows)
             {
@@ -306,9 +306,9 @@ namespace dorveLin
                 // Nothing is written when the file does not exist. makefile handles creation.
                 if (System.IO.File.Exists(filename))
                 {
-                    // FileMode.Open does not truncate. New bytes overwrite from the start, and any
-                    // old bytes past the new length stay in the file.
-                    using (var fs = System.IO.File.Open(filename, FileMode.Open))
+                    // FileMode.Truncate empties the file first, so no old bytes stay past the new
+                    // length.
+                    using (var fs = System.IO.File.Open(filename, FileMode.Truncate))
                     {
                         Byte[] info = new UTF8Encoding(true).GetBytes(json);
                         fs.Write(info, 0, info.Length);
@@ -360,7 +360,7 @@ namespace dorveLin
         }
         public void cSharpSystemRestore(Object sender, EventArgs e)
         {
-            string path = @"C:\Users\devuser\source\repos\ZalteTia\bin\Release\SystemPropertiesProtection.bat";
+            string path = "SystemPropertiesProtection.exe";
 
             var processInfo = new ProcessStartInfo();
 

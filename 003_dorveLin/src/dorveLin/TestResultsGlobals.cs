@@ -160,7 +160,6 @@ namespace dorveLin
                                 if (!dictEventIdToReportStr.ContainsKey(log.InstanceId.ToString()))
                                 {
                                     StrCritErrorDescription += trEventType + log.InstanceId + tdEventTypeDesc + log.Message + "</td></tr>";
-                                    StrCritErrorDescription += log.Message;
                                     StrCritErrorDescription = "תקלה קריטית מס'<table>" + StrCritErrorDescription;
                                     StrCritErrorDescription += "</table>";
                                     addExtra = true;

@@ -24,12 +24,27 @@ namespace Quavotra.Tests
         const string Restore = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion\SystemRestore";
         const string Eset = @"SOFTWARE\ESET\ESET Security\CurrentVersion\LicenseInfo";
         const string Version = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion";
+        const string Bitdefender = @".DEFAULT\Software\Sub_ID_com.bitdefender.cl";
 
         public void Dispose()
         {
             foreach (var key in new[] { Restore, Eset })
                 Registry.LocalMachine.DeleteSubKeyTree(key, false);
             Registry.LocalMachine.CreateSubKey(Version).DeleteValue("CurrentVersion", false);
+            Registry.Users.DeleteSubKeyTree(Bitdefender, false);
+        }
+
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void BitdefenderKeyWithoutDataMeansNoAntivirusAndDaysLeftMeanOne(int part)
+        {
+            var probe = Probe(part, "DraraRio");
+            Registry.Users.CreateSubKey(Bitdefender);
+            Assert.Equal(false, Call(probe, "checkAntivirusSoftwareInstalled1"));
+            Registry.Users.CreateSubKey(Bitdefender).SetValue("DATA", "{\"DaysLeft\":\"30\"}");
+            Assert.Equal(true, Call(probe, "checkAntivirusSoftwareInstalled1"));
         }
 
         [Theory]

@@ -1,6 +1,12 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
+using Microsoft.Win32;
 using Xunit;
 using ZalteTia;
 
@@ -30,6 +36,41 @@ namespace Quavotra.Tests
                 Assert.Equal("Heb", form._HtAsSet.selectedLangTabPage);
             }
         }
+
+        [Fact]
+        public void SystemAutoUpdateCheckboxesFollowTheirOwnSetting()
+        {
+            using (var form = new QuavotraMain())
+            {
+                var box = new CheckBox { Name = "cbx_Heb_test_SysAutoUpdates" };
+                var panel = new Panel();
+                panel.Controls.Add(box);
+                form.Controls.OfType<TabControl>().First().TabPages[0].Controls.Add(panel);
+                var doc = new XmlDocument();
+                doc.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MainSettings.xml"));
+                doc.GetElementsByTagName("AllowTestCritErrors")[0].InnerText = "1";
+                doc.GetElementsByTagName("AllowTestWindowsAutoUpdates")[0].InnerText = "0";
+                form._XmlNods = new HtAssXmlSettingNodes();
+                foreach (var field in typeof(HtAssXmlSettingNodes).GetFields().Where(f => f.FieldType == typeof(XmlNode)))
+                    field.SetValue(form._XmlNods, doc.GetElementsByTagName(field.Name)[0]);
+                box.Checked = true;
+                Call(form, "initialiseTestsCBX");
+                Assert.False(box.Checked);
+            }
+        }
+
+        [Fact]
+        public void DisablingAutostartWithoutAWow6432NodeRunKeyRemovesTheValue()
+        {
+            const string run = "SOFTWARE\\microsoft\\windows\\currentversion\\run";
+            using (var key = Registry.LocalMachine.CreateSubKey(run))
+                key.SetValue("Quavotra", "\"ZalteTia.exe\"");
+            Assert.Null(Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run"));
+            using (var form = new QuavotraMain())
+                form.checkRegistry(false);
+            using (var key = Registry.LocalMachine.OpenSubKey(run))
+                Assert.Null(key.GetValue("Quavotra"));
+        }
     }
 }
 
@@ -53,6 +94,60 @@ namespace Quavotra.Tests
             Assert.Single(reported);
             Assert.Equal("106", (string)reported[0]["problemcode"]);
             Assert.Equal("חום מעבד גבוה 95", (string)reported[0]["problemdesc"]);
+        }
+
+        [Fact]
+        public void ASingleCriticalErrorInTheWindowIsReturned()
+        {
+            string before = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName);
+            try
+            {
+                EventLog.CreateEventSource("QuavotraTests", "System");
+                using (var log = new EventLog("System") { Source = "QuavotraTests" })
+                    log.WriteEntry("STOP 0x0000007E", EventLogEntryType.Error, 41);
+                Assert.True(TestsFuctions.IsthereCriticalErrors(60, "T-tray-" + Guid.NewGuid().ToString("N"), out var errors));
+                Assert.Equal(new long[] { 41 }, errors.Keys);
+                Assert.Contains("STOP 0x0000007E", errors[41]);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", before);
+            }
+        }
+    }
+}
+
+namespace Quavotra.Tests
+{
+    // The updater file in the program folder is also what Welcome waits for (WelcomeUpdateTests);
+    // Welcome's run pumps the window's messages, which must not meet other tests' forms.
+    [CollectionDefinition("program folder", DisableParallelization = true)]
+    public class ProgramFolderCollection { }
+
+    [Collection("program folder")]
+    public class TrayAppUpdaterTests
+    {
+        [Fact]
+        public void UpdateStartsTheUpdaterInTheProgramFolder()
+        {
+            string updater = Path.Combine(Path.GetDirectoryName(typeof(QuavotraMain).Assembly.Location), "ezipcupdate.exe");
+            string marker = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            File.WriteAllText(updater, "#!/bin/sh\ntouch '" + marker + "'\n");
+            Process.Start("chmod", "+x \"" + updater + "\"").WaitForExit();
+            try
+            {
+                using (var form = new QuavotraMain())
+                    TrayAppTests.Call(form, "downloadZipAndUpdate");
+                for (int i = 0; i < 100 && !File.Exists(marker); i++)
+                    Thread.Sleep(100);
+                Assert.True(File.Exists(marker));
+            }
+            finally
+            {
+                File.Delete(updater);
+                File.Delete(marker);
+            }
         }
     }
 }

@@ -153,8 +153,8 @@ namespace ZalteTia
             BlackListedProblemCode = "";
 
             AppTestsBar = new System.Windows.Forms.ProgressBar();
-            testsList.Add("antiv");
             testsList.Add("nod32");
+            testsList.Add("antiv");
             testsList.Add("firewall");
             testsList.Add("criterrors");
             testsList.Add("sysrestore");
@@ -163,10 +163,9 @@ namespace ZalteTia
             testsList.Add("sysautoupdates");
             testsList.Add("availableoshdspace");
             // The list is run in reverse, so the order is availableoshdspace, sysautoupdates,
-            // hddtemp, cputemp, sysrestore, criterrors, firewall, nod32, antiv. DoTest_Nod32 reads
-            // TestAntiVResult, which only DoTest_AntiV sets, and antiv now runs after nod32. In a
-            // given run, nod32 therefore sees whatever antivirus result was stored before that
-            // run. Keep this in mind before reordering the Add calls or removing the Reverse.
+            // hddtemp, cputemp, sysrestore, criterrors, firewall, antiv, nod32. DoTest_Nod32 reads
+            // TestAntiVResult, which only DoTest_AntiV sets, so antiv must run before nod32. Keep
+            // this in mind before reordering the Add calls or removing the Reverse.
             testsList.Reverse();
 
             int showProgressValue, maxWait = 100;
@@ -845,7 +844,7 @@ namespace ZalteTia
 
             StringBuilder tmpSb = new StringBuilder();
 
-            ProbDesc.Replace("'", @"&quot;");
+            ProbDesc = ProbDesc.Replace("'", @"&quot;");
             QuaviNo_Ass1.W2Log("ProbDesc:\r\n" + ProbDesc, false);
             string stationNamez = this.CurrentStationLogMeInAccountName;
         }

@@ -67,9 +67,9 @@ namespace ZalteTia
                             num2 += 26;
                         }
                         array[num] = managementObject2["Status"].ToString();
+                        num++;
                     }
                 }
-                num++;
                 return text;
             }
             return text;
@@ -101,10 +101,10 @@ namespace ZalteTia
 
         /// <summary>
         /// True writes an "Quavotra" Run value holding the executable path in quotes, so a path with
-        /// spaces stays one command. False removes the value from the Wow6432Node Run key and the
-        /// native Run key. Both keys must exist, since OpenSubKey returns null for a missing key
-        /// and the next call would throw. Writing under HKLM needs administrator rights, and no
-        /// exception is caught here.
+        /// spaces stays one command. False removes the value from the Wow6432Node Run key, when
+        /// that key exists (32-bit systems have none), and the native Run key, which must exist,
+        /// since OpenSubKey returns null for a missing key and the next call would throw. Writing
+        /// under HKLM needs administrator rights, and no exception is caught here.
         /// </summary>
         public void checkRegistry(bool CheckedBox)
         {
@@ -172,8 +172,8 @@ namespace ZalteTia
             else
             {
                 RegistryKey registryKey8 = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run", true);
-                registryKey8.DeleteValue("Quavotra", false);
-                registryKey8.Close();
+                registryKey8?.DeleteValue("Quavotra", false);
+                registryKey8?.Close();
                 RegistryKey registryKey9 = Registry.LocalMachine.OpenSubKey("SOFTWARE\\microsoft\\windows\\currentversion\\run", true);
                 registryKey9.DeleteValue("Quavotra", false);
                 registryKey9.Close();
@@ -777,7 +777,7 @@ namespace ZalteTia
                 }
             }
             string AllowTestSysAutoUpdates =
-                _XmlNods.AllowTestCritErrors.InnerText;
+                _XmlNods.AllowTestWindowsAutoUpdates.InnerText;
             FormCtrls.AllAllowTestSysAutoUpdates_CBX = GetAllAppsChkBoxs("SysAutoUpdates", 3);
             foreach (CheckBox CurCBX in FormCtrls.AllAllowTestSysAutoUpdates_CBX)
             {

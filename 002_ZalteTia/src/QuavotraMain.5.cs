@@ -351,6 +351,7 @@ namespace ZalteTia
 
                         dynamic item_local  = Newtonsoft.Json.JsonConvert.DeserializeObject(json);
                         string local_version = item_local.currentversion.Value;
+                        if (local_version == (string)remote_version) return;
                     }
                     QuaviNo_Ass1.W2Log("working ", false);
                     File.Delete(local_file_json);
@@ -419,7 +420,7 @@ namespace ZalteTia
                 string fsource = apaths + "\\tmp";
                 QuaviNo_Ass1.W2Log("run ezipcupdate", false);
                 // Process.Start does not wait, so the updater runs alongside this process.
-                Process.Start(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\ezipcupdate.exe");
+                Process.Start(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\ezipcupdate.exe");
                 QuaviNo_Ass1.W2Log("done run ezipcupdate", false);
             }
             catch (Exception ex)

@@ -84,6 +84,7 @@ namespace ZalteTia
                         }
                     }
                 }
+                user_query.Close();
             }
             catch (Exception err)
             {
@@ -112,6 +113,7 @@ namespace ZalteTia
                         }
                     }
                 }
+                user_query.Close();
             }
             catch (Exception err)
             {
@@ -575,6 +577,7 @@ namespace ZalteTia
                             }
                         }
                     }
+                    user_query.Close();
                 }
                 catch (Exception err)
                 {

@@ -184,6 +184,7 @@ namespace ZalteTia
 
 				    }
 			    }
+			    SqlDta.Close();
 			}
 		}
 
@@ -491,6 +492,7 @@ namespace ZalteTia
 					}
 				}
 			}
+			SqlDta.Close();
 			
 			if (!QUAVOTRA.Visible)
 			{
@@ -586,6 +588,7 @@ namespace ZalteTia
 							}
 						}
 					}
+					SqlDta.Close();
 				}
 			}
 		}

@@ -180,7 +180,7 @@ namespace ZalteTia
 
                 if (tmpALret != null)
                 {
-                    if (tmpALret.Count > 1)
+                    if (tmpALret.Count > 0)
                     {
                         retALDictOut = new Dictionary<long, string>();
                         foreach (var keyValPair in tmpALret)

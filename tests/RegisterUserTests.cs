@@ -1,6 +1,10 @@
 using System;
 using System.Data.SQLite;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using ZalteTia;
@@ -31,6 +35,32 @@ namespace Quavotra.Tests
                     Assert.False(welcome.IfNewAssExeIsNotLockedOrInUse(path, 1));
                 Assert.True(welcome.IfNewAssExeIsNotLockedOrInUse(path, 1));
             }
+        }
+    }
+
+    [Collection("program folder")]
+    public class WelcomeUpdateTests
+    {
+        [Fact]
+        public void TheWindowKeepsAnsweringWhileTheUpdateWaitsForTheUpdater()
+        {
+            var longest = TimeSpan.Zero;
+            using (var welcome = new Welcome())
+            {
+                // Shown starts the update run; it ends by showing Register.
+                welcome.Show();
+                var run = Stopwatch.StartNew();
+                while (!Application.OpenForms.OfType<Register>().Any() && run.Elapsed < TimeSpan.FromSeconds(90))
+                {
+                    var pump = Stopwatch.StartNew();
+                    Application.DoEvents();
+                    longest = pump.Elapsed > longest ? pump.Elapsed : longest;
+                    Thread.Sleep(20);
+                }
+                foreach (var register in Application.OpenForms.OfType<Register>().ToList())
+                    register.Close();
+            }
+            Assert.True(longest < TimeSpan.FromSeconds(10), "the window did not answer for " + longest);
         }
     }
 

@@ -233,7 +233,7 @@ namespace ZalteTia
             {
                 if (InvokeRequired)
                 {
-                    Invoke(new MethodInvoker(() =>
+                    ((MethodInvoker)(() =>
                     {
                         int Icounter = 0;
                         for (int i = 0; i < 5; i++)
@@ -248,7 +248,7 @@ namespace ZalteTia
                                 File.Delete(path);
                             }
                         }
-                    }));
+                    }))();
                 }
                 label2.Invoke((Action)(() =>
                 {
@@ -289,7 +289,7 @@ namespace ZalteTia
                         if (serviceexists == null)
                         {
                             var prpath=Path.Combine(_Curdir, "DorveLin.exe");
-                            Process.Start(prpath, "-install");
+                            Process.Start(prpath, "-install").WaitForExit();
                         }
                         ServiceController sc = new ServiceController("DorveLin");
                         var status = sc.Status;

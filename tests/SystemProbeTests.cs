@@ -11,8 +11,13 @@ using ZalteTia;
 
 namespace Quavotra.Tests
 {
+    // Tests that set environment variables or the culture run alone: a setenv beside another
+    // thread's getenv (Mono's TLS reads its certificate store's path so) can fail that thread.
+    [CollectionDefinition("environment", DisableParallelization = true)]
+    public class EnvironmentCollection { }
+
     /// <summary>The system probes (DraraRio, SysInfo*) of the library, the tray app and the service.</summary>
-    [Collection("registry")]
+    [Collection("environment")]
     public class SystemProbeTests : IDisposable
     {
         static readonly Assembly[] Parts = { typeof(General).Assembly, typeof(QuavotraMain).Assembly, typeof(dorve::dorveLin.Service1).Assembly };

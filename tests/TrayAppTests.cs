@@ -95,7 +95,11 @@ namespace Quavotra.Tests
             Assert.Equal("106", (string)reported[0]["problemcode"]);
             Assert.Equal("חום מעבד גבוה 95", (string)reported[0]["problemdesc"]);
         }
+    }
 
+    [Collection("environment")]
+    public class TrayAppEventLogTests
+    {
         [Fact]
         public void ASingleCriticalErrorInTheWindowIsReturned()
         {

@@ -58,7 +58,7 @@ namespace Quavotra.Tests
         }
 
         static string SavedMail(string from) => System.IO.Directory.GetFiles(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "stubs", "QuavotraServer", "data", "mail"))
-            .Select(f => new System.IO.StreamReader(f).ReadToEnd()).Single(m => m.Contains("From: " + from));
+            .Select(System.IO.File.ReadAllText).Single(m => m.Contains("From: " + from));
 
         [Fact]
         public void CriticalAndTechFormMailsReachBothAddressesWithTheFormTextEscaped()

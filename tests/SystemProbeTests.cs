@@ -16,7 +16,7 @@ namespace Quavotra.Tests
     [CollectionDefinition("environment", DisableParallelization = true)]
     public class EnvironmentCollection { }
 
-    /// <summary>The system probes (DraraRio, SysInfo*) of the library, the tray app and the service.</summary>
+    /// <summary>The system probes (SysInfo, SysInfo764 and the other OS variants) of the library, the tray app and the service.</summary>
     [Collection("environment")]
     public class SystemProbeTests : IDisposable
     {
@@ -45,7 +45,7 @@ namespace Quavotra.Tests
         [InlineData(2)]
         public void BitdefenderKeyWithoutDataMeansNoAntivirusAndDaysLeftMeanOne(int part)
         {
-            var probe = Probe(part, "DraraRio");
+            var probe = Probe(part, "SysInfo");
             Registry.Users.CreateSubKey(Bitdefender);
             Assert.Equal(false, Call(probe, "checkAntivirusSoftwareInstalled1"));
             Registry.Users.CreateSubKey(Bitdefender).SetValue("DATA", "{\"DaysLeft\":\"30\"}");
@@ -53,13 +53,13 @@ namespace Quavotra.Tests
         }
 
         [Theory]
-        [InlineData(0, "DraraRio")]
+        [InlineData(0, "SysInfo")]
         [InlineData(0, "SysInfo764")]
         [InlineData(0, "SysInfo864")]
-        [InlineData(1, "DraraRio")]
+        [InlineData(1, "SysInfo")]
         [InlineData(1, "SysInfo764")]
         [InlineData(1, "SysInfo1064")]
-        [InlineData(2, "DraraRio")]
+        [InlineData(2, "SysInfo")]
         public void ProgramFilesOf32BitProgramsFollowTheOsArchitecture(int part, string name)
         {
             var probe = Probe(part, name);
@@ -80,11 +80,11 @@ namespace Quavotra.Tests
         }
 
         [Theory]
-        [InlineData(0, "DraraRio")]
+        [InlineData(0, "SysInfo")]
         [InlineData(0, "SysInfo764")]
         [InlineData(0, "SysInfo864")]
         [InlineData(0, "SysInfoXP")]
-        [InlineData(1, "DraraRio")]
+        [InlineData(1, "SysInfo")]
         [InlineData(1, "SysInfo864")]
         [InlineData(1, "SysInfo1064")]
         [InlineData(1, "SysInfoXP")]
@@ -132,7 +132,7 @@ namespace Quavotra.Tests
             var edge = Directory.CreateDirectory(Path.Combine(local, "Temp", "EdgeTempFiles"));
             var ie = Directory.CreateDirectory(Path.Combine(local, "Microsoft", "Windows", "Temporary Internet Files"));
             File.WriteAllText(Path.Combine(edge.FullName, "a.tmp"), "a");
-            dynamic probe = Probe(0, "DraraRio");
+            dynamic probe = Probe(0, "SysInfo");
             probe.emptyTemporaryfileedges();
             probe.emptytemporaryfileie();
             Assert.False(Directory.Exists(edge.FullName));

@@ -898,7 +898,7 @@ namespace ZalteTia
             int minimumPass = 10000;
             OdaysLeft = -10000;
             bool returnVal = false;
-            string VirusSoftwareLicenceLeft = Rsi.GetEsetLicenseInfo(DraraRio.EsetI.LI_ExpirationNotifyDays);
+            string VirusSoftwareLicenceLeft = Rsi.GetEsetLicenseInfo(SysInfo.EsetI.LI_ExpirationNotifyDays);
             // int.TryParse writes 0 to minimumPass when the text does not parse, so the 10000
             // default does not survive a failed parse. Unreadable licence text gives 0 days, a
             // false result, and OdaysLeft = 0. Only a literal "10000" skips the comparison.

@@ -61,7 +61,7 @@ namespace ZalteTia
 
                         int num3 = 0;
                         new Label();
-                        new List<DraraRio.LablMemBankLineSet>();
+                        new List<SysInfo.LablMemBankLineSet>();
                         if (num3 > 0)
                         {
                             num2 += 26;
@@ -233,7 +233,7 @@ namespace ZalteTia
         /// </summary>
         private void RunAtStartOfProgram(string custid, string sname)
         {
-            Rsi = new DraraRio();
+            Rsi = new SysInfo();
             try
             {
                 CheckHDDHealth(false);
@@ -440,7 +440,7 @@ namespace ZalteTia
             try
             {
                 #region gather all system info
-                Rsi = new DraraRio();
+                Rsi = new SysInfo();
                 Rsi.GetWindowsVer();
                 this.GetPC_HddInfo();
                 string Cpu = Rsi.GetCpuInfo();

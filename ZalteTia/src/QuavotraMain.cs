@@ -211,7 +211,7 @@ namespace ZalteTia
 
 		public HtAssXmlSettingNodes _XmlNods;
 
-		public DraraRio Rsi;
+		public SysInfo Rsi;
 
         private IxtevoSqlServiceGetData sqlSetViaService;
 
@@ -289,7 +289,7 @@ namespace ZalteTia
 		/// </summary>
 		private void timer1_Tick(object sender, EventArgs e)
 		{
-			DraraRio Rsi = new DraraRio();
+			SysInfo Rsi = new SysInfo();
 
 			var cpu = (int)CpuDetection.GetCpu();
 			pbcpu.Value = cpu;
@@ -417,7 +417,7 @@ namespace ZalteTia
 			this._HtAsSet = new HtAssProgramSettings();
 			this._HtAsSet.PathToProgDir = CurrDir();
 			this._HtAsSet.MainTabControlLang = tabControlLang;
-			this.Rsi = new DraraRio();
+			this.Rsi = new SysInfo();
 			QuaviNo_Ass1.W2Log("Form1_Load - 420");
 			// With no user_info table the station is not registered yet. The form shows the
 			// registration window and the tray menu and returns before Shown is wired, so the

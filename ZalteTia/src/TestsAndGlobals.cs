@@ -223,7 +223,7 @@ namespace ZalteTia
             // event is still returned.
             return retVal > 0;
         }
-        private static DraraRio Rsi = new DraraRio();
+        private static SysInfo Rsi = new SysInfo();
         private static SysInfoXP siXP = new SysInfoXP();
         private static SysInfo764 si7_64 = new SysInfo764();
         private static SysInfo864 si8_64 = new SysInfo864();

@@ -47,7 +47,7 @@ namespace ZalteTia
                 customer_name = customer_name.Text, custid = custid.Text, station_name = station_name.Text,
                 user_station = user_station.Text, user_login = user_login.Text, user_pass = user_pass.Text,
                 update_time = update_time.Text, update_date = DateTime.Now.ToString("MM/dd/yyyy"),
-                install_userid = Environment.UserName, myip = new DraraRio().GetLanIPAddress(),
+                install_userid = Environment.UserName, myip = new SysInfo().GetLanIPAddress(),
                 SerialNumber = QuaviNo_Ass1.getSerialNumber()
             };
             var sqlite_conn = localDB.CreateConnection();

@@ -16,7 +16,7 @@ public static class DataService
     static readonly Regex Field = new(@"^([A-Za-z_][A-Za-z0-9_]*\()?([A-Za-z_][A-Za-z0-9_]*|\*)\)?$");
     static readonly Regex Operation = new(@"^As(String|Int|Long|Bool)(ViaString|ViaInt|Lederman|(?<=Long)ViaLong)$");
 
-    // The tables and the columns that 001 and 002 read through GetDbVal and the client's constructor.
+    // The tables and the columns that the library and the tray app read through GetDbVal and the client's constructor.
     static readonly string[] Tables =
     {
         "CREATE TABLE IF NOT EXISTS tblCustomers(custId INTEGER PRIMARY KEY, Name TEXT, email TEXT, sivug TEXT)",

@@ -246,7 +246,7 @@ namespace dorveLin
                                     // Temp folder emptying runs on a new thread that is not
                                     // awaited. The loop carries on at once, and any exception on
                                     // that thread is not caught by the surrounding try.
-                                    new Thread(() => { new DraraRio().emptyTempFolder(); }).Start();
+                                    new Thread(() => { new SysInfo().emptyTempFolder(); }).Start();
                                 }
 
                             }

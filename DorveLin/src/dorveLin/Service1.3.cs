@@ -608,7 +608,7 @@ namespace dorveLin
 			int NODMinDays = 10000;
 			OdaysLeft = -10000;
 			bool AndLeft = false;
-			string timeLeft2Expire = this.Rsi.GetEsetLicenseInfo(DraraRio.EsetI.LI_ExpirationNotifyDays);
+			string timeLeft2Expire = this.Rsi.GetEsetLicenseInfo(SysInfo.EsetI.LI_ExpirationNotifyDays);
 			int.TryParse(timeLeft2Expire, out NODMinDays);
 			if (NODMinDays != 10000)
 			{
@@ -866,7 +866,7 @@ namespace dorveLin
                     if (status != "")
                     {
                         var model = (diskDrive as ManagementObject)["Model"].ToString();
-                        List<DraraRio.LablMemBankLineSet> caprPart = new List<DraraRio.LablMemBankLineSet>();
+                        List<SysInfo.LablMemBankLineSet> caprPart = new List<SysInfo.LablMemBankLineSet>();
                         if (caprPart.Count > 0)
                         {
                             linecount += 26;

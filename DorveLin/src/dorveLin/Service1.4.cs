@@ -34,7 +34,7 @@ namespace dorveLin
     { 
         private void RunAtStartOfProgram(string custid, string sname)
         {
-            Rsi = new ZalteTia.DraraRio();
+            Rsi = new ZalteTia.SysInfo();
             if (this.LogCurPcInternetConfailure())
             {
                 if (this.validateServiceIsOn_FirstPoint_IfNotFirstInstalViaXmlClientID())
@@ -167,7 +167,7 @@ namespace dorveLin
         {
             try
             {
-                this.Rsi = new ZalteTia.DraraRio();
+                this.Rsi = new ZalteTia.SysInfo();
                 string windowsVer = this.Rsi.GetWindowsVer().ToString();
                 this.GetPC_HddInfo();
                 string cpuinfo = this.Rsi.GetCpuInfo();

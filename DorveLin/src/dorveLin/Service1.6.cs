@@ -11,7 +11,7 @@ namespace dorveLin
 
     using static dorveLin.TestsFuctions;
 
-    using static ZalteTia.DraraRio;
+    using static ZalteTia.SysInfo;
 
     using System.Drawing.Printing;
 

@@ -43,7 +43,7 @@ namespace dorveLin
         public Process thisAppProcess;
         public HtAssProgramSettings _HtAsSet;
         public HtAssXmlSettingNodes _XmlNods;
-        public DraraRio Rsi;
+        public SysInfo Rsi;
         [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
         static extern int SHEmptyRecycleBin(IntPtr hwnd, string pszRootPath, int dwFlags);
         string directoryPath = @"C:\\Program Files (x86)\\Quavotra";
@@ -479,7 +479,7 @@ namespace dorveLin
 
             _HtAsSet = new HtAssProgramSettings();
             _HtAsSet.PathToProgDir = ZalteTia.QuaviNo_init.CurrDir();
-            Rsi = new DraraRio();
+            Rsi = new SysInfo();
             QuaviNo_Ass1.W2Log("Form1_Load - 420", false);
             if (!ZalteTia.localDB.tableAlreadyExists(sqlite_conn, "user_info"))
             {

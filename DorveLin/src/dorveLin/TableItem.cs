@@ -4,7 +4,7 @@ using System.Management;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using static ZalteTia.DraraRio;
+using static ZalteTia.SysInfo;
 
 using ZalteTia;
 using Newtonsoft.Json;

@@ -87,7 +87,7 @@ namespace dorveLin
     /// </summary>
     public static class TestsFuctions
     {
-        private static DraraRio Rsi = new DraraRio();
+        private static SysInfo Rsi = new SysInfo();
         private static SysInfoXP siXP = new SysInfoXP();
         private static SysInfo764 si7_64 = new SysInfo764();
         private static SysInfo864 si8_64 = new SysInfo864();

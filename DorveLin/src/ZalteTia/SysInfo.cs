@@ -19,7 +19,7 @@ using System.Windows.Forms;
 
 namespace ZalteTia
 {
-    public class DraraRio
+    public class SysInfo
     {
         // EISet
         public enum EsetI

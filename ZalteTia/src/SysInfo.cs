@@ -25,7 +25,7 @@ namespace ZalteTia
     /// cleanup commands. Most methods catch their own exceptions and return a fallback (null, "",
     /// "N/A", 0 or false) instead of throwing.
     /// </summary>
-    public class DraraRio
+    public class SysInfo
     {
         public string WinOsDir = Environment.SystemDirectory;
         /// <summary>

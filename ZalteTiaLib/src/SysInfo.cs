@@ -24,7 +24,7 @@ namespace ZalteTia {
     /// cleanup tasks. Most members catch their own exceptions and return a default value ("", null,
     /// false, 0 or "N/A") instead of throwing.
     /// </summary>
-    public class DraraRio {
+    public class SysInfo {
         [DllImport("Shell32.dll", CharSet = CharSet.Unicode)]
         private static extern uint SHEmptyRecycleBin(IntPtr hwnd, string pszRootPath, RecycleFlags dwFlags);
 

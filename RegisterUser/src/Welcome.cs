@@ -163,12 +163,12 @@ namespace ZalteTia
                 {
                     Invoke(new MethodInvoker(() =>
                     {
-                        var kaspersky = new ServiceController("DorveLin");
-                        if (kaspersky.Status.Equals(ServiceControllerStatus.Running))
+                        var dorveLinService = new ServiceController("DorveLin");
+                        if (dorveLinService.Status.Equals(ServiceControllerStatus.Running))
                         {
-                            kaspersky.Stop();
+                            dorveLinService.Stop();
                         }
-                        kaspersky.Refresh();
+                        dorveLinService.Refresh();
 
                         if (Process.GetProcesses().Where(p => p.ProcessName.ToLower().StartsWith("dorvelin")).Any())
                         {
@@ -242,9 +242,9 @@ namespace ZalteTia
                             Icounter++;
                             if (IfNewAssExeIsNotLockedOrInUse(pathToDowloadeUpdatedExeFile, Icounter))
                             {
-                                DirectoryInfo dirInfo = new DirectoryInfo(tmppath);
-                                DirectoryInfo dirInfo2 = new DirectoryInfo(_Curdir);
-                                CopyAll(dirInfo, dirInfo2);
+                                DirectoryInfo tmpDirInfo = new DirectoryInfo(tmppath);
+                                DirectoryInfo curDirInfo = new DirectoryInfo(_Curdir);
+                                CopyAll(tmpDirInfo, curDirInfo);
                                 File.Delete(path);
                             }
                         }
@@ -288,8 +288,8 @@ namespace ZalteTia
                         var serviceexists = scServices.FirstOrDefault(s => s.ServiceName == "DorveLin");
                         if (serviceexists == null)
                         {
-                            var prpath=Path.Combine(_Curdir, "DorveLin.exe");
-                            Process.Start(prpath, "-install").WaitForExit();
+                            var dorveLinExePath=Path.Combine(_Curdir, "DorveLin.exe");
+                            Process.Start(dorveLinExePath, "-install").WaitForExit();
                         }
                         ServiceController sc = new ServiceController("DorveLin");
                         var status = sc.Status;
@@ -367,15 +367,15 @@ namespace ZalteTia
         {
             FileInfo MyFile = new FileInfo(FileFullPath);
             FileStream stream = null;
-            bool b = false;
+            bool isFree = false;
             try
             {
                 stream = MyFile.Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None);
-                b = true;
+                isFree = true;
             }
             catch (IOException)
             {
-                b = false;
+                isFree = false;
             }
             finally
             {
@@ -383,27 +383,27 @@ namespace ZalteTia
                     stream.Close();
             }
 
-            return b;
+            return isFree;
         }
 
         public static string CurrDir()
         {
             var output = "";
-            var arr = (AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "/").Split('\\', '/');
+            var pathParts = (AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "/").Split('\\', '/');
 
-            for (int i = arr.Length, j = 0; j < i - 1; j++)
+            for (int i = pathParts.Length, j = 0; j < i - 1; j++)
             {
                 if (j == 0)
                 {
-                    output = arr[j] + @"\";
+                    output = pathParts[j] + @"\";
                 }
-                else if (j < arr.Length - 2)
+                else if (j < pathParts.Length - 2)
                 {
-                    output = output + arr[j] + @"\";
+                    output = output + pathParts[j] + @"\";
                 }
                 else
                 {
-                    output = output + arr[j];
+                    output = output + pathParts[j];
                 }
             }
             return output;
@@ -444,8 +444,8 @@ namespace ZalteTia
             {
                 using (FileStream fs = File.Create(filename))
                 {
-                    Byte[] title = new UTF8Encoding(true).GetBytes(json);
-                    fs.Write(title, 0, title.Length);
+                    Byte[] content = new UTF8Encoding(true).GetBytes(json);
+                    fs.Write(content, 0, content.Length);
                 }
             }
         }

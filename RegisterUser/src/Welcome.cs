@@ -57,10 +57,10 @@ namespace ZalteTia
 
         private void Welcome_Load(object sender, EventArgs e)
         {
-            Shown += Form1_Shown;
+            Shown += Welcome_Shown;
         }
 
-        private void Form1_Shown(object sender, EventArgs e)
+        private void Welcome_Shown(object sender, EventArgs e)
         {
             var thread = new System.Threading.Thread(this.CopyWithProgress);
             thread.Start();

@@ -28,7 +28,7 @@ namespace ZalteTia
         /// </summary>
         public static bool checkCondition(dynamic status,long Hours)
         {
-            bool tmpret = false;
+            bool isDue = false;
             // A problem is due for an alert when status is "0" or "1" (always), or when more than
             // the status's hour threshold has passed: "2" over 1h, "3" over 4h, "4" over 24h, "5"
             // over 48h, "6" over 168h, "7" over 720h, "8" over 1440h. The comparisons are strict,
@@ -36,9 +36,9 @@ namespace ZalteTia
             // including null, yields false.
             if (status == "0" || status == "1" || (status == "2" && Hours > 1) || (status == "3" && Hours > 4) || (status == "4" && Hours > 24) || (status == "5" && Hours > 48) || (status == "6" && Hours > 168) || (status == "7" && Hours > 720) || (status == "8" && Hours > 1440))
             {
-                tmpret = true;
+                isDue = true;
             }
-            return tmpret;
+            return isDue;
         }
 
         public static string getmainversion()
@@ -89,12 +89,12 @@ namespace ZalteTia
 
         public static bool checkfile(string filename)
         {
-            bool tmp = false;
+            bool exists = false;
             if (File.Exists(filename))
             {
-                tmp = true;
+                exists = true;
             }
-            return tmp;
+            return exists;
         }
         /// <summary>
         /// Writes json only when the file does not already exist; an existing file is left
@@ -182,8 +182,8 @@ namespace ZalteTia
             Dictionary<string, string> ret = new Dictionary<string, string>();
             try
             {
-                var filePaths1 = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Startup));
-                foreach (var file in filePaths1)
+                var filePaths = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Startup));
+                foreach (var file in filePaths)
                 {
                         ret.Add(file, file);
                 }
@@ -202,8 +202,8 @@ namespace ZalteTia
             {
                 // All-users Startup folder, as opposed to the per-user one in
                 // getCurrentStartUpFolder.
-                var filePaths1 = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup));
-                foreach (var file in filePaths1)
+                var filePaths = Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup));
+                foreach (var file in filePaths)
                 {
                     ret.Add(file, file);
                 }
@@ -271,16 +271,16 @@ namespace ZalteTia
                                 // UDP rows have no State column, so the PID is the fifth token for
                                 // UDP and the sixth for TCP. A PID that no longer exists maps to
                                 // "-" in LookupProcess.
-                                string PID = tokens[1] == "UDP" ? LookupProcess(Convert.ToInt32(tokens[4])) : LookupProcess(Convert.ToInt32(tokens[5]));
+                                string processName = tokens[1] == "UDP" ? LookupProcess(Convert.ToInt32(tokens[4])) : LookupProcess(Convert.ToInt32(tokens[5]));
                                 string pid = tokens[1] == "UDP" ? tokens[4] : tokens[5];
-                                var d = new Ports();
-                                d.ip_address = ip;
-                                d.port_number = port;
-                                d.process_name = PID;
-                                d.P_ID = pid;
+                                var portEntry = new Ports();
+                                portEntry.ip_address = ip;
+                                portEntry.port_number = port;
+                                portEntry.process_name = processName;
+                                portEntry.P_ID = pid;
                                 // Keys are a running index, so rows are kept in netstat order and
                                 // duplicate address/port pairs never collide.
-                                ret.Add(count.ToString(), d);
+                                ret.Add(count.ToString(), portEntry);
                                 count += 1;
                             }
                         }
@@ -397,11 +397,11 @@ namespace ZalteTia
             List<dynamic> ret = new List<dynamic>();
             // No try/catch here: a WMI failure propagates to the caller. The raw ManagementObject
             // instances are returned, not copies of their properties.
-            ManagementObjectSearcher s = new ManagementObjectSearcher("SELECT * FROM Win32_Printer");
-            var partitions = s.Get();             
-            foreach (ManagementObject partition in partitions)
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_Printer");
+            var printers = searcher.Get();             
+            foreach (ManagementObject printer in printers)
             {
-                ret.Add(partition);                 
+                ret.Add(printer);                 
             }
             return ret;
         }
@@ -410,20 +410,20 @@ namespace ZalteTia
         {
             try
             {
-                bool tmpanystatus = false;
+                bool anydeskRunning = false;
                 // The remote-desktop tool counts as running if either process name is present; the
                 // MSI-installed variant runs under a different process name.
                 if (Process.GetProcessesByName("anydesk").Length == 0)
                 {
-                    tmpanystatus = false;
+                    anydeskRunning = false;
                     if (Process.GetProcessesByName("AnyDeskMSI").Length != 0)
                     {
-                        tmpanystatus = true;
+                        anydeskRunning = true;
                     }
                 }
                 else
                 {
-                    tmpanystatus = true;
+                    anydeskRunning = true;
                 }
                 TimeSpan idleTime = InputTimer.GetInputIdleTime();
                  // Idle minutes are sent as a double formatted with the current culture, so the
@@ -431,7 +431,7 @@ namespace ZalteTia
                  double minutesIdle = idleTime.TotalMinutes;
                 // Query values are concatenated without URL encoding; ids containing & or spaces
                 // would change the query.
-                var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp?action=updateAnydeskStatus&anydeskid=" + anydeskid + "&custid=" + custid + "&anydeskstatus=" + tmpanystatus.ToString() + "&ezipcversion=" + ezipcversion + "&minutesIdle=" + minutesIdle.ToString() + "&SerialNumber=" + SerialNumber;
+                var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp?action=updateAnydeskStatus&anydeskid=" + anydeskid + "&custid=" + custid + "&anydeskstatus=" + anydeskRunning.ToString() + "&ezipcversion=" + ezipcversion + "&minutesIdle=" + minutesIdle.ToString() + "&SerialNumber=" + SerialNumber;
                 WebClient wsClient = new WebClient();
                  var result = wsClient.DownloadString(apiAddress);
             }catch(Exception ex)
@@ -444,14 +444,14 @@ namespace ZalteTia
         {
             try
             {
-                bool tmpanystatus = false;
+                bool bitdefenderRunning = false;
                 if (Process.GetProcessesByName("bdservicehost").Length == 0)
                 {
-                    tmpanystatus = false;
+                    bitdefenderRunning = false;
                 }
                 else
                 {
-                    tmpanystatus = true;
+                    bitdefenderRunning = true;
                 }
                 var tmpdaysleft = "0";
                 // With empty data the days-left value stays "0" and the empty string is still
@@ -459,10 +459,10 @@ namespace ZalteTia
                 // the exception is logged and nothing is sent.
                 if (bitdefenderdata != "")
                 {
-                    dynamic stuff = JsonConvert.DeserializeObject(bitdefenderdata);
-                    tmpdaysleft = stuff["DaysLeft"];
+                    dynamic bitdefenderInfo = JsonConvert.DeserializeObject(bitdefenderdata);
+                    tmpdaysleft = bitdefenderInfo["DaysLeft"];
                 }
-                var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp?action=updateBitdefender&SerialNumber=" + SerialNumber + "&custid=" + custid + "&bitdefenderstatus=" + tmpanystatus.ToString() + "&bitdefenderdaysleft=" + tmpdaysleft;
+                var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp?action=updateBitdefender&SerialNumber=" + SerialNumber + "&custid=" + custid + "&bitdefenderstatus=" + bitdefenderRunning.ToString() + "&bitdefenderdaysleft=" + tmpdaysleft;
                 using (WebClient wsClient = new WebClient())
                 {
                     var result = wsClient.UploadString(new Uri(apiAddress), "POST", bitdefenderdata);
@@ -626,8 +626,8 @@ namespace ZalteTia
                 var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp";
                 var wb = new WebClient();
                 var method = "POST";
-                var win = Encoding.GetEncoding(1255);
-                var deos = Encoding.GetEncoding(862);
+                var windowsHebrew = Encoding.GetEncoding(1255);
+                var dosHebrew = Encoding.GetEncoding(862);
                 var data = new NameValueCollection();
                 data.Add("action", "updateezipccomponents");
                 data.Add("stationid", printer.stationid);
@@ -661,8 +661,8 @@ namespace ZalteTia
                 var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp";
                 var wb = new WebClient();
                 var method = "POST";
-                var win = Encoding.GetEncoding(1255);
-                var deos = Encoding.GetEncoding(862);
+                var windowsHebrew = Encoding.GetEncoding(1255);
+                var dosHebrew = Encoding.GetEncoding(862);
                 var data = new NameValueCollection();
                 data.Add("action", "updatechecklistsettings");
                 data.Add("serialnumber", SerialNumber);
@@ -683,8 +683,8 @@ namespace ZalteTia
                 var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp";
                 var wb = new WebClient();
                 var method = "POST";
-                var win = Encoding.GetEncoding(1255);
-                var deos = Encoding.GetEncoding(862);
+                var windowsHebrew = Encoding.GetEncoding(1255);
+                var dosHebrew = Encoding.GetEncoding(862);
                 var data = new NameValueCollection();
                 data.Add("action", "updateezipcports");
                 data.Add("stationid", ports.stationid);
@@ -710,8 +710,8 @@ namespace ZalteTia
                 var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp";
                 var wb = new WebClient();
                 var method = "POST";
-                var win = Encoding.GetEncoding(1255);
-                var deos = Encoding.GetEncoding(862);
+                var windowsHebrew = Encoding.GetEncoding(1255);
+                var dosHebrew = Encoding.GetEncoding(862);
                 var data = new NameValueCollection();
                 data.Add("action", "updateezipcstartupprograms");
                 data.Add("stationid", startupprograms.stationid);
@@ -738,12 +738,12 @@ namespace ZalteTia
                 var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp";
                 var wb = new WebClient();
                 var method = "POST";
-                var win = Encoding.GetEncoding(1255);
-                var deos = Encoding.GetEncoding(862);
-                var tmptekst = problems.stationame;
+                var windowsHebrew = Encoding.GetEncoding(1255);
+                var dosHebrew = Encoding.GetEncoding(862);
+                var stationName = problems.stationame;
                 // The station name is also converted to code page 862 here, but only the
                 // unconverted string is added to the form.
-                var nameBytes = deos.GetBytes(tmptekst);
+                var nameBytes = dosHebrew.GetBytes(stationName);
                 var data = new NameValueCollection();
                 data.Add("action", "reportonlineat");
                 data.Add("stationid", problems.stationid);

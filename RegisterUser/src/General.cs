@@ -49,8 +49,8 @@ namespace ZalteTia
                 var apiAddress = @"https://crm.support.example/hazat_mahir/ezipcapi.asp?action=getmainversion";
                 using (WebClient wc = new WebClient())
                 {
-                    // UploadString(uri, "GET") sends a POST whose body is the text "GET", as the
-                    // server's API expects. Any failure is logged and "" is
+                    // UploadString(uri, "GET") sends a POST whose body is the text "GET" (the data
+                    // argument, not the method). Any failure is logged and "" is
                     // returned, so callers cannot tell an error from an empty reply.
                     result = wc.UploadString(new Uri(apiAddress), "GET");
                 }

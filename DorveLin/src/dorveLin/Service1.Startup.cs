@@ -39,14 +39,13 @@ namespace dorveLin
             {
                 if (this.validateServiceIsOn_FirstPoint_IfNotFirstInstalViaXmlClientID())
                 {
-                    bool flag = true;
                    
                     this.CurStationInfo = new CurStationSystemAlternativeInfo(new XmlNode[2]
                     {
               this._XmlNods.ClientID,
               this._XmlNods.StationName
                     }, Environment.MachineName, custid, sname, true);
-                    AppsConditions.AssistantServiceIsActive = flag;
+                    AppsConditions.AssistantServiceIsActive = true;
                     if (AppsConditions.AssistantServiceIsActive)
                     {
                         this.CurrentDateAsString = this.GetCurrentDate();
@@ -157,7 +156,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception " + ((Exception)ex));
+                QuaviNo_Ass1.W2Log("Exception " + ex);
             }
         }
 
@@ -183,14 +182,14 @@ namespace dorveLin
                 if (QuaviNo_Ass1.IsWindowsUEFI())
                     bios = "UEFI";
                 List<string> InternetSpeed = QuaviNo_Ass1.GetInternetSpeed();
-                string str1 = CpuDetection.GetCpu().ToString() ?? "";
-                string str2 = RamDetection.RamPercentOccupied().ToString() ?? "";
-                string str3 = "0";
+                string cpuUsage = CpuDetection.GetCpu().ToString() ?? "";
+                string ramPercentOccupied = RamDetection.RamPercentOccupied().ToString() ?? "";
+                string downloadSpeed = "0";
                 if (InternetSpeed.Count<string>() > 0)
-                    str3 = InternetSpeed[0];
-                string str4 = "0";
+                    downloadSpeed = InternetSpeed[0];
+                string uploadSpeed = "0";
                 if (InternetSpeed.Count<string>() > 1)
-                    str4 = InternetSpeed[1];
+                    uploadSpeed = InternetSpeed[1];
                 string Ram = this.Rsi.GetRamMemoryAvailable1();
                 if (cpuinfo.Contains("ntel(R) Pentium(R) 4") || cpuinfo.Contains("ntel(R) Celeron(R)"))
                 {
@@ -262,13 +261,13 @@ namespace dorveLin
                 Startupdata.DnsIP = allDns;
                 Startupdata.CPUNAME = cpuinfo;
                 Startupdata.RouterIP = RouterIP;
-                Startupdata.downloadspeed = str3;
-                Startupdata.uploadspeed = str4;
+                Startupdata.downloadspeed = downloadSpeed;
+                Startupdata.uploadspeed = uploadSpeed;
                 Startupdata.TotalRamSlots = TotalRamSlots.ToString();
                 Startupdata.TotalRam = "" + $"{System.Math.Round(TotalMemory, 2)}" + "GB";
                 Startupdata.HDD = HddInfoFormatted;
-                Startupdata.cpu = str1;
-                Startupdata.memory = str2;
+                Startupdata.cpu = cpuUsage;
+                Startupdata.memory = ramPercentOccupied;
                 Startupdata.ComputerType = COMPUTERTYPE;
                 Startupdata.Bios = bios;
                 Startupdata.BatteryInfo = BatteryInfo;
@@ -299,7 +298,7 @@ namespace dorveLin
                          
                         catch (Exception ex)
                         {
-                            QuaviNo_Ass1.W2Log("Exception " + ((Exception)ex));
+                            QuaviNo_Ass1.W2Log("Exception " + ex);
                         }
                         try
                         {
@@ -309,7 +308,7 @@ namespace dorveLin
                       
                         catch (Exception ex)
                         {
-                            QuaviNo_Ass1.W2Log("Exception " + ((Exception)ex));
+                            QuaviNo_Ass1.W2Log("Exception " + ex);
                         }
                     }
                 
@@ -317,7 +316,7 @@ namespace dorveLin
 
             catch (Exception ex1)
             {
-                QuaviNo_Ass1.W2Log("Exception " + ((Exception)ex1));
+                QuaviNo_Ass1.W2Log("Exception " + ex1);
             }
         }
 
@@ -342,7 +341,7 @@ namespace dorveLin
             }
             catch (Exception applicationException)
             {
-                QuaviNo_Ass1.W2Log("error " + ((Exception)applicationException));
+                QuaviNo_Ass1.W2Log("error " + applicationException);
             }
 
             if (!conn && this.ChekIfItIsFirstTimeRun())
@@ -433,7 +432,7 @@ namespace dorveLin
             this._XmlNods.TestCpuTempOverLimitLimit = this._XmlNods.Root.GetElementsByTagName("TestCpuTempOverLimitLimit")[0];
             this._XmlNods.TestHddTempOverLimitLimit = this._XmlNods.Root.GetElementsByTagName("TestHddTempOverLimitLimit")[0];
             XmlNode hddTempOverLimitLimit = this._XmlNods.TestHddTempOverLimitLimit;
-            string message = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = {4}", (object)"tblCustomers", (object)"MailAssistant", 2, (object)"custID", (object)this._XmlNods.ClientID.InnerText);
+            string message = string.Format("UPDATE {0} SET {1} = '{2}' WHERE {3} = {4}", "tblCustomers", "MailAssistant", 2, "custID", this._XmlNods.ClientID.InnerText);
 
             this.RunAtStartOfProgram(custid, sname);
             
@@ -577,7 +576,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception " + ((Exception)ex));
+                QuaviNo_Ass1.W2Log("Exception " + ex);
             }
             return currentversion;
         }
@@ -626,7 +625,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception " + ((Exception)ex));
+                QuaviNo_Ass1.W2Log("Exception " + ex);
             }
         }
     }

@@ -128,13 +128,13 @@ namespace dorveLin
 
 		// Calculate part of 100% of Progress for Each Item * Numof Items in List
 
-			int num = 100 / list.Count;
-			foreach (string b in list)
+			int progressPerItem = 100 / list.Count;
+			foreach (string testItem in list)
 			{
-				string text = b.ToLower();
-				if (text != null)
+				string testName = testItem.ToLower();
+				if (testName != null)
 				{
-                    switch (text)
+                    switch (testName)
                     {
                         case "antiv":
                             try
@@ -791,27 +791,27 @@ namespace dorveLin
 											{
 												continue;
 											}
-											string dName2 = DrvInfo.Name.ToCharArray().First<char>().ToString();
-											// Despite its name, BytesFree holds the total size in
+											string driveLetter = DrvInfo.Name.ToCharArray().First<char>().ToString();
+											// TotalSizeGb holds the total size in
 											// whole gigabytes. Integer division truncates, so a
 											// 15.9 GB drive counts as 15 and is skipped by the
 											// check below.
-											long BytesFree = DrvInfo.TotalSize / 1073741824L;
-											if (BytesFree > 15L)
+											long TotalSizeGb = DrvInfo.TotalSize / 1073741824L;
+											if (TotalSizeGb > 15L)
 											{
 												// The free space is also truncated to whole GB. A
 												// drive with 40 GB free out of 120 GB is stored as
 												// "40/120Gb".
-												long BFreeSpace = DrvInfo.AvailableFreeSpace / 1073741824L;
+												long FreeSpaceGb = DrvInfo.AvailableFreeSpace / 1073741824L;
 												btni += 13;
-												Math.Round(Convert.ToDouble(BytesFree), 2);
+												Math.Round(Convert.ToDouble(TotalSizeGb), 2);
 												double Actual_PrecentageFree = -1.0;
 												try
 												{
-													Actual_PrecentageFree = Convert.ToDouble(BFreeSpace) / Convert.ToDouble(BytesFree) * 100.0;
+													Actual_PrecentageFree = Convert.ToDouble(FreeSpaceGb) / Convert.ToDouble(TotalSizeGb) * 100.0;
 													// The drive letter is the key, so a repeated letter
 													// overwrites the earlier entry.
-													driveAvailabelSpaceCollection[dName2] = BFreeSpace.ToString() + "/" + BytesFree.ToString() + "Gb";
+													driveAvailabelSpaceCollection[driveLetter] = FreeSpaceGb.ToString() + "/" + TotalSizeGb.ToString() + "Gb";
 
 												}
 

@@ -304,7 +304,7 @@ namespace ZalteTia
             {
                 IPAddress[] ips = Dns.GetHostByName(Dns.GetHostName()).AddressList;
                 int UpperBound = ips.GetUpperBound(0);
-                for (int i = 0; i <= UpperBound; i = checked(i + 1))
+                for (int i = 0; i <= UpperBound; i++)
                 {
                     // Each pass overwrites the result, so the last address in the host's list is
                     // returned, or null if the list is empty or the lookup fails.
@@ -1203,7 +1203,7 @@ namespace ZalteTia
             try
             {
                 Process[] pss = Process.GetProcesses();
-                for (int x = 0; x < pss.Length; x = checked(x + 1))
+                for (int x = 0; x < pss.Length; x++)
                 {
                     string pname = pss[x].ProcessName.ToLower();
                     // Every process is checked and later matches overwrite earlier ones, so the
@@ -1317,7 +1317,7 @@ namespace ZalteTia
                 {
 
                     string sConfStatLn = string.Empty;
-                    string Value16 = string.Empty;
+                    string memoryTag = string.Empty;
                     int n = 0;
                     foreach (ManagementObject queryObj in searcher2.Get())
                     {
@@ -1348,7 +1348,7 @@ namespace ZalteTia
                         if ((queryObj["Tag"] != null) &&
                             (!string.IsNullOrEmpty(queryObj["Tag"].ToString()))
                            )
-                            Value16 = queryObj["Tag"].ToString();
+                            memoryTag = queryObj["Tag"].ToString();
 
                         else
                         {
@@ -1357,22 +1357,22 @@ namespace ZalteTia
                             break;
                         }
 
-                        string[] parts1 = Value16.Split(' ');
-                        // Split never returns null, so the real guard is parts1[2]; a Tag with
+                        string[] tagWords = memoryTag.Split(' ');
+                        // Split never returns null, so the real guard is tagWords[2]; a Tag with
                         // fewer than three space-separated words throws here rather than reaching
                         // the else branch.
-                        if ((parts1 != null) &&
-                            (!string.IsNullOrEmpty(parts1[2]))
+                        if ((tagWords != null) &&
+                            (!string.IsNullOrEmpty(tagWords[2]))
                            )
                         {
 
-                            double val4 = 0;
+                            double moduleCapacityGb = 0;
 
                             // A 512 MB module gives 0.5 and a 12 GB module gives 12; Math.Round
                             // later keeps two decimals.
-                            val4 = Convert.ToInt64(queryObj["Capacity"]) / 1024.0 / 1024 / 1024;
+                            moduleCapacityGb = Convert.ToInt64(queryObj["Capacity"]) / 1024.0 / 1024 / 1024;
 
-                            int val22;
+                            int memoryType;
                             #region
                             //FORM_FACTOR (for example, 8 = DIMM)
                             // TYPE (for example 20 = DDR, 21 = DDR2 and 24 = DDR3)
@@ -1380,10 +1380,10 @@ namespace ZalteTia
                             // Capacity
                             #endregion
 
-                            val22 = Convert.ToInt32(queryObj["MemoryType"].ToString());
+                            memoryType = Convert.ToInt32(queryObj["MemoryType"].ToString());
 
 
-                            Gsum = Gsum + val4;
+                            Gsum = Gsum + moduleCapacityGb;
                             // Both conditional parts yield an empty string unless Speed is exactly
                             // "66", where a "2" is prefixed, giving "266".
                             sConfStatLn = ((queryObj["Speed"].ToString() == "66") ? "2" : "") +
@@ -1391,13 +1391,13 @@ namespace ZalteTia
                                           ((queryObj["Speed"].ToString() == "66") ? "" : "");
 
 
-                            int slot = Convert.ToInt16(Value16.Split(' ')[2]); // bank 
-                            MemBankConfigListDictionary[k] = string.Format("{0},{1},{2},{3}", slot, Math.Round(val4, 2), sConfStatLn, val22);
+                            int slot = Convert.ToInt16(memoryTag.Split(' ')[2]); // bank 
+                            MemBankConfigListDictionary[k] = string.Format("{0},{1},{2},{3}", slot, Math.Round(moduleCapacityGb, 2), sConfStatLn, memoryType);
                             // The bank number parsed from the third word of Tag is used directly
                             // as the array index, so a Tag whose number is not below MemoryDevices
                             // throws and sends the whole method to the outer catch, returning
                             // whatever Rm held.
-                            MemBankConfigListDictionaryArr[slot] = string.Format("{0},{1},{2},{3}", slot, Math.Round(val4, 2), sConfStatLn, val22);
+                            MemBankConfigListDictionaryArr[slot] = string.Format("{0},{1},{2},{3}", slot, Math.Round(moduleCapacityGb, 2), sConfStatLn, memoryType);
                             k++;
                         }
                         else

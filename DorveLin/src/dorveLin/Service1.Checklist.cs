@@ -94,9 +94,9 @@ namespace dorveLin
                                     }
                                 }
                             }
-                            catch (Exception ev)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + ev, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
 
                             try
@@ -112,9 +112,9 @@ namespace dorveLin
                                 }
 
                             }
-                            catch (Exception w)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + w, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             //----downloaddir----------------------------------
                             try
@@ -127,9 +127,9 @@ namespace dorveLin
                                 }
 
                             }
-                            catch (Exception q)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + q, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
 
                             try
@@ -144,9 +144,9 @@ namespace dorveLin
 
                                 }
                             }
-                            catch (Exception o)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + o, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -162,9 +162,9 @@ namespace dorveLin
                                     createrestorepoint(SerialNumber, custid, true);
                                 }
                             }
-                            catch (Exception z)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + z, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -176,9 +176,9 @@ namespace dorveLin
                                     Rsi.checkZalteTia();
                                 }
                             }
-                            catch (Exception x)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + x, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -193,9 +193,9 @@ namespace dorveLin
                                     downloadANDUpdate(SerialNumber, custid, anydeskid, true);
                                 }
                             }
-                            catch (Exception rw)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + rw, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -207,9 +207,9 @@ namespace dorveLin
                                     firewallsettings(SerialNumber, custid, true);
                                 }
                             }
-                            catch (Exception r)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + r, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -232,9 +232,9 @@ namespace dorveLin
                                 }
 
                             }
-                            catch (Exception se)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + se, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -250,9 +250,9 @@ namespace dorveLin
                                 }
 
                             }
-                            catch (Exception fg)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + fg, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -268,9 +268,9 @@ namespace dorveLin
                                 }
 
                             }
-                            catch (Exception dfg)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + dfg, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -282,9 +282,9 @@ namespace dorveLin
 
                                 }
                             }
-                            catch (Exception dfg)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + dfg, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -296,9 +296,9 @@ namespace dorveLin
 
                                 }
                             }
-                            catch (Exception df)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + df, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -308,9 +308,9 @@ namespace dorveLin
                                     Rsi.emptyTemporaryfileedges();
                                 }
                             }
-                            catch (Exception dfg)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + dfg, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -320,9 +320,9 @@ namespace dorveLin
                                     Rsi.emptytemporaryfileie();
                                 }
                             }
-                            catch (Exception sfd)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + sfd, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             try
                             {
@@ -334,9 +334,9 @@ namespace dorveLin
                                     Rsi.printercleaning(f);
                                 }
                             }
-                            catch (Exception ds)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + ds, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
                             
                             try
@@ -347,21 +347,21 @@ namespace dorveLin
                                     Rsi.chkdskCleanProcess();
                                 }
                             }
-                            catch (Exception ds)
+                            catch (Exception ex)
                             {
-                                QuaviNo_Ass1.W2Log("Exception " + ds, false);
+                                QuaviNo_Ass1.W2Log("Exception " + ex, false);
                             }
 
                         }
                     }
                 }
             }
-            catch (Exception ei)
+            catch (Exception ex)
             {
                 // The outer catch covers failures in fetching or parsing the checklist, or a row
                 // whose fields cannot be read. When that happens, the remaining items in the pass
                 // are skipped.
-                QuaviNo_Ass1.W2Log("Exception " + ei, false);
+                QuaviNo_Ass1.W2Log("Exception " + ex, false);
             }
         }
 

@@ -131,17 +131,17 @@ namespace dorveLin
                     sc.Status.Equals(ServiceControllerStatus.StopPending))
                 {
                    try{ sc.Start();}
-                   catch (Exception servicestop)
+                   catch (Exception ex)
                     {
-                        this.fileSystem("StartService" + servicestop.InnerException);
+                        this.fileSystem("StartService" + ex.InnerException);
                     }
                    
                 }
 
             }
-            catch (Exception dowmloadservice)
+            catch (Exception ex)
             {
-                this.fileSystem("StartService" + dowmloadservice.InnerException);
+                this.fileSystem("StartService" + ex.InnerException);
             }
         }
 
@@ -170,9 +170,9 @@ namespace dorveLin
             {
                 exists = ServiceController.GetServices().Any(serviceController => serviceController.ServiceName.Equals(serviceName));
             }
-            catch (Exception fromdoservice)
+            catch (Exception ex)
             {
-                this.fileSystem("DoesServiceExist" + fromdoservice.InnerException);
+                this.fileSystem("DoesServiceExist" + ex.InnerException);
             }
 
             return exists;
@@ -266,9 +266,9 @@ namespace dorveLin
                                                          TimeSpan.FromSeconds(10));
                     }
                 }
-                catch (Exception servicefiler)
+                catch (Exception ex)
                 {
-                    this.fileSystem("DoesServiceExist" + servicefiler.InnerException);
+                    this.fileSystem("DoesServiceExist" + ex.InnerException);
                 }
             }
         }
@@ -361,15 +361,15 @@ namespace dorveLin
                     {
                         installer.Uninstall(state);
                     }
-                    catch (Exception seciror)
+                    catch (Exception ex)
                     {
-                        this.fileSystem("DoesServiceExist" + seciror.InnerException);
+                        this.fileSystem("DoesServiceExist" + ex.InnerException);
                     }
                 }
             }
-            catch (Exception checkserviceis)
+            catch (Exception ex)
             {
-                this.fileSystem("DoesServiceExist" + checkserviceis.InnerException);
+                this.fileSystem("DoesServiceExist" + ex.InnerException);
             }
         }
 
@@ -454,9 +454,9 @@ namespace dorveLin
                 QuaviNo_Ass1.W2Log("InitializeActivatorPipe", false);
 
             }
-            catch (Exception pipeactiv)
+            catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("InitializeActivatorPipe" + pipeactiv?.ToString(), false);
+                QuaviNo_Ass1.W2Log("InitializeActivatorPipe" + ex?.ToString(), false);
             }
         }
 

@@ -678,7 +678,7 @@ namespace dorveLin
                 // second tick, about every two minutes.
                 goCount++;
                 Timer4UrgentActions++;
-                int interval = Convert.ToInt32(15);
+                int interval = 15;
                 // Each step in this block has its own try/catch. One failing report is logged and
                 // the rest still run.
                 if (goCount == 2)
@@ -880,8 +880,7 @@ namespace dorveLin
             if (feq == "7")
             {
                 int i = DateTime.Now.Day;
-                int j = 1;
-                if (i == j)
+                if (i == 1)
                 {
                     ans = true;
                 }
@@ -889,8 +888,7 @@ namespace dorveLin
             if (feq == "8")
             {
                 int i = DateTime.Now.Day;
-                int j = 1;
-                if (i == j)
+                if (i == 1)
                 {
                     ans = true;
                 }

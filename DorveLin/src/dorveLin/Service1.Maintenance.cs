@@ -133,13 +133,13 @@ namespace dorveLin
                 // only reached when the key exists and holds an RPSessionInterval.
                 if (key == null)
                 {
-                        string text = "myrestore";
+                        string restorePointDescription = "myrestore";
                         ManagementScope scope = new ManagementScope("\\\\localhost\\root\\default");
                         ManagementPath path = new ManagementPath("SystemRestore");
                         ObjectGetOptions options = new ObjectGetOptions();
                         ManagementClass systemRestore = new ManagementClass(scope, path, options);
                         ManagementBaseObject inParams = systemRestore.GetMethodParameters("CreateRestorePoint");
-                        inParams["Description"] = text;
+                        inParams["Description"] = restorePointDescription;
                         inParams["RestorePointType"] = 12; // MODIFY_SETTINGS = 12 APPLICATION_UNINSTALL = 13 DEVICE_DRIVER_INSTALL = 10
                         inParams["EventType"] = 100; // BEGIN_SYSTEM_CHANGE = 100 // END_SYSTEM_CHANGE = 101
                         systemRestore.InvokeMethod("CreateRestorePoint", inParams, null);
@@ -151,13 +151,13 @@ namespace dorveLin
                      // creates a restore point rather than enabling protection.
                      if (RPSessionInterval == null)
                         {
-                            string text = "myrestore";
+                            string restorePointDescription = "myrestore";
                             ManagementScope scope = new ManagementScope("\\\\localhost\\root\\default");
                             ManagementPath path = new ManagementPath("SystemRestore");
                             ObjectGetOptions options = new ObjectGetOptions();
                             ManagementClass systemRestore = new ManagementClass(scope, path, options);
                             ManagementBaseObject inParams = systemRestore.GetMethodParameters("CreateRestorePoint");
-                            inParams["Description"] = text;
+                            inParams["Description"] = restorePointDescription;
                             inParams["RestorePointType"] = 12; // MODIFY_SETTINGS = 12 APPLICATION_UNINSTALL = 13 DEVICE_DRIVER_INSTALL = 10
                             inParams["EventType"] = 100; // BEGIN_SYSTEM_CHANGE = 100 // END_SYSTEM_CHANGE = 101
                             systemRestore.InvokeMethod("CreateRestorePoint", inParams, null);

@@ -19,60 +19,60 @@ namespace ZalteTia
         /// </summary>
         string CheckHDDHealth(bool FirstTime = true)
         {
-            string text = "";
+            string result = "";
 
-            StringCollection stringCollection = new StringCollection();
+            StringCollection propertyNames = new StringCollection();
             ManagementClass managementClass = new ManagementClass("Win32_DiskDrive");
-            foreach (PropertyData propertyData in managementClass.Properties)
+            foreach (PropertyData property in managementClass.Properties)
             {
-                stringCollection.Add(propertyData.Name);
+                propertyNames.Add(property.Name);
             }
-            int num = 0;
-            int num2 = 1;
+            int diskSlot = 0;
+            int rowY = 1;
             // Holds statuses for slots 0 to 4. A slot of 5 or more would throw
             // IndexOutOfRangeException.
-            string[] array = new string[5];
-            foreach (ManagementObject managementObject in managementClass.GetInstances())
+            string[] diskStatuses = new string[5];
+            foreach (ManagementObject diskInstance in managementClass.GetInstances())
             {
-                foreach (string text2 in stringCollection)
+                foreach (string propertyName in propertyNames)
                 {
-                    _ = managementObject[text2];
+                    _ = diskInstance[propertyName];
                 }
-                foreach (ManagementObject managementObject2 in managementClass.GetInstances())
+                foreach (ManagementObject disk in managementClass.GetInstances())
                 {
-                    if (managementObject2["Status"].ToString() != "")
+                    if (disk["Status"].ToString() != "")
                     {
-                        string text3 = managementObject2["Model"].ToString();
+                        string model = disk["Model"].ToString();
 
-                        if (num > 2)
+                        if (diskSlot > 2)
                         {
                             // The WMI disk Index is zero-based, so Index 0 is shown as drive 1.
-                            txtModel[num] = string.Format("כונן {0} דגם {1}", Convert.ToInt32(managementObject2["Index"]) + 1, text3);
+                            txtModel[diskSlot] = string.Format("כונן {0} דגם {1}", Convert.ToInt32(disk["Index"]) + 1, model);
                         }
                         else
                         {
-                            txtModel[num] = string.Format(" {1}  .{0}", Convert.ToInt32(managementObject2["Index"]) + 1, text3);
+                            txtModel[diskSlot] = string.Format(" {1}  .{0}", Convert.ToInt32(disk["Index"]) + 1, model);
                         }
 
                         // Only slot 0 reports one partition fewer, so 3 partitions are shown as
                         // "2". Other slots show the count as reported.
-                        txtPartitions[num] = (Convert.ToInt32(managementObject2["Partitions"]) - ((num != 0) ? 0 : 1)).ToString();
+                        txtPartitions[diskSlot] = (Convert.ToInt32(disk["Partitions"]) - ((diskSlot != 0) ? 0 : 1)).ToString();
 
 
-                        int num3 = 0;
+                        int extraLines = 0;
                         new Label();
                         new List<SysInfo.LablMemBankLineSet>();
-                        if (num3 > 0)
+                        if (extraLines > 0)
                         {
-                            num2 += 26;
+                            rowY += 26;
                         }
-                        array[num] = managementObject2["Status"].ToString();
-                        num++;
+                        diskStatuses[diskSlot] = disk["Status"].ToString();
+                        diskSlot++;
                     }
                 }
-                return text;
+                return result;
             }
-            return text;
+            return result;
         }
 
         /// <summary>
@@ -92,9 +92,7 @@ namespace ZalteTia
             }
             catch (Exception ex)
             {
-                string text = "error ";
-                Exception ex2 = ex;
-                QuaviNo_Ass1.W2Log(text + ((ex2 != null) ? ex2.ToString() : null), false);
+                QuaviNo_Ass1.W2Log("error " + ex, false);
             }
             return result;
         }
@@ -108,17 +106,17 @@ namespace ZalteTia
         /// </summary>
         public void checkRegistry(bool CheckedBox)
         {
-            string text = Application.ExecutablePath.ToString();
+            string exePath = Application.ExecutablePath;
             if (CheckedBox)
             {
                 // OpenSubKey here needs the key to exist already, while the branches below use
                 // CreateSubKey, which creates the key when it is missing.
                 if (MPC.Info.OSFullName.ToUpper().Contains("XP"))
                 {
-                    RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\microsoft\\windows\\currentversion\\run", true);
-                    registryKey.SetValue("Quavotra", "\"" + text + "\"");
-                    registryKey.Flush();
-                    registryKey.Close();
+                    RegistryKey runKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\microsoft\\windows\\currentversion\\run", true);
+                    runKey.SetValue("Quavotra", "\"" + exePath + "\"");
+                    runKey.Flush();
+                    runKey.Close();
                 }
                 // Each test runs a fresh WMI query. If the query fails the result is "", which
                 // contains neither "32" nor "64", so no branch writes anything. The branches are
@@ -126,44 +124,44 @@ namespace ZalteTia
                 if (CheckMBAndSysTYPE(1).Contains("32") && MPC.Info.OSFullName.ToLower().Contains("dows 7"))
                 {
                     IsWin7_32 = true;
-                    RegistryKey registryKey2 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\currentversion\\Run");
-                    registryKey2.SetValue("Quavotra", "\"" + text + "\"");
-                    registryKey2.Close();
+                    RegistryKey runKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\currentversion\\Run");
+                    runKey.SetValue("Quavotra", "\"" + exePath + "\"");
+                    runKey.Close();
                 }
                 if (CheckMBAndSysTYPE(1).Contains("32") && MPC.Info.OSFullName.ToLower().Contains("windows 10"))
                 {
                     IsWin10_32 = true;
-                    RegistryKey registryKey3 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\microsoft\\Windows\\Currentversion\\run");
-                    registryKey3.SetValue("Quavotra", "\"" + text + "\"");
-                    registryKey3.Close();
+                    RegistryKey runKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\microsoft\\Windows\\Currentversion\\run");
+                    runKey.SetValue("Quavotra", "\"" + exePath + "\"");
+                    runKey.Close();
                 }
                 if (CheckMBAndSysTYPE(1).Contains("64") && MPC.Info.OSFullName.ToLower().Contains("dows 8"))
                 {
                     IsWin8_64 = true;
-                    RegistryKey registryKey4 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run");
-                    registryKey4.SetValue("Quavotra", "\"" + text + "\"");
-                    registryKey4.Close();
+                    RegistryKey runKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run");
+                    runKey.SetValue("Quavotra", "\"" + exePath + "\"");
+                    runKey.Close();
                 }
                 if (CheckMBAndSysTYPE(1).Contains("64") && MPC.Info.OSFullName.ToLower().Contains("dows 7"))
                 {
                     IsWin7_64 = true;
-                    RegistryKey registryKey5 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run");
-                    registryKey5.SetValue("Quavotra", "\"" + text + "\"");
-                    registryKey5.Close();
+                    RegistryKey runKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run");
+                    runKey.SetValue("Quavotra", "\"" + exePath + "\"");
+                    runKey.Close();
                 }
                 if (CheckMBAndSysTYPE(1).Contains("64") && MPC.Info.OSFullName.ToLower().Contains("windows 10"))
                 {
                     IsWin10_64 = true;
-                    RegistryKey registryKey6 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run");
-                    registryKey6.SetValue("Quavotra", "\"" + text + "\"");
-                    registryKey6.Close();
+                    RegistryKey runKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run");
+                    runKey.SetValue("Quavotra", "\"" + exePath + "\"");
+                    runKey.Close();
                 }
                 if (CheckMBAndSysTYPE(1).Contains("32") && MPC.Info.OSFullName.ToLower().Contains("windows 10"))
                 {
                     IsWin10_64 = true;
-                    RegistryKey registryKey7 = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run");
-                    registryKey7.SetValue("Quavotra", "\"" + text + "\"");
-                    registryKey7.Close();
+                    RegistryKey runKey = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run");
+                    runKey.SetValue("Quavotra", "\"" + exePath + "\"");
+                    runKey.Close();
                     // A 32-bit Windows 10 matches this branch and the earlier Windows 10 one, so
                     // both keys get the value. The return ends the method after this last branch.
                     return;
@@ -171,12 +169,12 @@ namespace ZalteTia
             }
             else
             {
-                RegistryKey registryKey8 = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run", true);
-                registryKey8?.DeleteValue("Quavotra", false);
-                registryKey8?.Close();
-                RegistryKey registryKey9 = Registry.LocalMachine.OpenSubKey("SOFTWARE\\microsoft\\windows\\currentversion\\run", true);
-                registryKey9.DeleteValue("Quavotra", false);
-                registryKey9.Close();
+                RegistryKey wow64RunKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Wow6432node\\Microsoft\\Windows\\currentversion\\Run", true);
+                wow64RunKey?.DeleteValue("Quavotra", false);
+                wow64RunKey?.Close();
+                RegistryKey runKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\microsoft\\windows\\currentversion\\run", true);
+                runKey.DeleteValue("Quavotra", false);
+                runKey.Close();
             }
         }
 
@@ -190,25 +188,25 @@ namespace ZalteTia
         public string CheckMBAndSysTYPE(int T = 0)
         {
             string result = "";
-            string queryString = "SELECT * FROM Win32_BaseBoard";
-            string queryString2 = "SELECT * FROM Win32_ComputerSystem";
+            string baseBoardQuery = "SELECT * FROM Win32_BaseBoard";
+            string query = "SELECT * FROM Win32_ComputerSystem";
 
             if (T == 0)
             {
                 // Replacing the query text lets one loop serve both modes.
-                queryString2 = queryString;
+                query = baseBoardQuery;
             }
             try
             {
-                foreach (ManagementObject managementObject in new ManagementObjectSearcher("root\\CIMV2", queryString2).Get())
+                foreach (ManagementObject system in new ManagementObjectSearcher("root\\CIMV2", query).Get())
                 {
                     if (T == 0)
                     {
-                        string text = managementObject["Manufacturer"].ToString();
-                        string text2 = managementObject["Product"].ToString();
-                        result = text + " : " + text2;
+                        string manufacturer = system["Manufacturer"].ToString();
+                        string product = system["Product"].ToString();
+                        result = manufacturer + " : " + product;
                     }
-                    else if (managementObject["SystemType"].ToString().Contains("64"))
+                    else if (system["SystemType"].ToString().Contains("64"))
                     {
                         result = "64Bit";
                     }
@@ -249,13 +247,13 @@ namespace ZalteTia
                 if (secondPass)
                 {
                     bool connectionIsWorking = false;
-                    System.Xml.XmlNode[] aa = new System.Xml.XmlNode[] {
+                    System.Xml.XmlNode[] stationNodes = new System.Xml.XmlNode[] {
                        _XmlNods.ClientID,
                        _XmlNods.StationName
                     };
 
 
-                    this.CurStationInfo = new CurStationSystemAlternativeInfo(aa,
+                    this.CurStationInfo = new CurStationSystemAlternativeInfo(stationNodes,
                            System.Environment.MachineName
                            , custid, sname, true);
 
@@ -529,54 +527,54 @@ namespace ZalteTia
                 string operationSystemActivated =
                      QuaviNo_Ass1.IsGenuineWindows()
                      ? "Activated" : "Deactivated";
-                QuavotraRecords outerip = new QuavotraRecords();
+                QuavotraRecords stationRecord = new QuavotraRecords();
                 #region QuavotraRecordsAssingment
-                outerip.OS = this.CurrentOsInfo;
-                outerip.stationid = stationid;
-                outerip.AntiVResult = TestResGlobals.TestAntiVResult.ToString() ?? "";
-                outerip.FireWall = FireWall.ToString() ?? "";
-                outerip.SysRestore = SysRestore.ToString() ?? "";
-                outerip.netcon = TestResGlobals.TestInternetConnection.ToString() ?? "";
-                outerip.cName = PcName;
-                outerip.PcName = PcName;
-                outerip.myip = Rsi.GetExternalIPAddress();
-                outerip.IP = ipAdrs;
-                outerip.CPUNAME = Cpu;
-                outerip.RouterIP = RouterIP;
+                stationRecord.OS = this.CurrentOsInfo;
+                stationRecord.stationid = stationid;
+                stationRecord.AntiVResult = TestResGlobals.TestAntiVResult.ToString() ?? "";
+                stationRecord.FireWall = FireWall.ToString() ?? "";
+                stationRecord.SysRestore = SysRestore.ToString() ?? "";
+                stationRecord.netcon = TestResGlobals.TestInternetConnection.ToString() ?? "";
+                stationRecord.cName = PcName;
+                stationRecord.PcName = PcName;
+                stationRecord.myip = Rsi.GetExternalIPAddress();
+                stationRecord.IP = ipAdrs;
+                stationRecord.CPUNAME = Cpu;
+                stationRecord.RouterIP = RouterIP;
 
-                outerip.downloadspeed = Downloadspeed;
-                outerip.uploadspeed = Uploadspeed;
-                outerip.TotalRamSlots = totRamSlot.ToString();
+                stationRecord.downloadspeed = Downloadspeed;
+                stationRecord.uploadspeed = Uploadspeed;
+                stationRecord.TotalRamSlots = totRamSlot.ToString();
                 // Rounds to two places: 15.8765 gives "15.88GB", and the -1 set above gives
                 // "-1GB".
-                outerip.TotalRam = string.Format("{0}GB", Math.Round(TotalRam, 2));
-                outerip.HDD = hdd;
-                outerip.cpu = cpu;
-                outerip.memory = memory;
+                stationRecord.TotalRam = string.Format("{0}GB", Math.Round(TotalRam, 2));
+                stationRecord.HDD = hdd;
+                stationRecord.cpu = cpu;
+                stationRecord.memory = memory;
 
-                outerip.ComputerType = ComputerType;
-                outerip.Bios = Bios;
-                outerip.BatteryInfo = BatteryInfo;
-                outerip.Ram = ramMem;
+                stationRecord.ComputerType = ComputerType;
+                stationRecord.Bios = Bios;
+                stationRecord.BatteryInfo = BatteryInfo;
+                stationRecord.Ram = ramMem;
                 // The "/" separators follow the current culture, so on some machines the text
                 // differs from MM/dd/yyyy.
-                outerip.UpDatetime = DateTime.Now.ToString("MM/dd/yyyy");
-                outerip.SerialNumber = SerialNumber;
-                outerip.custID = custID;
-                outerip.stationid = stationid;
-                outerip.AssVer = version;
-                outerip.Manufacturer = SysMan;
-                outerip.Videocard = VideoC;
-                outerip.WorkGroup = WorkGroup;
-                outerip.Motherboard = Motherboard;
-                outerip.NetSpeed = NetSpeed;
-                outerip.operationSystemActivated = operationSystemActivated;
+                stationRecord.UpDatetime = DateTime.Now.ToString("MM/dd/yyyy");
+                stationRecord.SerialNumber = SerialNumber;
+                stationRecord.custID = custID;
+                stationRecord.stationid = stationid;
+                stationRecord.AssVer = version;
+                stationRecord.Manufacturer = SysMan;
+                stationRecord.Videocard = VideoC;
+                stationRecord.WorkGroup = WorkGroup;
+                stationRecord.Motherboard = Motherboard;
+                stationRecord.NetSpeed = NetSpeed;
+                stationRecord.operationSystemActivated = operationSystemActivated;
                 #endregion QuavotraRecordsAssingment
-                string r = JsonConvert.SerializeObject(outerip);
+                string stationRecordJson = JsonConvert.SerializeObject(stationRecord);
 
                 // Storing is skipped only when all four values are empty. Any single non-empty
                 // value is enough.
-                if (outerip.OS != "" || outerip.PcName != "" || custID != "" || stationid != "")
+                if (stationRecord.OS != "" || stationRecord.PcName != "" || custID != "" || stationid != "")
                 {
 
                     try
@@ -586,7 +584,7 @@ namespace ZalteTia
                         // either way.
                         localDB.CreateTempratureRecords(this.sqlite_conn);
                         localDB.CreateQuavotraRecords(this.sqlite_conn);
-                        localDB.InsertUpdateQuavotraRecord(this.sqlite_conn, outerip);
+                        localDB.InsertUpdateQuavotraRecord(this.sqlite_conn, stationRecord);
                     }
 
                     catch (Exception ex)
@@ -596,7 +594,7 @@ namespace ZalteTia
 
                     try
                     {
-                        General.updateezipcrecords(outerip);
+                        General.updateezipcrecords(stationRecord);
                     }
                     catch (Exception ex)
                     {
@@ -957,10 +955,7 @@ namespace ZalteTia
             }
             catch (Exception ex)
             {
-                string text = "error ";
-                Exception ex2 = ex;
-
-                QuaviNo_Ass1.W2Log(text + ((ex2 != null) ? ex2.ToString() : null), false);
+                QuaviNo_Ass1.W2Log("error " + ex, false);
             }
 
             if (connToWeb == false &&

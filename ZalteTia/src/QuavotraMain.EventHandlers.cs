@@ -39,12 +39,12 @@ namespace ZalteTia
         }
         private bool checkfile(string filename)
         {
-            bool rtr = false;
+            bool exists = false;
             if (File.Exists(filename))
             {
-                rtr = true;
+                exists = true;
             }
-            return rtr;
+            return exists;
 
         }
 
@@ -130,97 +130,97 @@ namespace ZalteTia
         /// </summary>
         private void webBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            string acname = "";
-            HtmlElementCollection htmlhccact = webBrowser1.Document.GetElementsByTagName("input");
+            string actionName = "";
+            HtmlElementCollection actionInputs = webBrowser1.Document.GetElementsByTagName("input");
 
-            if (htmlhccact != null)
+            if (actionInputs != null)
             {
-                foreach (HtmlElement kc in htmlhccact)
+                foreach (HtmlElement element in actionInputs)
                 {
-                    // Every input whose name contains "actionname" overwrites acname, so when
+                    // Every input whose name contains "actionname" overwrites actionName, so when
                     // several match, the last one in document order wins.
-                    if (kc.GetAttribute("Name").Contains("actionname"))
+                    if (element.GetAttribute("Name").Contains("actionname"))
                     {
 
-                        acname = kc.GetAttribute("value");
+                        actionName = element.GetAttribute("value");
                     }
                 }
             }
 
             // An empty action value skips every task, so an ordinary page load with no action
             // input runs nothing.
-            if (acname != "")
+            if (actionName != "")
             {
-                QuaviNo_Ass1.W2Log("acname " + acname, false);
+                QuaviNo_Ass1.W2Log("acname " + actionName, false);
                 bool all = false;
                 // All matching is by substring, so one action value naming several tasks runs each
                 // of them. For example, "tempfolderdo dnscachedo" runs both tasks and leaves
-                // tskstr as "DNS Cache Clean Task Completed", the last message set.
-                if (acname.Contains("alldo"))
+                // taskMessage as "DNS Cache Clean Task Completed", the last message set.
+                if (actionName.Contains("alldo"))
                 {
                     all = true;
                 }
 
-                string tskstr = "";
-                if (acname.Contains("printercleaningdo") | all)
+                string taskMessage = "";
+                if (actionName.Contains("printercleaningdo") | all)
                 { Task.Run(() => { Rsi.printercleaning(); }).Wait();
                     if (!all)
-                        tskstr = "Printer Cleaning Task Completed";
+                        taskMessage = "Printer Cleaning Task Completed";
                 }
-                if (acname.Contains("tempfolderdo") | all)
+                if (actionName.Contains("tempfolderdo") | all)
                 {
                     Task.Run(() => { Rsi.emptyTempFolder(); }).Wait();
                     if (!all)
-                        tskstr = "Temp Folder Task Completed";
+                        taskMessage = "Temp Folder Task Completed";
                 }
-                if (acname.Contains("recyclebindo") | all)
+                if (actionName.Contains("recyclebindo") | all)
                 {
                     if (!all)
-                        tskstr = "Recyclebin Empty Task Completed";
+                        taskMessage = "Recyclebin Empty Task Completed";
                 }
-                if (acname.Contains("chkdskdo") | all)
+                if (actionName.Contains("chkdskdo") | all)
                 {
                     // The remaining tasks are called directly and run on the UI thread, which
                     // stays unresponsive until each one returns.
                     Rsi.chkdskCleanProcess(); ;
                     if (!all)
-                        tskstr = "Chkdsk Clean Task Completed";
+                        taskMessage = "Chkdsk Clean Task Completed";
                 }
-                if (acname.Contains("windowslogfilesdo") | all)
+                if (actionName.Contains("windowslogfilesdo") | all)
                 {
                     Rsi.emptytemporaryfileie(); 
                     if (!all)
-                        tskstr = "Windows Log Files Clean Task Completed";
+                        taskMessage = "Windows Log Files Clean Task Completed";
                 }
-                if (acname.Contains("windowserrorreportsdo") | all)
+                if (actionName.Contains("windowserrorreportsdo") | all)
                 {
                     Rsi.emptyWindowsErrorReports();
                     if (!all)
-                        tskstr = "Windows Error Reports Clean Task Completed";
+                        taskMessage = "Windows Error Reports Clean Task Completed";
                 }
-                if (acname.Contains("dnscachedo") | all)
+                if (actionName.Contains("dnscachedo") | all)
                 {
 
                     Rsi.emptyDNScache(); 
                     if (!all)
-                        tskstr = "DNS Cache Clean Task Completed";
+                        taskMessage = "DNS Cache Clean Task Completed";
                 }
                 // When "alldo" is present, the per-task messages were never set, and this single
                 // message is used instead.
                 if (all)
-                    tskstr = "All Task Completed";
+                    taskMessage = "All Task Completed";
             }
 
             bool setting = false;
-            HtmlElementCollection htmlsett = webBrowser1.Document.GetElementsByTagName("form");
+            HtmlElementCollection forms = webBrowser1.Document.GetElementsByTagName("form");
 
-            if (htmlsett != null)
+            if (forms != null)
             {
-                foreach (HtmlElement kc in htmlsett)
+                foreach (HtmlElement element in forms)
                 {
                     // WinForms HtmlElement.GetAttribute needs "className", not "class", to read
                     // the HTML class attribute. Every class check below relies on this.
-                    if (kc.GetAttribute("className").Contains("setting"))
+                    if (element.GetAttribute("className").Contains("setting"))
                     {
                         setting = true;
                     }
@@ -243,85 +243,85 @@ namespace ZalteTia
                 string processorlimit = "";
                 string osstatus = "";
                 string bluscreen = "";
-                HtmlElementCollection htmlcc = webBrowser1.Document.GetElementsByTagName("input");
-                if (htmlcc != null)
+                HtmlElementCollection inputs = webBrowser1.Document.GetElementsByTagName("input");
+                if (inputs != null)
                 {
-                    foreach (HtmlElement kc in htmlcc)
+                    foreach (HtmlElement element in inputs)
                     {
                         // These checks are substring matches and are not exclusive. One input can
                         // fill several fields, and a later matching input overwrites an earlier
                         // value. Values are stored as raw strings without parsing, and a field
                         // with no matching input stays "".
-                        if (kc.GetAttribute("className").Contains("ramlimit"))
+                        if (element.GetAttribute("className").Contains("ramlimit"))
                         {
-                            ramlimit = kc.GetAttribute("value");
+                            ramlimit = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("processorlimit"))
+                        if (element.GetAttribute("className").Contains("processorlimit"))
                         {
-                            processorlimit = kc.GetAttribute("value");
+                            processorlimit = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("hddtmp"))
+                        if (element.GetAttribute("className").Contains("hddtmp"))
                         {
-                            hddtmp = kc.GetAttribute("value");
+                            hddtmp = element.GetAttribute("value");
 
                         }
-                        if (kc.GetAttribute("className").Contains("cputmp"))
+                        if (element.GetAttribute("className").Contains("cputmp"))
                         {
-                            cputmp = kc.GetAttribute("value");
+                            cputmp = element.GetAttribute("value");
 
                         }
                         // The value from the "freespaced" input is held in freesdpace and saved as
-                        // us.freespaced.
-                        if (kc.GetAttribute("className").Contains("freespaced"))
+                        // userSettings.freespaced.
+                        if (element.GetAttribute("className").Contains("freespaced"))
                         {
-                            freesdpace = kc.GetAttribute("value");
+                            freesdpace = element.GetAttribute("value");
                                
                         }
-                        if (kc.GetAttribute("className").Contains("freespacec"))
+                        if (element.GetAttribute("className").Contains("freespacec"))
                         {
-                            freespacec = kc.GetAttribute("value");
+                            freespacec = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("freespacee"))
+                        if (element.GetAttribute("className").Contains("freespacee"))
                         {
-                            freespacee = kc.GetAttribute("value");
+                            freespacee = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("antivirus"))
+                        if (element.GetAttribute("className").Contains("antivirus"))
                         {
-                            antivirus = kc.GetAttribute("value");
+                            antivirus = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("restore"))
+                        if (element.GetAttribute("className").Contains("restore"))
                         {
-                            restore = kc.GetAttribute("value");
+                            restore = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("autoupdate"))
+                        if (element.GetAttribute("className").Contains("autoupdate"))
                         {
-                            autoupdate = kc.GetAttribute("value");
+                            autoupdate = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("officestatus"))
+                        if (element.GetAttribute("className").Contains("officestatus"))
                         {
-                            officestatus = kc.GetAttribute("value");
+                            officestatus = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("osstatus"))
+                        if (element.GetAttribute("className").Contains("osstatus"))
                         {
-                            osstatus = kc.GetAttribute("value");
+                            osstatus = element.GetAttribute("value");
                         }
-                        if (kc.GetAttribute("className").Contains("bluscreen"))
+                        if (element.GetAttribute("className").Contains("bluscreen"))
                         {
-                            bluscreen = kc.GetAttribute("value");
+                            bluscreen = element.GetAttribute("value");
                         }
                     }
                 }
 
                 {
-                    HtmlElementCollection htmlselect = webBrowser1.Document.GetElementsByTagName("select");
+                    HtmlElementCollection selects = webBrowser1.Document.GetElementsByTagName("select");
 
-                    if (htmlselect != null)
+                    if (selects != null)
                     {
-                        foreach (HtmlElement htmlselt in htmlselect)
+                        foreach (HtmlElement selectElement in selects)
                         {
-                            if (htmlselt.GetAttribute("className").Contains("lang"))
+                            if (selectElement.GetAttribute("className").Contains("lang"))
                             {
-                                lang = htmlselt.GetAttribute("value");
+                                lang = selectElement.GetAttribute("value");
                             }
                         }
                     }
@@ -347,25 +347,25 @@ namespace ZalteTia
                                 SerialNumber = user_query["SerialNumber"].ToString();
                             }
                         }
-                        UserSettings us = new UserSettings();
-                        us.SerialNumber = SerialNumber;
-                        us.custID = usercustid;
-                        us.stationid = userstation;
-                        us.antivirus = antivirus;
-                        us.hddtmp = hddtmp;
-                        us.cputmp = cputmp;
-                        us.lang = lang;
-                        us.freespacec = freespacec;
-                        us.freespaced = freesdpace;
-                        us.freespacee = freespacee;
-                        us.osstatus = osstatus;
-                        us.autoupdate = autoupdate;
-                        us.bluscreen = bluscreen;
-                        us.officestatus = officestatus;
-                        us.processorlimit = processorlimit;
-                        us.ramlimit = ramlimit;
-                        us.restore = restore;
-                        localDB.InsertUpdateUserSettings(this.sqlite_conn, us);
+                        UserSettings userSettings = new UserSettings();
+                        userSettings.SerialNumber = SerialNumber;
+                        userSettings.custID = usercustid;
+                        userSettings.stationid = userstation;
+                        userSettings.antivirus = antivirus;
+                        userSettings.hddtmp = hddtmp;
+                        userSettings.cputmp = cputmp;
+                        userSettings.lang = lang;
+                        userSettings.freespacec = freespacec;
+                        userSettings.freespaced = freesdpace;
+                        userSettings.freespacee = freespacee;
+                        userSettings.osstatus = osstatus;
+                        userSettings.autoupdate = autoupdate;
+                        userSettings.bluscreen = bluscreen;
+                        userSettings.officestatus = officestatus;
+                        userSettings.processorlimit = processorlimit;
+                        userSettings.ramlimit = ramlimit;
+                        userSettings.restore = restore;
+                        localDB.InsertUpdateUserSettings(this.sqlite_conn, userSettings);
                     }
                 }
             }
@@ -373,43 +373,43 @@ namespace ZalteTia
             // Handlers are attached here because the link elements exist only after the document
             // has loaded. A refresh creates new elements, so wiring has to happen again on each
             // load.
-            HtmlElementCollection htmla = webBrowser1.Document.GetElementsByTagName("a");
-            if (htmla != null)
+            HtmlElementCollection anchors = webBrowser1.Document.GetElementsByTagName("a");
+            if (anchors != null)
             {
-                foreach (HtmlElement kck in htmla)
+                foreach (HtmlElement anchor in anchors)
                 {
-                    if (kck.GetAttribute("className").Contains("network"))
+                    if (anchor.GetAttribute("className").Contains("network"))
                     {
-                       kck.Click += cSharpNetwork;
+                       anchor.Click += cSharpNetwork;
                     }
-                    if (kck.GetAttribute("className").Contains("firewall"))
+                    if (anchor.GetAttribute("className").Contains("firewall"))
                     {
-                        kck.Click += cSharpFirewallSettings;
+                        anchor.Click += cSharpFirewallSettings;
                     }
                     // The "restore" substring also appears in the settings pass above. That pass
                     // reads input values, while this one wires anchors, so the two do not
                     // interfere.
-                    if (kck.GetAttribute("className").Contains("restore"))
+                    if (anchor.GetAttribute("className").Contains("restore"))
                     {
-                        kck.Click += cSharpSystemRestore;
+                        anchor.Click += cSharpSystemRestore;
                     }
-                    if (kck.GetAttribute("className").Contains("renamepc"))
+                    if (anchor.GetAttribute("className").Contains("renamepc"))
                     {
-                        QuaviNo_Ass1.W2Log("class " + kck.GetAttribute("className"), false);
+                        QuaviNo_Ass1.W2Log("class " + anchor.GetAttribute("className"), false);
 
-                        kck.Click += cSharpRenameSysName;
+                        anchor.Click += cSharpRenameSysName;
                     }
-                    if (kck.GetAttribute("className").Contains("harddrive"))
+                    if (anchor.GetAttribute("className").Contains("harddrive"))
                     {
-                        kck.Click += cSharpMyPCWindow;
+                        anchor.Click += cSharpMyPCWindow;
                     }
-                    if (kck.GetAttribute("className").Contains("videocard"))
+                    if (anchor.GetAttribute("className").Contains("videocard"))
                     {
-                        kck.Click += cSharpSearchVideoInternet;
+                        anchor.Click += cSharpSearchVideoInternet;
                     }
-                    if (kck.GetAttribute("className").Contains("searchinternet"))
+                    if (anchor.GetAttribute("className").Contains("searchinternet"))
                     {
-                        kck.Click += cSharpSearchInternet;
+                        anchor.Click += cSharpSearchInternet;
                     }
                 }
             }
@@ -425,7 +425,7 @@ namespace ZalteTia
 
                 // The link's title attribute is used as the search text. EscapeDataString
                 // percent-encodes it, so "GTX 1050" becomes "GTX%201050".
-                string link = ((HtmlElement)sender).GetAttribute("title").ToString();
+                string link = ((HtmlElement)sender).GetAttribute("title");
                 Process.Start("https://www.google.com/search?q=" + Uri.EscapeDataString(link));
 
             }
@@ -438,7 +438,7 @@ namespace ZalteTia
         }
         public void cSharpSearchVideoInternet(object sender, EventArgs e)
         {
-            string link = ((HtmlElement)sender).GetAttribute("title").ToString();
+            string link = ((HtmlElement)sender).GetAttribute("title");
             Process.Start("https://www.google.com/search?q=" + Uri.EscapeDataString(link));
 
         }

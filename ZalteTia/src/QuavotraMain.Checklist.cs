@@ -21,14 +21,14 @@ namespace ZalteTia
         {
             try
             {
-                dynamic val = JsonConvert.DeserializeObject(General.getchecklistsettings(SerialNumber, custid));
-                foreach (dynamic current in val)
+                dynamic checklist = JsonConvert.DeserializeObject(General.getchecklistsettings(SerialNumber, custid));
+                foreach (dynamic current in checklist)
                 {
-                    dynamic obj = current["setting_name"];
-                    dynamic obj2 = current["setting_value"];
+                    dynamic settingName = current["setting_name"];
+                    dynamic settingValue = current["setting_value"];
                     // An entry runs only when its value is exactly "on" and its frequency is
                     // anything other than the string "undefined".
-                    if (!(current["setting_freq"] != "undefined" && obj2 == "on"))
+                    if (!(current["setting_freq"] != "undefined" && settingValue == "on"))
                     {
                         continue;
                     }
@@ -36,7 +36,7 @@ namespace ZalteTia
                     // still goes on to the rest.
                     try
                     {
-                        if (obj == "systemupdate")
+                        if (settingName == "systemupdate")
                         {
                             // If this call throws, downloadANDUpdate is skipped for this entry.
                             General.updatechecklistsettings(SerialNumber);
@@ -49,99 +49,99 @@ namespace ZalteTia
                     }
                     try
                     {
-                        if (obj == "tempfolder")
+                        if (settingName == "tempfolder")
                         {
                             Rsi.emptyTempFolder();
                         }
                     }
-                    catch (Exception ex3)
+                    catch (Exception ex)
                     {
-                        QuaviNo_Ass1.W2Log("Exception " + ex3, false);
+                        QuaviNo_Ass1.W2Log("Exception " + ex, false);
                     }
                     try
                     {
-                        if (obj == "windowslogfiles")
+                        if (settingName == "windowslogfiles")
                         {
                             Rsi.emptyWindowslogfiles();
                         }
                     }
-                    catch (Exception ex4)
+                    catch (Exception ex)
                     {
-                        QuaviNo_Ass1.W2Log("Exception " + ex4, false);
+                        QuaviNo_Ass1.W2Log("Exception " + ex, false);
                     }
                     try
                     {
-                        if (obj == "windowserrorreports")
+                        if (settingName == "windowserrorreports")
                         {
                             Rsi.emptyWindowsErrorReports();
                         }
                     }
-                    catch (Exception ex5)
+                    catch (Exception ex)
                     {
-                        QuaviNo_Ass1.W2Log("Exception " + ex5, false);
+                        QuaviNo_Ass1.W2Log("Exception " + ex, false);
                     }
                     try
                     {
-                        if (obj == "dnscache")
+                        if (settingName == "dnscache")
                         {
                             Rsi.emptyDNScache();
                         }
                     }
-                    catch (Exception ex6)
+                    catch (Exception ex)
                     {
-                        QuaviNo_Ass1.W2Log("Exception " + ex6, false);
+                        QuaviNo_Ass1.W2Log("Exception " + ex, false);
                     }
                     try
                     {
-                        if (obj == "temporaryfileedges")
+                        if (settingName == "temporaryfileedges")
                         {
                             Rsi.emptyTemporaryfileedges();
                         }
                     }
-                    catch (Exception ex7)
+                    catch (Exception ex)
                     {
-                        QuaviNo_Ass1.W2Log("Exception " + ex7, false);
+                        QuaviNo_Ass1.W2Log("Exception " + ex, false);
                     }
                     try
                     {
-                        if (obj == "temporaryfileie")
+                        if (settingName == "temporaryfileie")
                         {
                             Rsi.emptytemporaryfileie();
                         }
                     }
-                    catch (Exception ex8)
+                    catch (Exception ex)
                     {
-                        QuaviNo_Ass1.W2Log("Exception " + ex8, false);
+                        QuaviNo_Ass1.W2Log("Exception " + ex, false);
                     }
                     try
                     {
-                        if (obj == "printercleaning")
+                        if (settingName == "printercleaning")
                         {
                             Rsi.printercleaning();
                         }
                     }
-                    catch (Exception ex9)
+                    catch (Exception ex)
                     {
-                        QuaviNo_Ass1.W2Log("Exception " + ex9, false);
+                        QuaviNo_Ass1.W2Log("Exception " + ex, false);
                     }
                     try
                     {
-                        if (obj == "chkdsk")
+                        if (settingName == "chkdsk")
                         {
                             Rsi.chkdskCleanProcess();
                         }
                     }
-                    catch (Exception ex10)
+                    catch (Exception ex)
                     {
-                        QuaviNo_Ass1.W2Log("Exception " + ex10, false);
+                        QuaviNo_Ass1.W2Log("Exception " + ex, false);
                     }
                 }
             }
-            catch (Exception ex11)
+            catch (Exception ex)
             {
                 // Reached when fetching or parsing the checklist fails, or when the parsed result
                 // cannot be looped over. The whole run is then abandoned after one log line.
-                QuaviNo_Ass1.W2Log("Exception " + ex11, false);
+                QuaviNo_Ass1.W2Log("Exception " + ex, false);
             }
         }
     }

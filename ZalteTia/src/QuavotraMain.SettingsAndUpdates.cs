@@ -262,21 +262,21 @@ namespace ZalteTia
         private List<TextBox> GetAllAppsTBXs(string testName, int SplitPosition)
         {
             List<TextBox> tbxList = new List<TextBox>();
-            Control aa = this.Controls.OfType<TabControl>().FirstOrDefault();
-            var a = aa.Controls;
-            foreach (Control c in a)
+            Control firstTabControl = this.Controls.OfType<TabControl>().FirstOrDefault();
+            var tabPages = firstTabControl.Controls;
+            foreach (Control tabPage in tabPages)
             {
-                var d = c.Controls;
-                foreach (Control r in d)
+                var sections = tabPage.Controls;
+                foreach (Control section in sections)
                 {
-                    var x = r.Controls;
-                    List<TextBox> cs = x.OfType<TextBox>().ToList();
-                    foreach (var item in cs)
+                    var sectionControls = section.Controls;
+                    List<TextBox> textBoxes = sectionControls.OfType<TextBox>().ToList();
+                    foreach (var item in textBoxes)
                     {
                         // The length check guards only positions 0 and 1.
                         if (item.Name.Split('_').Length > 1 && item.Name.Split('_')[SplitPosition].Equals(testName))
                         {
-                            tbxList.Add((TextBox)item);
+                            tbxList.Add(item);
                         }
                     }
                 }
@@ -414,10 +414,10 @@ namespace ZalteTia
             try
             {
                 var lfile_name = "latestupdate.zip";
-                string remote_file_json = "https://downloads.example/AppPrograms/UPDATE/"+ lfile_name;
-                string apaths = QuaviNo_init.CurrDir();
-                string local_file_json = apaths + "\\" + lfile_name;
-                string fsource = apaths + "\\tmp";
+                string remote_file_zip = "https://downloads.example/AppPrograms/UPDATE/"+ lfile_name;
+                string appDir = QuaviNo_init.CurrDir();
+                string local_file_zip = appDir + "\\" + lfile_name;
+                string tmpDir = appDir + "\\tmp";
                 QuaviNo_Ass1.W2Log("run ezipcupdate", false);
                 // Process.Start does not wait, so the updater runs alongside this process.
                 Process.Start(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\ezipcupdate.exe");

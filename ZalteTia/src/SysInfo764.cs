@@ -550,22 +550,22 @@ namespace ZalteTia
             {
                 try
                 {
-                    string str11;
-                    string str;
-                    int num = 0;
+                    string memoryTag;
+                    string speed;
+                    int memoryArrayCount = 0;
                     foreach (ManagementObject mObj in _physicalMemoryArraySearcher.Get())
                     {
-                        num++;
+                        memoryArrayCount++;
                         object memoryDevices = mObj["MemoryDevices"];
                         if (memoryDevices != null)
                         {
-                            short num2 = Convert.ToInt16(memoryDevices);
+                            short memoryDevicesCount = Convert.ToInt16(memoryDevices);
                             QuaviNo_Ass1.W2Log("inside Phisical Memory_Array, \r\n\tloops counted till found " +
-                                             "Obj-MemoryDevices=" + num.ToString() + ", " +
-                                             "slotsCount=" + num2.ToString(), true);
+                                             "Obj-MemoryDevices=" + memoryArrayCount.ToString() + ", " +
+                                             "slotsCount=" + memoryDevicesCount.ToString(), true);
                             // If several memory arrays report MemoryDevices, the last one read
                             // sets slotsCount.
-                            slotsCount = num2;
+                            slotsCount = memoryDevicesCount;
                         }
                     }
 
@@ -574,8 +574,8 @@ namespace ZalteTia
                     // the unavailable message.
                     Control[] lblSpeed = Container.Controls.Find("LBL_SYSINFO_TotalRam_Heb", false);
                     int previousLblY = lblSpeed[0].Location.Y + lblSpeed[0].Size.Height + 4;
-                    double num4 = 0;
-                    int num5 = 0;
+                    double totalGb = 0;
+                    int rowNumber = 0;
                     Dictionary<int, string> tempDict = new Dictionary<int, string>();
                     string[] SortedArr = new string[slotsCount];
 
@@ -583,7 +583,7 @@ namespace ZalteTia
                     {
                         if (mObj["Tag"] != null && !string.IsNullOrEmpty(mObj["Tag"].ToString()))
                         {
-                            str11 = mObj["Tag"].ToString();
+                            memoryTag = mObj["Tag"].ToString();
                         }
                         else
                         {
@@ -594,32 +594,32 @@ namespace ZalteTia
                         // The third space-separated token of Tag is taken as the slot index. A Tag
                         // such as "Physical Memory 1" gives slot 1. A Tag with fewer than three
                         // tokens throws, and the outer catch returns the unavailable message.
-                        string[] strArray = str11.Split(new char[] { ' ' });
+                        string[] strArray = memoryTag.Split(new char[] { ' ' });
                         if (strArray != null && !string.IsNullOrEmpty(strArray[2]))
                         {
                             // Capacity in gigabytes: 4294967296 bytes gives 4, and a 512 MB
                             // module 0.5.
                             double res = Convert.ToInt64(mObj["Capacity"]) / 1024.0 / 1024 / 1024;
                             int memDDRTypeNum = Convert.ToInt32(mObj["MemoryType"].ToString());
-                            num4 = Convert.ToDouble(num4 + res);
-                            TotalMemAvailAmountGb = num4;
-                            str = "";
+                            totalGb = totalGb + res;
+                            TotalMemAvailAmountGb = totalGb;
+                            speed = "";
                             string itrDotClk = mObj["Speed"].ToString();
                             // A reported speed of "66" becomes "266". Every other value is used as
                             // reported.
                             if (itrDotClk.Equals("66"))
                             {
-                                str = "2";
+                                speed = "2";
                             }
-                            str += itrDotClk;
-                            int num7 = Convert.ToInt16(str11.Split(new char[] { ' ' })[2]);
-                            tempDict[num5] = string.Format("{0},{1},{2},{3}", num7, Math.Round(res, 2), str, memDDRTypeNum);
+                            speed += itrDotClk;
+                            int slotIndex = Convert.ToInt16(memoryTag.Split(new char[] { ' ' })[2]);
+                            tempDict[rowNumber] = string.Format("{0},{1},{2},{3}", slotIndex, Math.Round(res, 2), speed, memDDRTypeNum);
                             // The slot index must be below slotsCount. A higher index throws and
                             // ends in the unavailable message. Records are stored as
                             // "slot,GB,speed,type", so SortedArr ends up ordered by slot rather
                             // than by query order.
-                            SortedArr[num7] = string.Format("{0},{1},{2},{3}", num7, Math.Round(res, 2), str, memDDRTypeNum);
-                            num5++;
+                            SortedArr[slotIndex] = string.Format("{0},{1},{2},{3}", slotIndex, Math.Round(res, 2), speed, memDDRTypeNum);
+                            rowNumber++;
                         }
                         else
                         {
@@ -646,17 +646,17 @@ namespace ZalteTia
 
 
 
-                        num5 = 0;
+                        rowNumber = 0;
                         var lineSetLst = new List<LablMemBankLineSet>();
                         foreach (string line in SortedArr)
                         {
-                            if (num5 > 0)
+                            if (rowNumber > 0)
                             {
                                 // The first row sits 4 px below the total-RAM label. Each later
                                 // row is 16 px lower, and the labels are 13 px high.
                                 previousLblY = previousLblY + 16;
                             }
-                            num5++;
+                            rowNumber++;
                             string txt = line;
                             string memSn = "";
                             string memSpeed = "";
@@ -670,9 +670,9 @@ namespace ZalteTia
                                 lnset.LBLTMP1.Width = 95;
                                 lnset.LBLTMP2.Width = 115;
                                 lnset.LBLTMP2.ForeColor = Color.Blue;
-                                // num5 has already been incremented here, so the row number is
+                                // rowNumber has already been incremented here, so the row number is
                                 // 1-based: the third entry shows slot 3.
-                                memSn = txt.Replace("SN", Convert.ToString(num5));
+                                memSn = txt.Replace("SN", Convert.ToString(rowNumber));
                                 // Rows are right-aligned to the container. For an empty slot,
                                 // LBLTMP1 starts at width-130 and LBLTMP2 at width-285, which
                                 // leaves 40 px between them.
@@ -696,7 +696,7 @@ namespace ZalteTia
                                 // to 212 and LBLTMP1 starts at 215.
                                 lnset.LBLTMP2.Location = new Point(AtWidth - 38 - lnset.LBLTMP1.Width - lnset.LBLTMP2.Width, previousLblY);
                                 lnset.LBLTMP1.Location = new Point(AtWidth - 35 - lnset.LBLTMP1.Width, previousLblY);
-                                lnset.LBLTMP1.Text = "חריץ " + num5 + "     בשימוש עם " + memSn + "Gb";
+                                lnset.LBLTMP1.Text = "חריץ " + rowNumber + "     בשימוש עם " + memSn + "Gb";
                                 string ddrType = General.CheckDDRTypeOf(Convert.ToInt32(txt.Split(new char[] { ',' })[3]));
                                 lnset.LBLTMP2.Text = string.Format(" זיכרון במהירות {0} {1}Mhz", ddrType, memSpeed);
                                 // Only the slot-description label of used slots is returned to the

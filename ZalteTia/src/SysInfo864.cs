@@ -257,7 +257,7 @@ namespace ZalteTia
                 System.Net.IPAddress[] ip = Dns.GetHostByName(Dns.GetHostName()).AddressList;
                 // Each pass overwrites the result, so only the last address in AddressList is
                 // returned. The result is null when the list is empty or the lookup fails.
-                for (int i = 0, loopTo = ip.GetUpperBound(0); i <= loopTo; i = checked(i + 1))
+                for (int i = 0, loopTo = ip.GetUpperBound(0); i <= loopTo; i++)
                 {
                     functionReturnValue = ip[i].ToString();
                 }
@@ -491,7 +491,7 @@ namespace ZalteTia
                 Process[] pList = Process.GetProcesses();
                 // Every match overwrites found, so the last matching process in the list decides
                 // the name. The result is null when nothing matches.
-                for (int i = 0; i < pList.Length; i = checked(i + 1))
+                for (int i = 0; i < pList.Length; i++)
                 {
                     string pName = pList[i].ProcessName.ToLower();
                     if (pName.Equals("msseces"))
@@ -793,7 +793,7 @@ namespace ZalteTia
                 foreach (PropertyData p in ((ManagementObject)oMo).Properties)
                     if (p.Name == "Name")
                     {
-                        cpuInfo = ((object)p.Value).ToString();
+                        cpuInfo = p.Value.ToString();
                         return cpuInfo;
                     }
 

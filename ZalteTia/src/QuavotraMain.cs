@@ -123,12 +123,12 @@ namespace ZalteTia
 		/// </summary>
 		private void DbgSpecExp(string Refernce, Exception ex, string objectName = "", object value = null)
 		{
-			string text = "";
+			string objectDetails = "";
 			if (objectName != "")
 			{
-				text = objectName + "=" + value;
+				objectDetails = objectName + "=" + value;
 			}
-			DbgSpec("Tried " + Refernce + " " + text + ",Exception Error Was Thrown:\r\n\t===>" + ex.Message);
+			DbgSpec("Tried " + Refernce + " " + objectDetails + ",Exception Error Was Thrown:\r\n\t===>" + ex.Message);
 		}
 
 		/// <summary>
@@ -140,19 +140,19 @@ namespace ZalteTia
 			switch (selectedLanTabPage)
 			{
 			case 1:
-				_HtAsSet.selectedLangTabPage = "Eng";
+				_HtAsSet.selectedLangTabPage = Langs.English;
 				break;
 			case 2:
-				_HtAsSet.selectedLangTabPage = "Fr";
+				_HtAsSet.selectedLangTabPage = Langs.French;
 				break;
 			case 3:
-				_HtAsSet.selectedLangTabPage = "Rus";
+				_HtAsSet.selectedLangTabPage = Langs.Russian;
 				break;
 			case 4:
-				_HtAsSet.selectedLangTabPage = "Arb";
+				_HtAsSet.selectedLangTabPage = Langs.Arabic;
 				break;
 			default:
-				_HtAsSet.selectedLangTabPage = "Heb";
+				_HtAsSet.selectedLangTabPage = Langs.Hebrew;
 				break;
 			}
 		}
@@ -373,11 +373,11 @@ namespace ZalteTia
 		private void Form1_Load(object sender, EventArgs e)
 		{
 
-			Process[] source = Process.GetProcesses();
+			Process[] processes = Process.GetProcesses();
 
 			try
 			{
-				source.Where(p => p.ProcessName.ToLower().StartsWith("zaltetia")).Any();
+				processes.Where(p => p.ProcessName.ToLower().StartsWith("zaltetia")).Any();
 			}
 			catch (Exception ex)
 			{
@@ -402,16 +402,16 @@ namespace ZalteTia
 			string sname = "";
 			string SerialNumber = "";
 			string currdir = CurrDir();
-			string source1 = "ezipcupdate1.exe";
-			string target1 = "ezipcupdate.exe";
-			string filename = currdir + "\\" + source1;
-			string filename1 = currdir + "\\" + target1;
+			string newUpdaterName = "ezipcupdate1.exe";
+			string updaterName = "ezipcupdate.exe";
+			string newUpdaterPath = currdir + "\\" + newUpdaterName;
+			string updaterPath = currdir + "\\" + updaterName;
 			// A pending updater downloaded as ezipcupdate1.exe replaces ezipcupdate.exe. The old
 			// file is deleted first because File.Move throws when the target already exists.
-			if (File.Exists(filename))
+			if (File.Exists(newUpdaterPath))
 			{
-				File.Delete(filename1);
-				File.Move(filename, filename1);
+				File.Delete(updaterPath);
+				File.Move(newUpdaterPath, updaterPath);
 			}
 			string computername = SystemInformation.ComputerName;
 			this._HtAsSet = new HtAssProgramSettings();
@@ -448,12 +448,12 @@ namespace ZalteTia
 
 			}
 			var filePath = "install.json";
-			string filename3 = CurrDir() + "\\" + filePath;
+			string installJsonPath = CurrDir() + "\\" + filePath;
 			bool makefileinstall = false;
 			// install.json is written only when it is missing from the program folder.
-			if (!checkfile(filename3))
+			if (!checkfile(installJsonPath))
 			{
-				makefile(filename3, SerialNumber);
+				makefile(installJsonPath, SerialNumber);
 				makefileinstall = true;
 			}
 			SQLiteDataReader SqlDta = localDB.getUser_Info(sqlite_conn);
@@ -500,9 +500,9 @@ namespace ZalteTia
 			}
 			else
 			{
-				string value1 = Application.ExecutablePath.ToString();
+				string exePath = Application.ExecutablePath;
 				string osversion = "";
-				DbgSpec("after AllProgShldRunStartUp_CBX =Application.ExecutablePath = " + value1 + "\r\n\t Next--> Trying To Set Registery Value Of Quavotra At run \r\n Current windows version is: " + osversion);
+				DbgSpec("after AllProgShldRunStartUp_CBX =Application.ExecutablePath = " + exePath + "\r\n\t Next--> Trying To Set Registery Value Of Quavotra At run \r\n Current windows version is: " + osversion);
 
 			}
 			QuaviNo_Ass1.W2Log("Form1_Load - 527");
@@ -538,10 +538,10 @@ namespace ZalteTia
 				// The counts show only when getCount returns non-empty text. The keys CustomerCunt
 				// and QuavotraCunt must match the JSON spelling exactly.
 				dynamic results = Newtonsoft.Json.JsonConvert.DeserializeObject(count);
-				var CC = results["CustomerCunt"];
-				var EC = results["QuavotraCunt"];
-				lblezipccount.Text = EC;
-				lblcustomercunt.Text = CC;
+				var customerCount = results["CustomerCunt"];
+				var quavotraCount = results["QuavotraCunt"];
+				lblezipccount.Text = quavotraCount;
+				lblcustomercunt.Text = customerCount;
 			}
 			
 		}
@@ -575,7 +575,7 @@ namespace ZalteTia
 								}
 								catch (Exception ex)
 								{
-									QuaviNo_Ass1.W2Log("Exception " + ex?.ToString());
+									QuaviNo_Ass1.W2Log("Exception " + ex);
 								}
 								try
 								{
@@ -583,7 +583,7 @@ namespace ZalteTia
 								}
 								catch (Exception ex)
 								{
-									QuaviNo_Ass1.W2Log("Exception " + ex?.ToString());
+									QuaviNo_Ass1.W2Log("Exception " + ex);
 								}
 							}
 						}
@@ -697,9 +697,9 @@ namespace ZalteTia
 							});
 						}
 					}
-					catch (Exception exx)
+					catch (Exception ex)
 					{
-						QuaviNo_Ass1.W2Log("Exception " + exx?.ToString());
+						QuaviNo_Ass1.W2Log("Exception " + ex);
 					}
 					try
 					{
@@ -717,9 +717,9 @@ namespace ZalteTia
 							});
 						}
 					}
-					catch (Exception exx1)
+					catch (Exception ex)
 					{
-						QuaviNo_Ass1.W2Log("Exception " + exx1?.ToString());
+						QuaviNo_Ass1.W2Log("Exception " + ex);
 					}
 					try
 					{
@@ -737,9 +737,9 @@ namespace ZalteTia
 							});
 						}
 					}
-					catch (Exception exx2)
+					catch (Exception ex)
 					{
-						QuaviNo_Ass1.W2Log("Exception " + exx2?.ToString());
+						QuaviNo_Ass1.W2Log("Exception " + ex);
 					}
 					try
 					{
@@ -761,9 +761,9 @@ namespace ZalteTia
 							General.updateezipcstartupprograms(startprg);
 						}
 					}
-					catch (Exception exx3)
+					catch (Exception ex)
 					{
-						QuaviNo_Ass1.W2Log("Exception " + exx3?.ToString());
+						QuaviNo_Ass1.W2Log("Exception " + ex);
 					}
 					try
 					{
@@ -783,9 +783,9 @@ namespace ZalteTia
 							General.updateezipcstartupprograms(startprg);
 						}
 					}
-					catch (Exception exx3)
+					catch (Exception ex)
 					{
-						QuaviNo_Ass1.W2Log("Exception " + exx3?.ToString());
+						QuaviNo_Ass1.W2Log("Exception " + ex);
 					}
 					try
 					{
@@ -809,17 +809,17 @@ namespace ZalteTia
 							General.updateezipccomponents(p);
 						}
 					}
-					catch (Exception exg)
+					catch (Exception ex)
 					{
-						QuaviNo_Ass1.W2Log("Exception " + exg?.ToString());
+						QuaviNo_Ass1.W2Log("Exception " + ex);
 					}
 					try
 					{
 						errorchecking(custid, anydeskid, sname, SerialNumber);
 					}
-					catch (Exception exx)
+					catch (Exception ex)
 					{
-						QuaviNo_Ass1.W2Log("Exception " + exx?.ToString());
+						QuaviNo_Ass1.W2Log("Exception " + ex);
 					}
 				}
 				// The counter wraps at 10: once every ten ticks the data service is asked for a
@@ -851,7 +851,7 @@ namespace ZalteTia
 			}
 			catch (Exception ex)
 			{
-				QuaviNo_Ass1.W2Log("Exception " + ex?.ToString());
+				QuaviNo_Ass1.W2Log("Exception " + ex);
 			}
 		}
 

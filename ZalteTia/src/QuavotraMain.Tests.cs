@@ -173,16 +173,16 @@ namespace ZalteTia
             // Integer division: 100 / 9 = 11.
             showProgressValue = maxWait / testsList.Count; // ~10 
             string currTest = "";
-            foreach (string UI_COMPONENTS in testsList)
+            foreach (string testName in testsList)
             {
 
 
                 // Lower-casing lets list entries in any case reach the lowercase cases.
-                switch (UI_COMPONENTS.ToLower())
+                switch (testName.ToLower())
                 {
 
                     case "antiv":
-                        currTest = UI_COMPONENTS;
+                        currTest = testName;
                         try
                         {
 
@@ -197,7 +197,7 @@ namespace ZalteTia
                         }
                         break;
                     case "nod32":
-                        currTest = UI_COMPONENTS;
+                        currTest = testName;
                         Thread.Sleep(500);
                         try
                         {
@@ -210,7 +210,7 @@ namespace ZalteTia
                         break;
 
                     case "firewall":
-                        currTest = UI_COMPONENTS;
+                        currTest = testName;
 
                         Thread.Sleep(500);
 
@@ -225,14 +225,14 @@ namespace ZalteTia
                         break;
 
                     case "criterrors":
-                        currTest = UI_COMPONENTS;
+                        currTest = testName;
 
 
                         Thread.Sleep(500);
                         break;
 
                     case "sysrestore":
-                        currTest = UI_COMPONENTS;
+                        currTest = testName;
                         if (OkToRunSysRetorteTest)
                         {
                             Thread.Sleep(500);
@@ -249,7 +249,7 @@ namespace ZalteTia
                         break;
 
                     case "cputemp":
-                        currTest = UI_COMPONENTS;
+                        currTest = testName;
                         if (OkToRuncpuTest)
                         {
                             Thread.Sleep(500);
@@ -267,7 +267,7 @@ namespace ZalteTia
                         break;
 
                     case "hddtemp":
-                        currTest = UI_COMPONENTS;
+                        currTest = testName;
 
                         Thread.Sleep(500);
                         try
@@ -286,7 +286,7 @@ namespace ZalteTia
 
 
                     case "sysautoupdates":
-                        currTest = UI_COMPONENTS;
+                        currTest = testName;
 
                         Thread.Sleep(500);
                         try
@@ -305,7 +305,7 @@ namespace ZalteTia
                         {
                             DoTest_SysDriveSpace();
                             // currTest is set only after the space check succeeds.
-                            currTest = UI_COMPONENTS;
+                            currTest = testName;
                         }
                         catch (Exception exc)
                         {
@@ -313,10 +313,10 @@ namespace ZalteTia
                         }
                         break;
 
-                } /* switch (UI_COMPONENTS.ToLower()) */
+                } /* switch (testName.ToLower()) */
 
 
-            } /* foreach (string UI_COMPONENTS in testsList) */
+            } /* foreach (string testName in testsList) */
 
         }/** End Of runSelectedTests *************************************/
 
@@ -334,7 +334,7 @@ namespace ZalteTia
         {
 
             Dictionary<long, string> sysErrs = null;
-            int curDaySysErrs = Convert.ToInt32(1);
+            int curDaySysErrs = 1;
             string currCompNamez = this.CurrentStationName;
 
             bool confInitiz = false;
@@ -392,7 +392,7 @@ namespace ZalteTia
         private void DoTest_SysDriveSpace()
         {
             string minSpaceByGb = "";
-            short minSpace = Convert.ToInt16(1);
+            short minSpace = 1;
             minSpaceByGb = string.Format("{0}Gb", minSpace);
             // IsLowSpaceDisk returning true means the check fails, so the result is negated.
             // minSpace 1 is shown in the description as "1Gb".
@@ -596,13 +596,13 @@ namespace ZalteTia
         {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"root\WMI", "SELECT * FROM MSAcpi_ThermalZoneTemperature");
 
-            foreach (ManagementObject obj in searcher.Get())
+            foreach (ManagementObject thermalZone in searcher.Get())
             {
 
                 // MSAcpi_ThermalZoneTemperature reports tenths of a kelvin. For example, 3132
                 // becomes (3132 - 2732) / 10 = 40.0 °C. Only the first thermal zone returned is
                 // read, and -1 means the query returned no zone.
-                return (float)((Convert.ToDouble(obj["CurrentTemperature"].ToString())) - 2732d) / 10;
+                return (float)((Convert.ToDouble(thermalZone["CurrentTemperature"].ToString())) - 2732d) / 10;
             }
             return -1;
 

@@ -296,14 +296,14 @@ namespace ZalteTia
            string winV = (GetWindowsInfo(2) ?? "").ToLower();
            if (!winV.Contains("xp") && !winV.Contains("server 2003"))
            {//Window 7
-               string tmp7 = Convert.ToString(MRstar?.GetValue("RPSessionInterval"));
-               if (string.IsNullOrEmpty(tmp7)) { return false; }
-               if (tmp7.Equals("1")) { return true; } else { return false; }
+               string rpSessionInterval = Convert.ToString(MRstar?.GetValue("RPSessionInterval"));
+               if (string.IsNullOrEmpty(rpSessionInterval)) { return false; }
+               if (rpSessionInterval.Equals("1")) { return true; } else { return false; }
            }
            // Window XP/Server2003
-           string txpMAM = Convert.ToString(MRstar?.GetValue("DisableSR"));
-           if (string.IsNullOrEmpty(txpMAM)) { return false; }
-           if (txpMAM.Equals("0")) { return true; } else { return false; }
+           string disableSR = Convert.ToString(MRstar?.GetValue("DisableSR"));
+           if (string.IsNullOrEmpty(disableSR)) { return false; }
+           if (disableSR.Equals("0")) { return true; } else { return false; }
         }
 
         public bool isAnAntiVirusSoftwareInstalled(string CenterType)

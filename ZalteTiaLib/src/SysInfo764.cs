@@ -27,8 +27,8 @@ namespace ZalteTia
             {
                 LBLTMP1 = new Label();
                 LBLTMP2 = new Label();
-                LBLTMP1.Parent = (Control)Container;
-                LBLTMP2.Parent = (Control)Container;
+                LBLTMP1.Parent = Container;
+                LBLTMP2.Parent = Container;
                 LBLTMP1.Height = 13;
                 LBLTMP2.Height = 13;
             }
@@ -274,11 +274,9 @@ namespace ZalteTia
             try
             {
                 IPAddress[] adip = Dns.GetHostByName(Dns.GetHostName()).AddressList;
-                int idx = 0;
                 // The loop visits every address and keeps only the last one, so the result is the
                 // final entry of the host's address list, or null when an exception is logged.
-                int loopTo = checked(adip.GetUpperBound(0) - idx);
-                for (int i = idx; i <= loopTo; i = checked(i + 1))
+                for (int i = 0; i <= adip.GetUpperBound(0); i++)
                     retv = adip[i].ToString();
             }
             catch (Exception ex)

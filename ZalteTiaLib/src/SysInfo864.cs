@@ -285,8 +285,8 @@ namespace ZalteTia
                     case 5:
                         // Bytes are converted to GiB and rounded to 1 decimal. For example,
                         // 8589934592 becomes 8.
-                        double OmagaVal = (Math.Round((Convert.ToInt64(MPC.Info.TotalPhysicalMemory) / 1073741824.0), 1));
-                        retS = OmagaVal.ToString();
+                        double totalRamGb = (Math.Round((Convert.ToInt64(MPC.Info.TotalPhysicalMemory) / 1073741824.0), 1));
+                        retS = totalRamGb.ToString();
                         break;
                     default:
                         retS = null;
@@ -305,14 +305,14 @@ namespace ZalteTia
         #region  OS Services
         public bool isSysResIsOn()
         {
-            RegistryKey sFrcKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\SystemRestore", false);
+            RegistryKey systemRestoreKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion\\SystemRestore", false);
             // GetWindowsInfo returns null on failure, read as no name. If the SystemRestore
             // key or value is missing, the value reads as "" and gives false.
             string osVersion = (GetWindowsInfo(2) ?? "").ToLower();
             string retS;
             if (osVersion.Contains("xp") || osVersion.Contains("server 2003"))
             {
-                retS = Convert.ToString(sFrcKey?.GetValue("DisableSR"));
+                retS = Convert.ToString(systemRestoreKey?.GetValue("DisableSR"));
                 if (string.IsNullOrEmpty(retS))
                 {
                     return false;
@@ -324,7 +324,7 @@ namespace ZalteTia
             }
             else
             {
-                retS = Convert.ToString(sFrcKey?.GetValue("RPSessionInterval"));
+                retS = Convert.ToString(systemRestoreKey?.GetValue("RPSessionInterval"));
                 if (string.IsNullOrEmpty(retS))
                 {
                     return false;
@@ -443,11 +443,11 @@ namespace ZalteTia
 
         public bool Is64bitOS()
         {
-            string sOSVersion;
-            sOSVersion = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
+            string processorArch;
+            processorArch = Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
             // This returns true when PROCESSOR_ARCHITECTURE is set and is not "x86", so GetProgFiles32bit
             // depends on that exact result.
-            return ((!String.IsNullOrEmpty(sOSVersion)) && (!sOSVersion.Equals("x86")));
+            return ((!String.IsNullOrEmpty(processorArch)) && (!processorArch.Equals("x86")));
         }
 
 
@@ -471,55 +471,55 @@ namespace ZalteTia
                     // Every process is scanned with no early exit, so when several products match,
                     // the last matching process in the list decides the name. The method returns
                     // null when nothing matches.
-                    string tst = sysProccesses[i].ProcessName.ToLower();
-                    if (tst.Equals("msseces"))
+                    string procName = sysProccesses[i].ProcessName.ToLower();
+                    if (procName.Equals("msseces"))
                     {
                         retS = "Microsoft Security Essentials";
                     }
-                    else if (tst.Equals("avgrsx"))
+                    else if (procName.Equals("avgrsx"))
                     {
                         retS = "AVG";
                     }
-                    else if (tst.Equals("avgtray"))
+                    else if (procName.Equals("avgtray"))
                     {
                         retS = "AVG";
                     }
-                    else if (tst.Equals("avgcsrvx"))
+                    else if (procName.Equals("avgcsrvx"))
                    {
                        retS = "AVG";
                    }
-                   else if (tst.Equals("avgwdsvc"))
+                   else if (procName.Equals("avgwdsvc"))
                    {
                        retS = "AVG";
                    }
 
 
-                    else if (tst.Equals("avastsvc"))
+                    else if (procName.Equals("avastsvc"))
                     {
                         retS = "Avast";
                     }
 
-                    else if (tst.Equals("avastui"))
+                    else if (procName.Equals("avastui"))
                     {
                         retS = "Avast";
                     }
 
 
-                    else if (tst.Equals("avgnt"))
+                    else if (procName.Equals("avgnt"))
                     {
                         retS = "Avira Antivir";
                     }
 
-                    else if (tst.Equals("avguard"))
+                    else if (procName.Equals("avguard"))
                     {
                         retS = "Avira Antivir";
                     }
 
-                    else if (tst.Equals("avshadow"))
+                    else if (procName.Equals("avshadow"))
                     {
                         retS ="Avira Antivir";
                     }
-                    else if (tst.Equals("sched"))
+                    else if (procName.Equals("sched"))
                     {
                         retS = "Avira Antivir";
                     }
@@ -544,15 +544,15 @@ namespace ZalteTia
             resLBLLst = new List<Label>();
 
             QuaviNo_Ass1.W2Log("======Entered GetMemoryBanksAvailable()======", true);
-            ManagementObjectSearcher wmiObj1 = null;
-            ManagementObjectSearcher wmiObj2 = null;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
             bool success = true;
 
             try
             {
                 QuaviNo_Ass1.W2Log("Step 1: Accessing Win32_PhysicalMemoryArray", true);
-                wmiObj1 = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (wmiObj1 == null)
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher == null)
                 {
                     success = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
@@ -560,8 +560,8 @@ namespace ZalteTia
                   QuaviNo_Ass1.W2Log("Step 1: OK", true);
                 
                 QuaviNo_Ass1.W2Log("Step 2: Accessing Win32_PhysicalMemory", true);
-                wmiObj2 = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
-                if (wmiObj2 == null)
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
+                if (memModuleSearcher == null)
                 {
                     success = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
@@ -577,39 +577,39 @@ namespace ZalteTia
             {
                 try
                 {
-                    string memLine = string.Empty;
-                    string locat = string.Empty;
-                    foreach (ManagementObject Obj in wmiObj1.Get())
+                    string speedStr = string.Empty;
+                    string tag = string.Empty;
+                    foreach (ManagementObject Obj in memArraySearcher.Get())
                     {
-                        Object tmpM = Obj["MemoryDevices"];
-                        if (tmpM != null)
+                        Object memoryDevices = Obj["MemoryDevices"];
+                        if (memoryDevices != null)
                         {
                             // If there are several memory arrays, the last non-null MemoryDevices
                             // value sets the slot count.
-                            slotsCount = Convert.ToInt16(tmpM);
+                            slotsCount = Convert.ToInt16(memoryDevices);
                         }
 
                     }
 
-                    Control[] MaxIndexY = Container.Controls.Find("LBL_SYSINFO_TotalRam_Heb", false);
+                    Control[] totalRamLabels = Container.Controls.Find("LBL_SYSINFO_TotalRam_Heb", false);
                     // The new rows start 4 pixels below the label named LBL_SYSINFO_TotalRam_Heb,
                     // and later rows step down by 16 pixels each. If that label is missing from
                     // the container, the index on the Find result throws, and the catch returns
                     // the "not available" text.
-                    int indncY = MaxIndexY[0].Location.Y + MaxIndexY[0].Size.Height + 4;
+                    int rowTop = totalRamLabels[0].Location.Y + totalRamLabels[0].Size.Height + 4;
                     double totalMem = 0;
-                    int checkerUS = 0;
+                    int lineNo = 0;
                     // There is one entry per slot that Win32_PhysicalMemoryArray reports, and each
                     // one is indexed by the number in the third word of a module's Tag. With a Tag
                     // of "Physical Memory 2" and slotsCount 2, index 2 is out of range, the catch
                     // logs it, and the method returns the "not available" text.
-                    string[] preMemPosArr = new string[slotsCount];
+                    string[] slotLines = new string[slotsCount];
 
-                    foreach (ManagementObject Obj in wmiObj2.Get())
+                    foreach (ManagementObject Obj in memModuleSearcher.Get())
                     {
                         if( (Obj["Tag"] != null) && (!String.IsNullOrEmpty(Obj["Tag"].ToString())) )
                         {
-                            locat = Obj["Tag"].ToString();
+                            tag = Obj["Tag"].ToString();
                         }
                         else
                         {
@@ -617,25 +617,25 @@ namespace ZalteTia
                             success=false;
                             break;
                         }
-                        string[] sLocArr = locat.Split(' ');
+                        string[] tagWords = tag.Split(' ');
                         // The third word of the Tag is taken as the slot number. A Tag with fewer
                         // than three words throws here and does not reach the else branch.
-                        if ((sLocArr != null) && (!String.IsNullOrEmpty(sLocArr[2])))
+                        if ((tagWords != null) && (!String.IsNullOrEmpty(tagWords[2])))
                         {
-                            var capTmp = Convert.ToInt64(Obj["Capacity"]);
-                            double oc1 = (capTmp / (1024.0 * 1024 * 1024));
+                            var capacityBytes = Convert.ToInt64(Obj["Capacity"]);
+                            double capacityGb = (capacityBytes / (1024.0 * 1024 * 1024));
                             int MemTypeD = Convert.ToInt32(Obj["MemoryType"].ToString());
-                            totalMem += oc1;
+                            totalMem += capacityGb;
                             TotalMemAvailAmountGb = totalMem;
                             // A reported speed of "66" is shown as "266".
-                            memLine = Obj["Speed"].ToString().Equals("66") ? "2" + Obj["Speed"] : Obj["Speed"].ToString();
-                            int memLineInd = Convert.ToInt16(locat.Split(' ')[2]);
+                            speedStr = Obj["Speed"].ToString().Equals("66") ? "2" + Obj["Speed"] : Obj["Speed"].ToString();
+                            int slotIdx = Convert.ToInt16(tag.Split(' ')[2]);
 
                             // Each entry is stored as "slot,sizeGb,speed,memoryType", where the
                             // size is rounded to 2 places. For example, a Capacity of 8589934592
                             // bytes gives "0,8,2400,24".
-                            preMemPosArr[memLineInd] = String.Format("{0},{1},{2},{3}", memLineInd, Math.Round(oc1, 2), memLine, MemTypeD);
-                            checkerUS++;
+                            slotLines[slotIdx] = String.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speedStr, MemTypeD);
+                            lineNo++;
                         }
                         else
                         {
@@ -646,39 +646,38 @@ namespace ZalteTia
                     }
                     if (success)
                     {
-                        int LBLsovel = Container.Width;  
+                        int containerWidth = Container.Width;  
                         for (int i = 0; i < slotsCount; i++)
                         {
-                            if ((preMemPosArr != null) && (preMemPosArr[i] == null))
-                                preMemPosArr[i] = String.Format("{0} {1}", "חריץ", "SN");
+                            if ((slotLines != null) && (slotLines[i] == null))
+                                slotLines[i] = String.Format("{0} {1}", "חריץ", "SN");
                         }
-                        checkerUS = 0;
+                        lineNo = 0;
                         List<LablMemBankLineSet> LablsMemBankLineLst = new List<LablMemBankLineSet>();
-                        foreach (string memCell in preMemPosArr)
+                        foreach (string memCell in slotLines)
                         {
-                            if (checkerUS > 0)
+                            if (lineNo > 0)
                             {
                                 // Only the rows after the first are shifted down by the 16-pixel
                                 // row step.
-                                indncY += 16;
+                                rowTop += 16;
                             }
-                            checkerUS++;
-                            var SplitFature = memCell;
+                            lineNo++;
                             string memSize = "";
-                            string memTyp = "";
+                            string memSpeed = "";
 
-                            if (SplitFature.Split(',').Length < 2)
+                            if (memCell.Split(',').Length < 2)
                             {
                                 LablMemBankLineSet lblTmpLine = new LablMemBankLineSet(Container);
                                 lblTmpLine.LBLTMP1.Width = 95;
                                 lblTmpLine.LBLTMP2.Width = 115;
                                 lblTmpLine.LBLTMP2.ForeColor = Color.Blue;
-                                memSize = SplitFature.Replace("SN", checkerUS.ToString());
+                                memSize = memCell.Replace("SN", lineNo.ToString());
                                 // Both labels are right-aligned against the container's width. An
                                 // empty-slot row uses narrower labels (95 and 115) than a
                                 // used-slot row (150 and 170).
-                                lblTmpLine.LBLTMP2.Location = new Point(LBLsovel - 75 - lblTmpLine.LBLTMP1.Width - lblTmpLine.LBLTMP2.Width, indncY);
-                                lblTmpLine.LBLTMP1.Location = new Point(LBLsovel - 35 - lblTmpLine.LBLTMP1.Width,indncY);
+                                lblTmpLine.LBLTMP2.Location = new Point(containerWidth - 75 - lblTmpLine.LBLTMP1.Width - lblTmpLine.LBLTMP2.Width, rowTop);
+                                lblTmpLine.LBLTMP1.Location = new Point(containerWidth - 35 - lblTmpLine.LBLTMP1.Width,rowTop);
                                 lblTmpLine.LBLTMP1.Text = memSize;
                                 lblTmpLine.LBLTMP2.Text = "לא בשימוש";
                                 
@@ -692,14 +691,14 @@ namespace ZalteTia
                                 lblTmpLine.LBLTMP2.Width = 170;
                                 // Field 1 is the size in GB. Field 2 is shown as the Mhz value,
                                 // and that field is the speed.
-                                memSize = SplitFature.Split(',')[1];
-                                memTyp = SplitFature.Split(',')[2];
-                                lblTmpLine.LBLTMP2.Location = new Point(LBLsovel - 38 - lblTmpLine.LBLTMP1.Width - lblTmpLine.LBLTMP2.Width, indncY);
-                                lblTmpLine.LBLTMP1.Location = new Point(LBLsovel - 35 - lblTmpLine.LBLTMP1.Width, indncY);
-                                lblTmpLine.LBLTMP1.Text = "חריץ " + checkerUS + "     בשימוש עם " + memSize + "Gb" ;
+                                memSize = memCell.Split(',')[1];
+                                memSpeed = memCell.Split(',')[2];
+                                lblTmpLine.LBLTMP2.Location = new Point(containerWidth - 38 - lblTmpLine.LBLTMP1.Width - lblTmpLine.LBLTMP2.Width, rowTop);
+                                lblTmpLine.LBLTMP1.Location = new Point(containerWidth - 35 - lblTmpLine.LBLTMP1.Width, rowTop);
+                                lblTmpLine.LBLTMP1.Text = "חריץ " + lineNo + "     בשימוש עם " + memSize + "Gb" ;
                                 string MemtechVal = "";
 
-                                lblTmpLine.LBLTMP2.Text = string.Format(" זיכרון במהירות {0} {1}Mhz", MemtechVal, memTyp);
+                                lblTmpLine.LBLTMP2.Text = string.Format(" זיכרון במהירות {0} {1}Mhz", MemtechVal, memSpeed);
                                 resLBLLst.Add(lblTmpLine.LBLTMP1);
                                 LablsMemBankLineLst.Add(lblTmpLine);
                                 lblTmpLine.LBLTMP1.Show();

@@ -141,15 +141,15 @@ namespace ZalteTia
             for (int i = 0; i < drives.Length; i++)
             {
                 offset = i;
-                string tmpL = drives[i].Name.ToLower();
+                string driveName = drives[i].Name.ToLower();
                 // This compares against the lowercase "c", so DrivL should be a single letter. A
                 // value like "c:" never matches.
-                if (tmpL.ToCharArray()[0].ToString().Equals("c") && offset > 0)
+                if (driveName.ToCharArray()[0].ToString().Equals("c") && offset > 0)
                 {
                     offset--;
                 }
 
-                if (tmpL.ToCharArray()[0].ToString().Equals(DrivL.ToLower())
+                if (driveName.ToCharArray()[0].ToString().Equals(DrivL.ToLower())
                     )
                 {
                     return offset;
@@ -356,8 +356,8 @@ namespace ZalteTia
             RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\SystemRestore");
             // GetWindowsInfo returns null on failure, read as no name; a missing key or value
             // reads as "" and gives false.
-            string srKey = (GetWindowsInfo(2) ?? "").ToLower();
-            if (!srKey.Contains("xp") && !srKey.Contains("server 2003"))
+            string osFullName = (GetWindowsInfo(2) ?? "").ToLower();
+            if (!osFullName.Contains("xp") && !osFullName.Contains("server 2003"))
             {
                 string srVal = Convert.ToString(key?.GetValue("RPSessionInterval"));
                 if (string.IsNullOrEmpty(srVal))
@@ -401,15 +401,15 @@ namespace ZalteTia
 
             bool RetVal = false;
             QuaviNo_Ass1.W2Log("Entered Rsi.isAnAntiVirusSoftwareInstalled()", true);
-            ConnectionOptions scope = new ConnectionOptions();
-            scope.EnablePrivileges = true;
-            scope.Impersonation = System.Management.ImpersonationLevel.Impersonate;
+            ConnectionOptions connectionOptions = new ConnectionOptions();
+            connectionOptions.EnablePrivileges = true;
+            connectionOptions.Impersonation = System.Management.ImpersonationLevel.Impersonate;
 
-            ManagementScope netmanagementscope = new ManagementScope(@"\\" + Environment.MachineName + @"\root\SecurityCenter" + CenterType, scope);
-            netmanagementscope.Connect();
+            ManagementScope managementScope = new ManagementScope(@"\\" + Environment.MachineName + @"\root\SecurityCenter" + CenterType, connectionOptions);
+            managementScope.Connect();
 
             ObjectQuery query = new ObjectQuery("SELECT * FROM AntivirusProduct");
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(netmanagementscope, query);
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher(managementScope, query);
             ManagementObjectCollection objectCollection = searcher.Get();
 
             string AVnamelog = "";
@@ -557,48 +557,48 @@ namespace ZalteTia
                 Process[] processlist = Process.GetProcesses();
                 for (int i = 0; i < processlist.Length; i++)
                 {
-                    string ChkStr = processlist[i].ProcessName.ToLower();
-                    if (ChkStr.Equals("msseces"))
+                    string procName = processlist[i].ProcessName.ToLower();
+                    if (procName.Equals("msseces"))
                     {
                         ResStr = "Microsoft Security Essentials"; ;
                     }
-                    else if (ChkStr.Equals("avgrsx"))
+                    else if (procName.Equals("avgrsx"))
                     {
                         ResStr = "AVG";
                     }
-                    else if (ChkStr.Equals("avgtray"))
+                    else if (procName.Equals("avgtray"))
                     {
                         ResStr = "AVG";
                     }
-                    else if (ChkStr.Equals("avgcsrvx"))
+                    else if (procName.Equals("avgcsrvx"))
                     {
                         ResStr = "AVG";
                     }
-                    else if (ChkStr.Equals("avgwdsvc"))
+                    else if (procName.Equals("avgwdsvc"))
                     {
                         ResStr = "AVG";
                     }
-                    else if (ChkStr.Equals("avastsvc"))
+                    else if (procName.Equals("avastsvc"))
                     {
                         ResStr = "Avast";
                     }
-                    else if (ChkStr.Equals("avastui"))
+                    else if (procName.Equals("avastui"))
                     {
                         ResStr = "Avast";
                     }
-                    else if (ChkStr.Equals("avgnt"))
+                    else if (procName.Equals("avgnt"))
                     {
                         ResStr = "Avira Antivir";
                     }
-                    else if (ChkStr.Equals("avguard"))
+                    else if (procName.Equals("avguard"))
                     {
                         ResStr = "Avira Antivir";
                     }
-                    else if (ChkStr.Equals("avshadow"))
+                    else if (procName.Equals("avshadow"))
                     {
                         ResStr = "Avira Antivir";
                     }
-                    else if (ChkStr.Equals("sched"))
+                    else if (procName.Equals("sched"))
                     {
                         ResStr = "Avira Antivir";
                     }
@@ -655,16 +655,16 @@ namespace ZalteTia
             resLBLLst = new List<Label>();
             QuaviNo_Ass1.W2Log(@"======Entered GetMemoryBanksAvailable()======", true);
             ManagementObjectSearcher searcherTotalSlots = null, searcherUsedMemoryBanks = null;
-            bool flagx = true;
+            bool wmiDataIntact = true;
             try
             {
                 QuaviNo_Ass1.W2Log(@"Step 1: Accessing Win32_PhysicalMemoryArray", true);
                 searcherTotalSlots = new ManagementObjectSearcher(@"root\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                // A constructor never returns null, so flagx stays true here. Query failures only
+                // A constructor never returns null, so wmiDataIntact stays true here. Query failures only
                 // surface later, inside Get().
                 if (searcherTotalSlots == null)
                 {
-                    flagx = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log(@"Step 1: Failed", true);
                 }
                 QuaviNo_Ass1.W2Log(@"Step 1: OK", true);
@@ -672,7 +672,7 @@ namespace ZalteTia
                 searcherUsedMemoryBanks = new ManagementObjectSearcher(@"root\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
                 if (searcherUsedMemoryBanks == null)
                 {
-                    flagx = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log(@"Step 1: Failed", true);
                 }
                 QuaviNo_Ass1.W2Log(@"Step 2: OK", true);
@@ -683,16 +683,16 @@ namespace ZalteTia
                 QuaviNo_Ass1.W2Log(@"שגיאה בקבלת נתוני זיכרון מערכת", true);
                 QuaviNo_Ass1.W2Log(@"Exeption Was Thrown:\r\n\t====> " + ex.Message, true);
             }
-            if (flagx)
+            if (wmiDataIntact)
             {
                 try
                 {
-                    string Speed__LocalVar = "", PositionStr = "";
-                    int Control_Count = 0;
-                    foreach (ManagementObject Mo1 in searcherTotalSlots.Get())
+                    string speedStr = "", tag = "";
+                    int arrayCount = 0;
+                    foreach (ManagementObject memArray in searcherTotalSlots.Get())
                     {
-                        Control_Count++;
-                        object memDevice = Mo1["MemoryDevices"];
+                        arrayCount++;
+                        object memDevice = memArray["MemoryDevices"];
                         if (memDevice != null)
                         {
                             // When several memory arrays are reported, the last non-null
@@ -703,52 +703,52 @@ namespace ZalteTia
 
                     // The container must hold a control named LBL_SYSINFO_TotalRam_Heb as a direct
                     // child, or indexing [0] throws and the error text is returned.
-                    Control[] ctrlMemoAva = Container.Controls.Find("LBL_SYSINFO_TotalRam_Heb", false);
-                    int yPosPrev = ctrlMemoAva[0].Location.Y + ctrlMemoAva[0].Size.Height + 4;
+                    Control[] totalRamLabels = Container.Controls.Find("LBL_SYSINFO_TotalRam_Heb", false);
+                    int rowTop = totalRamLabels[0].Location.Y + totalRamLabels[0].Size.Height + 4;
                     double totalRam = 0;
                     int offset = 0;
-                    Dictionary<int, string> holderArrDicLst = new Dictionary<int, string>();
+                    Dictionary<int, string> resDict = new Dictionary<int, string>();
                     // One entry per slot, indexed by the third word of the Tag. That word must be
                     // below slotsCount, or the write below throws.
-                    string[] memodescArr = new string[slotsCount];
-                    foreach (ManagementObject Mo2 in searcherUsedMemoryBanks.Get())
+                    string[] slotLines = new string[slotsCount];
+                    foreach (ManagementObject memModule in searcherUsedMemoryBanks.Get())
                     {
 
 
-                        if (Mo2["Tag"] != null && !string.IsNullOrEmpty(Mo2["Tag"].ToString()))
+                        if (memModule["Tag"] != null && !string.IsNullOrEmpty(memModule["Tag"].ToString()))
                         {
-                            PositionStr = Mo2["Tag"].ToString();
+                            tag = memModule["Tag"].ToString();
                         }
                         else
                         {
 
                             QuaviNo_Ass1.W2Log(@"UnExpected Error! MemoryLoaction-Position Not Fetched", true);
-                            flagx = false;
+                            wmiDataIntact = false;
                             break;
                         }
-                        string[] memPosArr = PositionStr.Split(new char[] { ' ' });
+                        string[] tagWords = tag.Split(new char[] { ' ' });
                         // Split always returns an array, but a Tag with fewer than three words
                         // throws at [2] rather than taking the else branch.
-                        if (memPosArr != null && !string.IsNullOrEmpty(memPosArr[2]))
+                        if (tagWords != null && !string.IsNullOrEmpty(tagWords[2]))
                         {
                             #region DATA COLLECTION
 
-                            long tmpMem = Convert.ToInt64(Mo2["Capacity"]);
-                            double Memory = (tmpMem) / (1024.0 * 1024 * 1024);
-                            int memType = Convert.ToInt32(Mo2["MemoryType"].ToString());
-                            totalRam += Memory;
+                            long capacityBytes = Convert.ToInt64(memModule["Capacity"]);
+                            double capacityGb = (capacityBytes) / (1024.0 * 1024 * 1024);
+                            int memType = Convert.ToInt32(memModule["MemoryType"].ToString());
+                            totalRam += capacityGb;
                             TotalMemAvailAmountGb = totalRam;
 
                             // A reported speed of "66" is shown as "266". Other speeds pass
                             // through unchanged.
-                            Speed__LocalVar = (Mo2["Speed"].ToString().Equals("66") ? "2" : "") + Mo2["Speed"].ToString();
+                            speedStr = (memModule["Speed"].ToString().Equals("66") ? "2" : "") + memModule["Speed"].ToString();
 
 
-                            int memPos = Convert.ToInt16(PositionStr.Split(new char[] { ' ' })[2]);
+                            int memPos = Convert.ToInt16(tag.Split(new char[] { ' ' })[2]);
                             // Each entry has the form "pos,GB,speed,type". For example,
                             // "0,8,2400,24". The UI below reads fields 1 and 2 as size and speed.
-                            holderArrDicLst[offset] = string.Format("{0},{1},{2},{3}", memPos, System.Math.Round(Memory, 2), Speed__LocalVar, memType);
-                            memodescArr[memPos] = string.Format("{0},{1},{2},{3}", memPos, System.Math.Round(Memory, 2), Speed__LocalVar, memType);
+                            resDict[offset] = string.Format("{0},{1},{2},{3}", memPos, System.Math.Round(capacityGb, 2), speedStr, memType);
+                            slotLines[memPos] = string.Format("{0},{1},{2},{3}", memPos, System.Math.Round(capacityGb, 2), speedStr, memType);
                             offset++;
                             #endregion
                         }
@@ -756,50 +756,49 @@ namespace ZalteTia
                         {
 
                             QuaviNo_Ass1.W2Log(@"UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                            flagx = false;
+                            wmiDataIntact = false;
                             break;
                         }
 
                     }
-                    if (flagx)
+                    if (wmiDataIntact)
                     {
                         #region new UI Graph Elements Code
 
 
 
-                        int _Width = Container.Width;
+                        int containerWidth = Container.Width;
                         for (int i = 0; i < slotsCount; i++)
                         {
                             // Empty slots get a placeholder without commas. The line loop uses
                             // that to tell empty slots from used ones, and replaces "SN" with the
                             // 1-based slot number.
-                            if (memodescArr != null && memodescArr[i] == null)
-                                memodescArr[i] = string.Format("חריץ" + " " + "SN");
+                            if (slotLines != null && slotLines[i] == null)
+                                slotLines[i] = string.Format("חריץ" + " " + "SN");
                         }
 
                         offset = 0;
                         List<LablMemBankLineSet> memoryBankLeftRightLblLst = new List<LablMemBankLineSet>();
-                        foreach (string memDescStr in memodescArr)
+                        foreach (string memDescStr in slotLines)
                         {
 
                             // Each line after the first moves 16 px down. The first line sits 4 px
                             // below the total-RAM label.
-                            if (offset > 0) { yPosPrev += 16; }
+                            if (offset > 0) { rowTop += 16; }
                             offset++;//index+1
-                            string readyStr = memDescStr;
-                            string tmpSn = "", tmpTyp = "";
-                            if (readyStr.Split(new char[] { ',' }).Length < 2)
+                            string tmpSn = "", memSpeed = "";
+                            if (memDescStr.Split(new char[] { ',' }).Length < 2)
                             {
                                 LablMemBankLineSet memLine = new LablMemBankLineSet(Container);
                                 memLine.LBLTMP1.Width = 95;
                                 memLine.LBLTMP2.Width = 115;
                                 memLine.LBLTMP2.ForeColor = System.Drawing.Color.Blue;
-                                tmpSn = readyStr.Replace("SN", offset.ToString());
+                                tmpSn = memDescStr.Replace("SN", offset.ToString());
                                 // Labels are placed from the right edge of the container, so they
                                 // line up for right-to-left text. Empty slots use narrower widths
                                 // and a blue status label.
-                                memLine.LBLTMP2.Location = new System.Drawing.Point((_Width - 75) - memLine.LBLTMP1.Width - memLine.LBLTMP2.Width, yPosPrev);
-                                memLine.LBLTMP1.Location = new System.Drawing.Point((_Width - 35) - memLine.LBLTMP1.Width, yPosPrev);
+                                memLine.LBLTMP2.Location = new System.Drawing.Point((containerWidth - 75) - memLine.LBLTMP1.Width - memLine.LBLTMP2.Width, rowTop);
+                                memLine.LBLTMP1.Location = new System.Drawing.Point((containerWidth - 35) - memLine.LBLTMP1.Width, rowTop);
                                 memLine.LBLTMP1.Text = tmpSn;
                                 memLine.LBLTMP2.Text = "לא בשימוש";
                                 memoryBankLeftRightLblLst.Add(memLine);
@@ -811,14 +810,14 @@ namespace ZalteTia
                                 LablMemBankLineSet memLine = new LablMemBankLineSet(Container);
                                 memLine.LBLTMP1.Width = 150;
                                 memLine.LBLTMP2.Width = 170;
-                                tmpSn = readyStr.Split(new char[] { ',' })[1];
-                                tmpTyp = readyStr.Split(new char[] { ',' })[2];
+                                tmpSn = memDescStr.Split(new char[] { ',' })[1];
+                                memSpeed = memDescStr.Split(new char[] { ',' })[2];
 
-            memLine.LBLTMP2.Location = new System.Drawing.Point((_Width - 38) - memLine.LBLTMP1.Width - memLine.LBLTMP2.Width, yPosPrev);
-                                memLine.LBLTMP1.Location = new System.Drawing.Point((_Width - 35) - memLine.LBLTMP1.Width, yPosPrev);
+            memLine.LBLTMP2.Location = new System.Drawing.Point((containerWidth - 38) - memLine.LBLTMP1.Width - memLine.LBLTMP2.Width, rowTop);
+                                memLine.LBLTMP1.Location = new System.Drawing.Point((containerWidth - 35) - memLine.LBLTMP1.Width, rowTop);
                                 memLine.LBLTMP1.Text = string.Format("חריץ " + offset + "     בשימוש עם " + tmpSn + "Gb");
-                                string tmpTypStr = "";
-                                memLine.LBLTMP2.Text = string.Format(" זיכרון במהירות {0} {1}" + "Mhz", tmpTypStr, tmpTyp);
+                                string memTypeText = "";
+                                memLine.LBLTMP2.Text = string.Format(" זיכרון במהירות {0} {1}" + "Mhz", memTypeText, memSpeed);
                                 // Only the first label of each used slot is returned to the
                                 // caller. Labels for empty slots are not returned.
                                 resLBLLst.Add(memLine.LBLTMP1);

@@ -60,10 +60,7 @@ namespace ZalteTia {
         }
 
         public INetFwProfile GetProfile() {
-            INetFwProfile profile = null;
-            INetFwMgr mgr = GetFwMgr();
-            profile = mgr.LocalPolicy.CurrentProfile;
-            return profile;
+            return GetFwMgr().LocalPolicy.CurrentProfile;
         }
 
         public object GetValue(string keyName, string valueName, object defaultValue) {
@@ -72,7 +69,7 @@ namespace ZalteTia {
 
         public string RegValue(RegistryHive Hive, string Key, string ValueName) {
             RegistryKey RootKey = null;
-            string functionReturnValue = "";
+            string result = "";
 
             switch (Hive) {
                 case RegistryHive.ClassesRoot:
@@ -99,17 +96,17 @@ namespace ZalteTia {
             }
 
             try {
-                RegistryKey Key0 = RootKey.OpenSubKey(Key);
-                if (!(Key0 == null)) {
+                RegistryKey subKey = RootKey.OpenSubKey(Key);
+                if (!(subKey == null)) {
                     // A missing key returns "". A missing value makes ToString throw, which the
                     // catch turns into null, so callers see two different empty results.
-                    functionReturnValue = Key0.GetValue(ValueName).ToString();
+                    result = subKey.GetValue(ValueName).ToString();
                 }
             } catch (Exception ex) {
-                functionReturnValue = null;
+                result = null;
             }
 
-            return functionReturnValue;
+            return result;
         }
 
         public DriveInfo HdInfo(string DriveL) {
@@ -119,24 +116,24 @@ namespace ZalteTia {
         }
 
         public int CurrentHdIndex(string DrivL) {
-            var functionReturnValue = -1;
-            int j = 0;
+            var result = -1;
+            int diskIndex = 0;
             var drives = DriveInfo.GetDrives();
             for (int i = 0, loopTo = drives.Length - 1; i <= loopTo; i++) {
-                j = i;
+                diskIndex = i;
                 var currentHDLetter = drives[i].Name.ToLower();
 
                 // Consider C: volume not to be a part of main disk
                 if (currentHDLetter.ToCharArray()[0].ToString().Equals("c") && i > 0)
-                    j -= 1;
+                    diskIndex -= 1;
 
                 // Only the first character of the drive name is compared, so DrivL must be a bare
                 // letter such as "d". The result is -1 when no drive matches.
                 if (currentHDLetter.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
-                    return j;
+                    return diskIndex;
             }
 
-            return functionReturnValue;
+            return result;
         }
 
         public bool IsLowSpaceDisk(int AlertLevel, string PathtoLog) {
@@ -747,35 +744,35 @@ namespace ZalteTia {
         }
 
         public bool GetAutoUpdates() {
-            var OEKey = false;
+            var result = false;
             try {
-                var rsData = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Service");
+                var searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Service");
 
-                foreach (ManagementObject process in rsData.Get()) {
+                foreach (ManagementObject service in searcher.Get()) {
                     // wuauserv is the Windows Update service. The result reflects its start mode:
                     // updates are on unless it is disabled. If the service is not found, false is returned.
-                    if (process["Name"].ToString().Equals("wuauserv")) {
-                        return !Convert.ToString(process["StartMode"]).Equals("Disabled");
+                    if (service["Name"].ToString().Equals("wuauserv")) {
+                        return !Convert.ToString(service["StartMode"]).Equals("Disabled");
                     }
                 }
             } catch (ManagementException Me) {
                 QuaviNo_Ass1.W2Log("An error occurred while querying for WMI data: " + Me.Message, false);
             }
 
-            return OEKey;
+            return result;
         }
 
         public double GetWindowsVer() {
-            var OEKey = "0.0";
+            var version = "0.0";
             try {
-                OEKey = RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion",
+                version = RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion",
                     "CurrentVersion");
             } catch (Exception ex) {
             }
 
             // A null from RegValue converts to 0. A value such as "6.3" gives 6.3, parsed with a
             // dot as the decimal separator whatever the culture.
-            return Convert.ToDouble(OEKey, System.Globalization.CultureInfo.InvariantCulture);
+            return Convert.ToDouble(version, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool Is64bitOS() {
@@ -834,24 +831,24 @@ namespace ZalteTia {
             List<Label> tmpLBLLst = new List<Label>();
 
             QuaviNo_Ass1.W2Log("======Entered GetMemoryBanksAvailable()======", true);
-            ManagementObjectSearcher rsData = null;
-            ManagementObjectSearcher rsData1 = null;
-            bool ExceptionsAreThrown = true;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
+            bool wmiDataIntact = true;
 
             try {
                 QuaviNo_Ass1.W2Log("Step 1: Accessing Win32_PhysicalMemoryArray", true);
-                rsData = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (rsData == null) {
-                    ExceptionsAreThrown = false;
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher == null) {
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
 
                 QuaviNo_Ass1.W2Log("Step 1: OK", true);
 
                 QuaviNo_Ass1.W2Log("Step 2: Accessing Win32_PhysicalMemory", true);
-                rsData1 = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
-                if (rsData1 == null) {
-                    ExceptionsAreThrown = false;
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
+                if (memModuleSearcher == null) {
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
 
@@ -861,75 +858,75 @@ namespace ZalteTia {
                 QuaviNo_Ass1.W2Log("Exeption Was Thrown:\r\n\t====> " + ex.Message, false);
             }
 
-            if (!ExceptionsAreThrown) {
+            if (!wmiDataIntact) {
                 return "נתוני זיכרון אינם זמינים";
             }
 
             try {
                 string speed = string.Empty;
-                string location = string.Empty;
+                string tag = string.Empty;
                 string strRet = string.Empty;
-                int cnt = 0;
-                foreach (ManagementObject pc in rsData.Get()) {
-                    ++cnt;
+                int arrayCount = 0;
+                foreach (ManagementObject memArray in memArraySearcher.Get()) {
+                    ++arrayCount;
 
                     // MemoryDevices is the slot count. When there are several arrays, the last
                     // non-null value wins.
-                    dynamic temp = pc["MemoryDevices"];
-                    if (temp != null) {
-                        slotsCount = Convert.ToInt16(temp);
+                    dynamic memoryDevices = memArray["MemoryDevices"];
+                    if (memoryDevices != null) {
+                        slotsCount = Convert.ToInt16(memoryDevices);
                     }
                 }
 
-                int TopStartPosition = 1;
+                int rowTop = 1;
                 double totalCapacity = 0.0;
-                int jumpCnt = 0;
-                Dictionary<int, string> bankMemLestObj1 = new Dictionary<int, string>();
+                int lineNo = 0;
+                Dictionary<int, string> resDict = new Dictionary<int, string>();
 
 
                 // One entry per slot. The array is indexed by the slot number taken from the Tag,
                 // so a number at or above slotsCount throws, and the outer catch handles it.
-                string[] bankMemLestObj2 = new string[slotsCount];
+                string[] slotLines = new string[slotsCount];
 
-                foreach (ManagementObject pc1 in rsData1.Get()) {
-                    if (pc1["Tag"] != null && !string.IsNullOrEmpty(pc1["Tag"].ToString())) {
-                        location = pc1["Tag"].ToString();
+                foreach (ManagementObject memModule in memModuleSearcher.Get()) {
+                    if (memModule["Tag"] != null && !string.IsNullOrEmpty(memModule["Tag"].ToString())) {
+                        tag = memModule["Tag"].ToString();
                     } else {
                         QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched", false);
-                        ExceptionsAreThrown = false;
+                        wmiDataIntact = false;
                         break;
                     }
 
                     /*==========Memory Slot State============*/
-                    var mem12 = location.Split(' ');
+                    var tagWords = tag.Split(' ');
                     // The Tag must have at least three space-separated words. "Physical Memory 2"
                     // gives slot 2. A shorter Tag throws IndexOutOfRange.
-                    if (mem12 != null && !string.IsNullOrEmpty(mem12[2])) {
-                        double tmpCapacity = 0;
+                    if (tagWords != null && !string.IsNullOrEmpty(tagWords[2])) {
+                        double capacityGb = 0;
 
                         // 8589934592 bytes gives 8, and a 512 MB module 0.5.
-                        tmpCapacity = (Convert.ToInt64(pc1["Capacity"]) / 1024.0 / 1024 / 1024); // Conversion
-                        var memType = Convert.ToInt32(pc1["MemoryType"].ToString());
-                        totalCapacity += tmpCapacity;
+                        capacityGb = (Convert.ToInt64(memModule["Capacity"]) / 1024.0 / 1024 / 1024); // Conversion
+                        var memType = Convert.ToInt32(memModule["MemoryType"].ToString());
+                        totalCapacity += capacityGb;
 
                         TotalMemAvailAmountGb = totalCapacity;
                         // A reported speed of 66 is shown as "266". Every other speed is kept as
                         // is.
-                        speed = ((pc1["Speed"].ToString().Equals("66") ? "2" : "") + pc1["Speed"] + (pc1["Speed"].ToString().Equals("66") ? "" : ""));
-                        var mem = Convert.ToInt16(location.Split(' ')[2]);
+                        speed = ((memModule["Speed"].ToString().Equals("66") ? "2" : "") + memModule["Speed"] + (memModule["Speed"].ToString().Equals("66") ? "" : ""));
+                        var slotIdx = Convert.ToInt16(tag.Split(' ')[2]);
                         // Each entry is "slot,capacityGB,speed,memoryType", such as "0,8,2400,26".
                         // Later code splits it on commas.
-                        bankMemLestObj1[jumpCnt] = $"{mem},{Math.Round(tmpCapacity, 2)},{speed},{memType}";
-                        bankMemLestObj2[mem] = $"{mem},{Math.Round(tmpCapacity, 2)},{speed},{memType}";
-                        jumpCnt += 1;
+                        resDict[lineNo] = $"{slotIdx},{Math.Round(capacityGb, 2)},{speed},{memType}";
+                        slotLines[slotIdx] = $"{slotIdx},{Math.Round(capacityGb, 2)},{speed},{memType}";
+                        lineNo += 1;
                     } else {
                         QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                        ExceptionsAreThrown = false;
+                        wmiDataIntact = false;
                         break;
                     }
                 }
 
-                if (!ExceptionsAreThrown) {
+                if (!wmiDataIntact) {
                     return strRet;
                 }
 
@@ -937,29 +934,28 @@ namespace ZalteTia {
                 for (int i = 0; i < slotsCount; i++) {
                     // An empty slot is filled with "slot SN". SN is replaced below by the slot's
                     // 1-based position.
-                    if ((bankMemLestObj2 is object) && bankMemLestObj2[i] == null) {
-                        bankMemLestObj2[i] = $"{"slot"} {"SN"}";
+                    if ((slotLines is object) && slotLines[i] == null) {
+                        slotLines[i] = $"{"slot"} {"SN"}";
                     }
                 }
 
-                jumpCnt = 0;
+                lineNo = 0;
                 List<LablMemBankLineSet> CurrentLblLst = new List<LablMemBankLineSet>();
-                foreach (string arrayMember in bankMemLestObj2) {
+                foreach (string arrayMember in slotLines) {
                     /*----------Advances the top position by 16px for each slot after the first----------*/
-                    if (jumpCnt > 0)
-                        TopStartPosition += 16;
-                    jumpCnt += 1;
-                    string infoLine = arrayMember;
+                    if (lineNo > 0)
+                        rowTop += 16;
+                    lineNo += 1;
                     string retBnkSpd = "";
                     // A line with no comma is an empty-slot placeholder. Only the result for the
                     // last slot is returned.
-                    if (infoLine.Split(',').Length < 2) {
-                        strRet = infoLine.Replace("SN", jumpCnt.ToString());
+                    if (arrayMember.Split(',').Length < 2) {
+                        strRet = arrayMember.Replace("SN", lineNo.ToString());
                     } else {
-                        retBnkSpd = infoLine.Split(',')[1];
-                        var retBnkMemType = infoLine.Split(',')[2];
-                        string retBnkMemTypeStr = "";
-                        strRet = $" זיכרון במהירות {retBnkMemTypeStr} {retBnkMemType}Mhz";
+                        retBnkSpd = arrayMember.Split(',')[1];
+                        var memSpeed = arrayMember.Split(',')[2];
+                        string memTypeText = "";
+                        strRet = $" זיכרון במהירות {memTypeText} {memSpeed}Mhz";
                         QuaviNo_Ass1.W2Log("Ret" + strRet, false);
                     }
                 }
@@ -977,10 +973,10 @@ namespace ZalteTia {
             string results = string.Empty;
 
             try {
-                var rsData = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (rsData != null) {
-                    foreach (ManagementObject process in rsData.Get()) {
-                        dynamic temp = process["MemoryDevices"]; //[MemoryDevices] --> slots
+                var memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher != null) {
+                    foreach (ManagementObject memArray in memArraySearcher.Get()) {
+                        dynamic memoryDevices = memArray["MemoryDevices"]; //[MemoryDevices] --> slots
                     }
                 }
             } catch (Exception ex) {
@@ -998,117 +994,116 @@ namespace ZalteTia {
 
             var resLBLLst = new List<Label>();
             var textLable = new List<object>();
-            ManagementObjectSearcher rsData = null;
-            ManagementObjectSearcher rsData1 = null;
-            bool ExceptionsAreThrown = true;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
+            bool wmiDataIntact = true;
 
             try {
-                rsData = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (rsData == null) {
-                    ExceptionsAreThrown = false;
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher == null) {
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
 
-                rsData1 = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
-                if (rsData1 == null) {
-                    ExceptionsAreThrown = false;
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
+                if (memModuleSearcher == null) {
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
             } catch (Exception ex) {
                 QuaviNo_Ass1.W2Log("GetRamMemoryAvailable1  Exeption Was Thrown:\r\n\t====> " + ex.Message, false);
             }
 
-            if (!ExceptionsAreThrown) {
+            if (!wmiDataIntact) {
                 return results;
             }
 
             try {
                 string speed = string.Empty;
-                string location = string.Empty;
-                int cnt = 0;
-                foreach (ManagementObject pc in rsData.Get()) {
-                    ++cnt;
+                string tag = string.Empty;
+                int arrayCount = 0;
+                foreach (ManagementObject memArray in memArraySearcher.Get()) {
+                    ++arrayCount;
 
-                    dynamic temp = pc["MemoryDevices"];
-                    if (temp != null) {
-                        slotsCount = Convert.ToInt16(temp);
+                    dynamic memoryDevices = memArray["MemoryDevices"];
+                    if (memoryDevices != null) {
+                        slotsCount = Convert.ToInt16(memoryDevices);
                     }
                 }
 
-                int TopStartPosition = 1;
+                int rowTop = 1;
                 double totalCapacity = 0.0;
-                int jumpCnt = 0;
-                Dictionary<int, string> bankMemLestObj1 = new Dictionary<int, string>();
+                int lineNo = 0;
+                Dictionary<int, string> resDict = new Dictionary<int, string>();
 
-                string[] bankMemLestObj2 = new string[slotsCount];
+                string[] slotLines = new string[slotsCount];
 
-                foreach (ManagementObject pc1 in rsData1.Get()) {
-                    if (pc1["Tag"] != null && !string.IsNullOrEmpty(pc1["Tag"].ToString())) {
-                        location = pc1["Tag"].ToString();
+                foreach (ManagementObject memModule in memModuleSearcher.Get()) {
+                    if (memModule["Tag"] != null && !string.IsNullOrEmpty(memModule["Tag"].ToString())) {
+                        tag = memModule["Tag"].ToString();
                     } else {
                         QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched", false);
-                        ExceptionsAreThrown = false;
+                        wmiDataIntact = false;
                         break;
                     }
 
                     /*==========Memory Slot State============*/
-                    var mem12 = location.Split(' ');
-                    if (mem12 != null && !string.IsNullOrEmpty(mem12[2])) {
-                        double tmpCapacity = 0;
+                    var tagWords = tag.Split(' ');
+                    if (tagWords != null && !string.IsNullOrEmpty(tagWords[2])) {
+                        double capacityGb = 0;
 
                         // Same conversion as in GetMemoryBanksAvailable.
-                        tmpCapacity = (Convert.ToInt64(pc1["Capacity"]) / 1024.0 / 1024 / 1024); // Conversion
-                        var memType = Convert.ToInt32(pc1["MemoryType"].ToString());
-                        totalCapacity += tmpCapacity;
-                        speed = ((pc1["Speed"].ToString().Equals("66") ? "2" : "") + pc1["Speed"] + (pc1["Speed"].ToString().Equals("66") ? "" : ""));
-                        var mem = Convert.ToInt16(location.Split(' ')[2]);
-                        bankMemLestObj1[jumpCnt] = $"{mem},{Math.Round(tmpCapacity, 2)},{speed},{memType}";
+                        capacityGb = (Convert.ToInt64(memModule["Capacity"]) / 1024.0 / 1024 / 1024); // Conversion
+                        var memType = Convert.ToInt32(memModule["MemoryType"].ToString());
+                        totalCapacity += capacityGb;
+                        speed = ((memModule["Speed"].ToString().Equals("66") ? "2" : "") + memModule["Speed"] + (memModule["Speed"].ToString().Equals("66") ? "" : ""));
+                        var slotIdx = Convert.ToInt16(tag.Split(' ')[2]);
+                        resDict[lineNo] = $"{slotIdx},{Math.Round(capacityGb, 2)},{speed},{memType}";
 
 
                         // Same rule as before: the slot number from the Tag must be below the
                         // MemoryDevices count, or the catch returns the results gathered so far.
-                        bankMemLestObj2[mem] = $"{mem},{Math.Round(tmpCapacity, 2)},{speed},{memType}";
-                        jumpCnt += 1;
+                        slotLines[slotIdx] = $"{slotIdx},{Math.Round(capacityGb, 2)},{speed},{memType}";
+                        lineNo += 1;
                     } else {
                         QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                        ExceptionsAreThrown = false;
+                        wmiDataIntact = false;
                         break;
                     }
                 }
 
-                if (ExceptionsAreThrown) {
+                if (wmiDataIntact) {
                     List<Dictionary<int, string>> bankMemLestObj3 = new List<Dictionary<int, string>>();
                     for (int i = 0; i < slotsCount; i++) {
-                        if ((bankMemLestObj2 is object) && bankMemLestObj2[i] == null) {
-                            bankMemLestObj2[i] = $"{"slot"} {"SN"}";
+                        if ((slotLines is object) && slotLines[i] == null) {
+                            slotLines[i] = $"{"slot"} {"SN"}";
                         }
                     }
 
-                    jumpCnt = 0;
+                    lineNo = 0;
                     List<LablMemBankLineSet> CurrentLblLst = new List<LablMemBankLineSet>();
 
-                    foreach (string arrayMember in bankMemLestObj2) {
+                    foreach (string arrayMember in slotLines) {
                         /*----------Advances the top position by 16px for each slot after the first----------*/
-                        if (jumpCnt > 0)
-                            TopStartPosition += 16;
-                        jumpCnt += 1;
-                        string infoLine = arrayMember;
+                        if (lineNo > 0)
+                            rowTop += 16;
+                        lineNo += 1;
                         string retBnkSpd = "";
-                        if (infoLine.Split(',').Length < 2) {
-                            string slotText = infoLine.Replace("SN", jumpCnt.ToString());
+                        if (arrayMember.Split(',').Length < 2) {
+                            string slotText = arrayMember.Replace("SN", lineNo.ToString());
                             results = slotText;
                             // The tuple is (text, speed, isEmptySlot, capacity). Empty slots carry
                             // "slot N" and an empty speed.
                             Tuple<string, string, bool, string> TapleDisk = new Tuple<string, string, bool, string>(slotText, retBnkSpd, true, "");
                             textLable.Add(TapleDisk);
                         } else {
-                            var jsonLable = infoLine.Split(',')[1];
-                            // Field [2] is the speed. It is stored both as retBnkMemType and as
+                            var jsonLable = arrayMember.Split(',')[1];
+                            // Field [2] is the speed. It is stored both as memSpeed and as
                             // the tuple's speed field.
-                            var retBnkMemType = retBnkSpd = infoLine.Split(',')[2];
-                            string retBnkMemTypeStr = "";
-                            results = $"{retBnkMemTypeStr} memory quickly {retBnkMemType}Mhz";
-                            Tuple<string, string, bool, string> Taple = new Tuple<string, string, bool, string>(retBnkMemTypeStr, retBnkSpd, false, jsonLable);
+                            var memSpeed = retBnkSpd = arrayMember.Split(',')[2];
+                            string memTypeText = "";
+                            results = $"{memTypeText} memory quickly {memSpeed}Mhz";
+                            Tuple<string, string, bool, string> Taple = new Tuple<string, string, bool, string>(memTypeText, retBnkSpd, false, jsonLable);
                             textLable.Add(Taple);
                         }
                     }
@@ -1127,9 +1122,9 @@ namespace ZalteTia {
         public Dictionary<string, string> ListDiskInfo() {
             Dictionary<string, string> disk = new Dictionary<string, string>();
 
-            var rsData = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DiskDrive");
-            foreach (ManagementObject process in rsData.Get()) {
-                ManagementObject dr = (ManagementObject)process;
+            var searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DiskDrive");
+            foreach (ManagementObject drive in searcher.Get()) {
+                ManagementObject dr = drive;
             }
 
             return disk;
@@ -1145,10 +1140,10 @@ namespace ZalteTia {
                 // Follows logical disk to partition to physical drive. The Status of the first
                 // drive found is returned, not its model.
                 using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(String.Format("ASSOCIATORS OF {{Win32_LogicalDisk.DeviceID='{0}'}} WHERE ResultClass=Win32_DiskPartition", driveLetter))) {
-                    foreach (ManagementObject disk in searcher.Get()) {
-                        using (ManagementObjectSearcher drive_searcher = new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskPartition.DeviceID='" + disk["DeviceID"] + "'} WHERE ResultClass=Win32_DiskDrive")) {
-                            foreach (ManagementObject properties in drive_searcher.Get()) {
-                                return (string)properties["status"];
+                    foreach (ManagementObject partition in searcher.Get()) {
+                        using (ManagementObjectSearcher drive_searcher = new ManagementObjectSearcher("ASSOCIATORS OF {Win32_DiskPartition.DeviceID='" + partition["DeviceID"] + "'} WHERE ResultClass=Win32_DiskDrive")) {
+                            foreach (ManagementObject drive in drive_searcher.Get()) {
+                                return (string)drive["status"];
                             }
                         }
                     }
@@ -1167,7 +1162,7 @@ namespace ZalteTia {
             sw.Start();
             try {
                 DriveInfo[] drives = DriveInfo.GetDrives();
-                var Hherds = DiskInfoHelpers.GetHddsOfPartitionsDevices(); // gets physical disk data
+                var hdds = DiskInfoHelpers.GetHddsOfPartitionsDevices(); // gets physical disk data
                 foreach (DriveInfo d in drives) {
                     string status = GetModelFromDrive(d.Name.Replace("\\", ""));
                     string valueSz = "GB";
@@ -1208,17 +1203,17 @@ namespace ZalteTia {
                         var diskKey = d.Name.Replace(":\\", "");
                         PartitionNumber = DiskInfoHelpers.GetPartitionNumber(Char.Parse(diskKey));
                         string diskPath = $@"\\.\PHYSICALDRIVE{PartitionNumber}";
-                        var dwi = DiskInfoHelpers.GetDiskWmiInformation(PartitionNumber);
+                        var diskWmiInfo = DiskInfoHelpers.GetDiskWmiInformation(PartitionNumber);
 
                         // Condition is read only when the physical drive path is in the SMART data
                         // from GetHddsOfPartitionsDevices. Otherwise it stays Unknown.
-                        if (Hherds != null && Hherds.Count > 0 && Hherds.ContainsKey(diskPath)) {
+                        if (hdds != null && hdds.Count > 0 && hdds.ContainsKey(diskPath)) {
                             try {
-                                var m_DriveTemp = Hherds[diskPath];
-                                if (m_DriveTemp.IsOK) {
-                                    condition = DiskInfoHelpers.IsDiskInCautionMode(m_DriveTemp) ? eDiskCondition.Caution : eDiskCondition.Good;
+                                var hdd = hdds[diskPath];
+                                if (hdd.IsOK) {
+                                    condition = DiskInfoHelpers.IsDiskInCautionMode(hdd) ? eDiskCondition.Caution : eDiskCondition.Good;
                                 }
-                                else if (DiskInfoHelpers.HasSmartAttributes(m_DriveTemp)) {
+                                else if (DiskInfoHelpers.HasSmartAttributes(hdd)) {
                                     condition = eDiskCondition.Bad;
                                 }
                             } catch (Exception e) {
@@ -1226,12 +1221,12 @@ namespace ZalteTia {
                             }
                         }
 
-                        PartitionInterfaceType = dwi.InterfaceType;
+                        PartitionInterfaceType = diskWmiInfo.InterfaceType;
                         try {
-                            if (dwi != null) {
+                            if (diskWmiInfo != null) {
                                 // Uses decimal gigabytes (10^9), so 500107862016 bytes gives
                                 // "500.1". This differs from the binary units used for TotalSize.
-                                PartitionSize = $"{(double.Parse(dwi.Size) / (1000 * 1000 * 1000)):0.0}";
+                                PartitionSize = $"{(double.Parse(diskWmiInfo.Size) / (1000 * 1000 * 1000)):0.0}";
                             }
                         } catch (Exception e) {
                             QuaviNo_Ass1.W2Log("DiskAlgorithm:GetDisksInfo: Failed to convert partition size to GB.", false);
@@ -1342,9 +1337,9 @@ namespace ZalteTia {
             string cpuInfo = "N/A";
             ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_Processor");
             foreach (ManagementObject queryObj in searcher.Get()) {
-                foreach (PropertyData PC in queryObj.Properties) {
-                    if (PC.Name == "Name") {
-                        cpuInfo = PC.Value.ToString();
+                foreach (PropertyData property in queryObj.Properties) {
+                    if (property.Name == "Name") {
+                        cpuInfo = property.Value.ToString();
                         return cpuInfo;
                     }
                 }

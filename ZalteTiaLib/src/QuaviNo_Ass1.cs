@@ -156,24 +156,24 @@ namespace ZalteTia
 
             try
             {
-                var scope1 = new ManagementObjectSearcher(@"\\localhost\root\wmi", @"Select FullChargedCapacity From BatteryFullChargedCapacity");
-                double current = 0;
-                foreach (var Obj in scope1.Get())
+                var fullCapacitySearcher = new ManagementObjectSearcher(@"\\localhost\root\wmi", @"Select FullChargedCapacity From BatteryFullChargedCapacity");
+                double fullChargedCapacity = 0;
+                foreach (var Obj in fullCapacitySearcher.Get())
                 {
-                    current = Convert.ToDouble(Obj["FullChargedCapacity"].ToString());
+                    fullChargedCapacity = Convert.ToDouble(Obj["FullChargedCapacity"].ToString());
                 }
 
 
-                var scope2 = new ManagementObjectSearcher(@"\\localhost\root\wmi", @"Select DesignedCapacity From BatteryStaticData");
-                double full = 0;
+                var designCapacitySearcher = new ManagementObjectSearcher(@"\\localhost\root\wmi", @"Select DesignedCapacity From BatteryStaticData");
+                double designedCapacity = 0;
 
-                foreach (var Obj in scope2.Get())
+                foreach (var Obj in designCapacitySearcher.Get())
                 {
-                    full = Convert.ToDouble(Obj["DesignedCapacity"].ToString());
+                    designedCapacity = Convert.ToDouble(Obj["DesignedCapacity"].ToString());
                 }
 
-                if (current > 0 && full > 0)
-                    batteryHealthPercentage = (current / full) * 100;
+                if (fullChargedCapacity > 0 && designedCapacity > 0)
+                    batteryHealthPercentage = (fullChargedCapacity / designedCapacity) * 100;
 
 
             }
@@ -276,14 +276,14 @@ namespace ZalteTia
         public static string GetHDDInfo()
         {
             
-            var s= "";
+            var drivesJson= "";
 
             decimal capacityVol;
             capacityVol = 0;
             var scope = new ManagementScope(@"\\.\root\microsoft\windows\storage");
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(
                 "SELECT * FROM MSFT_PhysicalDisk");
-            string MediaType2 = "";
+            string mediaType = "";
             string InterfaceType = "";
             scope.Connect();
             searcher.Scope = scope;
@@ -294,19 +294,19 @@ namespace ZalteTia
                 switch (Convert.ToInt16(queryObj["MediaType"]))
                 {
                     case 1:
-                        MediaType2 = "Unspecified";
+                        mediaType = "Unspecified";
                         break;
                     case 3:
-                        MediaType2 = "HDD";
+                        mediaType = "HDD";
                         break;
                     case 4:
-                        MediaType2 = "SSD";
+                        mediaType = "SSD";
                         break;
                     case 5:
-                        MediaType2 = "SCM";
+                        mediaType = "SCM";
                         break;
                     default:
-                        MediaType2 = "Unspecified";
+                        mediaType = "Unspecified";
                         break;
                 }
 
@@ -326,23 +326,23 @@ namespace ZalteTia
             
             var searcherDisk = new ManagementObjectSearcher("Select * from Win32_Volume");
 
-            foreach (ManagementObject o in searcherDisk.Get())
+            foreach (ManagementObject volume in searcherDisk.Get())
             {
 
-                if (o["FreeSpace"] != null)
+                if (volume["FreeSpace"] != null)
                 {
-                  var  Volume = o["Name"].ToString();
-                  var  VolumeCapacity =decimal.Round(decimal.Divide(decimal.Divide(decimal.Divide(decimal.Parse(o["Capacity"].ToString()), 1024), 1024), 1024), 2);
+                  var  volumeName = volume["Name"].ToString();
+                  var  VolumeCapacity =decimal.Round(decimal.Divide(decimal.Divide(decimal.Divide(decimal.Parse(volume["Capacity"].ToString()), 1024), 1024), 1024), 2);
                     capacityVol = capacityVol + VolumeCapacity;
 
-                    var VolumeFreeSpace=decimal.Round(decimal.Divide(decimal.Divide(decimal.Divide(decimal.Parse(o["FreeSpace"].ToString()), 1024), 1024), 1024), 2);
-                    if (!Volume.Contains("Volume"))
+                    var VolumeFreeSpace=decimal.Round(decimal.Divide(decimal.Divide(decimal.Divide(decimal.Parse(volume["FreeSpace"].ToString()), 1024), 1024), 1024), 2);
+                    if (!volumeName.Contains("Volume"))
                     {
                         var drive = new
                         {
-                            type = MediaType2,
+                            type = mediaType,
                             interfaceType = InterfaceType,
-                            driveLetter = Volume,
+                            driveLetter = volumeName,
                             driveTotal = VolumeCapacity,
                             driveFree = VolumeFreeSpace
                         };
@@ -354,12 +354,12 @@ namespace ZalteTia
 
             if (drives.Count>0)
             {
-                s = Newtonsoft.Json.JsonConvert.SerializeObject(drives);
+                drivesJson = Newtonsoft.Json.JsonConvert.SerializeObject(drives);
             }
 
         
 
-            return s;
+            return drivesJson;
             
         }
 

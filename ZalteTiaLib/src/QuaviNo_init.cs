@@ -8,21 +8,21 @@ namespace ZalteTia
         public static string CurrDir()
         {
             var retStr = "";
-            string[] t = (AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "/").Split('\\', '/');
+            string[] pathParts = (AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + "/").Split('\\', '/');
 
-            for (int i = t.Length, j = 0; j < i - 1; j++)
+            for (int i = pathParts.Length, j = 0; j < i - 1; j++)
             {
                 if (j==0)
                 {
-                    retStr = t[j] + @"\";
+                    retStr = pathParts[j] + @"\";
                 }
-                else if (j < t.Length - 2)
+                else if (j < pathParts.Length - 2)
                 {
-                    retStr += t[j] + @"\";
+                    retStr += pathParts[j] + @"\";
                 }
                 else
                 {
-                    retStr += t[j];
+                    retStr += pathParts[j];
                 }
             }
             return retStr;

@@ -278,9 +278,9 @@ namespace ZalteTia
                 // Full file paths serve as both key and value, so every key is unique. An empty
                 // folder gives an empty dictionary, and a folder that cannot be read is logged and
                 // also gives an empty result.
-                foreach (string stringing in Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Startup)))
+                foreach (string filePath in Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.Startup)))
                 {
-                    output.Add(stringing, stringing);
+                    output.Add(filePath, filePath);
                 }
 
             }
@@ -299,9 +299,9 @@ namespace ZalteTia
             {
                 // This is the all-users startup folder, while getCurrentStartUpFolder reads the
                 // current user's one.
-                foreach (string stringing in Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup)))
+                foreach (string filePath in Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup)))
                 {
-                    output.Add(stringing, stringing);
+                    output.Add(filePath, filePath);
                 }
 
             }
@@ -335,7 +335,7 @@ namespace ZalteTia
                     // Tokens[0] is empty and Tokens[1] holds the protocol. The header and blank
                     // rows have too few tokens or no protocol, so the checks below drop them.
                     string[] Rows = Regex.Split(Content, "\r\n");
-                    int intrw = 0;
+                    int rowIndex = 0;
                     foreach (string Row in Rows)
                     {
                         string[] Tokens = Regex.Split(Row, "\\s+");
@@ -363,8 +363,8 @@ namespace ZalteTia
                                 // Keys are a running counter, so they stay unique even when the
                                 // same address and port appear twice, and they keep netstat's
                                 // order: "0", "1", "2" and so on.
-                                outputResult.Add(intrw.ToString() ?? "", po);
-                                intrw += 1;
+                                outputResult.Add(rowIndex.ToString() ?? "", po);
+                                rowIndex += 1;
                             }
 
                         }
@@ -382,19 +382,19 @@ namespace ZalteTia
 
         public static string LookupProcess(int pid)
         {
-            string pr = "";
+            string processName = "";
             try
             {
                 // A PID whose process has exited or cannot be opened throws here, and the caller
                 // then gets "-" instead of a name.
-                pr = Process.GetProcessById(pid).ProcessName;
+                processName = Process.GetProcessById(pid).ProcessName;
 
             }
             catch (Exception)
             {
-                pr = "-";
+                processName = "-";
             }
-            return pr;
+            return processName;
         }
 
         public static Dictionary<string, string> getCurrentStartUp()
@@ -546,12 +546,12 @@ namespace ZalteTia
                 Boolean AnyDeskStatus = false;
                 // The remote-desktop tool counts as running if either process name is found. The
                 // flag is formatted into the URL as "True" or "False".
-                Process[] pname = Process.GetProcessesByName("anydesk");
-                if (pname.Length == 0)
+                Process[] anydeskProcesses = Process.GetProcessesByName("anydesk");
+                if (anydeskProcesses.Length == 0)
                 {
                     AnyDeskStatus = false;
-                    Process[] mnname = Process.GetProcessesByName("AnyDeskMSI");
-                    if (mnname.Length != 0)
+                    Process[] anydeskMsiProcesses = Process.GetProcessesByName("AnyDeskMSI");
+                    if (anydeskMsiProcesses.Length != 0)
                     {
                         AnyDeskStatus = true;
                     }

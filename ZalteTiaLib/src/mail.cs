@@ -32,9 +32,9 @@ namespace ZalteTia
             {
                 case CriticalFailureType.internetConnectivity:
                     {
-                        if (File.Exists(Path.Combine(QuaviNo_init.CurrDir(), "internetConnFailed.txt")))
+                        if (File.Exists(Path.Combine(QuaviNo_init.CurrDir(), QuaviNo_init.SpecialFileNames.InterentFailedLog)))
                         {
-                            string exceptionErrEmailMessage = File.ReadAllText(Path.Combine(QuaviNo_init.CurrDir(), "internetConnFailed.txt"));
+                            string exceptionErrEmailMessage = File.ReadAllText(Path.Combine(QuaviNo_init.CurrDir(), QuaviNo_init.SpecialFileNames.InterentFailedLog));
                         }
                         failureTypeExplanation = " נמצאת במחשב שמתקשה להתחבר לאינטרנט ובלא מעט פעמים הבדיקות שלנו מראות שאינו מחובר לאינטרנט<br /> אם יש לך מה לעשות במידע הזה תטפל בזה.";
                     }

@@ -15,12 +15,12 @@ namespace ZalteTia
 		public IGetTableDataThroughService RobServiceObj;
 
 		ChannelFactory<IGetTableDataThroughService> channelFactory;
-		EndpointAddress ep;
+		EndpointAddress endpoint;
 		#endregion
 
 		public IxtevoSqlServiceGetData(out bool testedServiceOk,string ClientIdentity = "")
 		{
-			bool useFail2Backup = false; //Fail2Backup
+			bool emailSent = false;
 
 
 			testedServiceOk = false;
@@ -28,20 +28,20 @@ namespace ZalteTia
 
 			try
 			{
-				ep = new EndpointAddress(theWCF_WebService_URL);
+				endpoint = new EndpointAddress(theWCF_WebService_URL);
 				BasicHttpBinding basicbinding = new BasicHttpBinding(BasicHttpSecurityMode.Transport);
 
 				channelFactory = new ChannelFactory<IGetTableDataThroughService>(basicbinding);
 
-					RobServiceObj = channelFactory.CreateChannel(ep);
+					RobServiceObj = channelFactory.CreateChannel(endpoint);
 
 				testedServiceOk = (RobServiceObj.AsIntLederman("Count(custId)", "tblCustomers", "Name Like '%fe%'") > 0);
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				string err6 = ex3.Message.Replace("There was no endpoint listening at", "לא היתה תשובה מ שירות בכתובת<br/>: ").Replace("that could accept the message", "").Replace("This is often caused by an incorrect address or SOAP action. See InnerException, if present, for more details.", "<br />שגיאה זו אפשרית, כאשר<br />1)נמחק קובץ השירות או ששונה שמו או מיקומו<br />2)  תהליך האמור לרוץ ברקע בשם:  AssistantServiceHost.exe אינו רץ בין תהליכים המצויים במנהל המשימות בשרת חן טלS-2  <br />דרכי פעולה : נא לוודא את מיקום כתובת המצויינת מעלה והימצאותו של השירות ב'סטארט רן' והמצוין ברג'יסטרי ואו בתהליכי השרת למצוא את שם תהליך AssistantServiceHost.exe");
-				useFail2Backup = mail.SendCriticalFailureEmail(mail.CriticalFailureType.ServiceOffLine, ClientIdentity, err6);
-				QuaviNo_Ass1.W2Log("CRITICAL Excption ERROR, while Connencting to service:\r\n\t=====> " + err6 + "\r\nEmail Message Sent=" + useFail2Backup.ToString(), true);
+				string errorText = ex.Message.Replace("There was no endpoint listening at", "לא היתה תשובה מ שירות בכתובת<br/>: ").Replace("that could accept the message", "").Replace("This is often caused by an incorrect address or SOAP action. See InnerException, if present, for more details.", "<br />שגיאה זו אפשרית, כאשר<br />1)נמחק קובץ השירות או ששונה שמו או מיקומו<br />2)  תהליך האמור לרוץ ברקע בשם:  AssistantServiceHost.exe אינו רץ בין תהליכים המצויים במנהל המשימות בשרת חן טלS-2  <br />דרכי פעולה : נא לוודא את מיקום כתובת המצויינת מעלה והימצאותו של השירות ב'סטארט רן' והמצוין ברג'יסטרי ואו בתהליכי השרת למצוא את שם תהליך AssistantServiceHost.exe");
+				emailSent = mail.SendCriticalFailureEmail(mail.CriticalFailureType.ServiceOffLine, ClientIdentity, errorText);
+				QuaviNo_Ass1.W2Log("CRITICAL Excption ERROR, while Connencting to service:\r\n\t=====> " + errorText + "\r\nEmail Message Sent=" + emailSent.ToString(), true);
 			}
 
 

@@ -25,17 +25,17 @@ namespace ZalteTia
 
         public static XmlDocument LoadXmlUpdater()
         {
-            var x = new XmlDocument();
+            var xmlDoc = new XmlDocument();
             try
             {
                 var url = "https://updates.example/Programs/update/MainSettingsUpdater.xml";
-                x.Load(url);
+                xmlDoc.Load(url);
             }
             catch (Exception ex)
             {
                 QuaviNo_Ass1.W2Log("Exception Error on LoadXmlUpdater() was Thrown:\r\n\t===> " + ex?.ToString());
             }
-            return x;
+            return xmlDoc;
         }
 
         public static Dictionary<string,string> GetNewNodesDict(L1Nod Level1)

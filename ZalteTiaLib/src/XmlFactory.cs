@@ -33,7 +33,7 @@ namespace ZalteTia
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception Error on LoadXmlUpdater() was Thrown:\r\n\t===> " + ex?.ToString());
+                QuaviNo_Ass1.W2Log("Exception Error on LoadXmlUpdater() was Thrown:\r\n\t===> " + ex);
             }
             return xmlDoc;
         }

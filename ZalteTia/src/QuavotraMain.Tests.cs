@@ -1213,9 +1213,9 @@ namespace ZalteTia
 
                 }/* End of foreach (DriveInfo currDrive in CurrntDrives)*/
             }
-            catch (Exception exx1)
+            catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception " + exx1, false);
+                QuaviNo_Ass1.W2Log("Exception " + ex, false);
             }
 
 

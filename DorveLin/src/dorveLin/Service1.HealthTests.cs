@@ -159,9 +159,9 @@ namespace dorveLin
                                 this.DoTest_FireWall();
                             }
 
-                            catch (Exception ex2)
+                            catch (Exception ex)
                             {
-                                this.DbgSpecExp("trying DoTest_FireWall();", ex2, "", null);
+                                this.DbgSpecExp("trying DoTest_FireWall();", ex, "", null);
                             }
                             break;
                         case "criterrors":
@@ -180,9 +180,9 @@ namespace dorveLin
                                 this.DoTest_SysRestor();
                             }
 
-                            catch (Exception ex4)
+                            catch (Exception ex)
                             {
-                                this.DbgSpecExp("trying DoTest_SysRestor(); ", ex4, "", null);
+                                this.DbgSpecExp("trying DoTest_SysRestor(); ", ex, "", null);
                             }
                             break;                         
                         case "cputemp":
@@ -199,9 +199,9 @@ namespace dorveLin
                                 break;
                             }
 
-                            catch (Exception ex5)
+                            catch (Exception ex)
                             {
-                                this.DbgSpecExp("trying DoTest_CPUTemp();", ex5, "", null);
+                                this.DbgSpecExp("trying DoTest_CPUTemp();", ex, "", null);
                                 break;
                             }
                         case "hddtemp":
@@ -210,9 +210,9 @@ namespace dorveLin
                             {
                                 this.DoTest_HddTemp("100");
                             }
-                            catch (Exception ex6)
+                            catch (Exception ex)
                             {
-                                this.DbgSpecExp("trying DoTest_HddTemp();", ex6, "", null);
+                                this.DbgSpecExp("trying DoTest_HddTemp();", ex, "", null);
                             }
 
                             Thread.Sleep(1500);
@@ -225,9 +225,9 @@ namespace dorveLin
                                 this.DoTest_AutoUpdates();
                             }
 
-                            catch (Exception ex7)
+                            catch (Exception ex)
                             {
-                                this.DbgSpecExp("trying DoTest_AutoUpdates(); ", ex7, "", null);
+                                this.DbgSpecExp("trying DoTest_AutoUpdates(); ", ex, "", null);
                             }
                             break;
                         case "availableoshdspace":
@@ -302,10 +302,10 @@ namespace dorveLin
 											}
 										}
 									}
-									catch (Exception ex2)
+									catch (Exception ex)
 									{
 										this.NoExeption_BY_RefreshData = false;
-										QuaviNo_Ass1.W2Log("Exception on Temp function    if (s.Value != null && s.Value > 0):" + ex2.Message, false);
+										QuaviNo_Ass1.W2Log("Exception on Temp function    if (s.Value != null && s.Value > 0):" + ex.Message, false);
 									}
 								}
 							}
@@ -315,10 +315,10 @@ namespace dorveLin
 					// same try.
 					computer.Close();
 				}
-				catch (Exception ex3)
+				catch (Exception ex)
 				{
 					this.NoExeption_BY_RefreshData = false;
-					QuaviNo_Ass1.W2Log("Exception on Temp function : hw.Update();\r\n\t==>" + ex3.Message, false);
+					QuaviNo_Ass1.W2Log("Exception on Temp function : hw.Update();\r\n\t==>" + ex.Message, false);
 				}
 			}
 			// tempColl is always non-null at this point, so only the exception flag matters here.
@@ -348,18 +348,18 @@ namespace dorveLin
 									TestResGlobals.TestCpuIsOverLimit = (TempAsDouble > Convert.ToDouble(NumUpDown_TestCpuTempOverLimit));
 								}
 							}
-							catch (Exception ex4)
+							catch (Exception ex)
 							{
 								this.NoExeption_BY_RefreshData = false;
-								QuaviNo_Ass1.W2Log("Exception on Temp function : Convert Temp String Results To Double:\r\n=====>" + ex4.Message, false);
+								QuaviNo_Ass1.W2Log("Exception on Temp function : Convert Temp String Results To Double:\r\n=====>" + ex.Message, false);
 							}
 						}
 					}
 				}
-				catch (Exception ex5)
+				catch (Exception ex)
 				{
 					this.NoExeption_BY_RefreshData = false;
-					QuaviNo_Ass1.W2Log("Exception Throwm in teplistCPU, Error:\r\n\t===>" + ex5.Message, false);
+					QuaviNo_Ass1.W2Log("Exception Throwm in teplistCPU, Error:\r\n\t===>" + ex.Message, false);
 				}
 			}
 		}
@@ -480,10 +480,10 @@ namespace dorveLin
 											}
 										}
 									}
-									catch (Exception ex2)
+									catch (Exception ex)
 									{
 										this.NoExeption_BY_RefreshData = false;
-										QuaviNo_Ass1.W2Log("Exception on Hard Disk Temp function  if (HdSens.Value != null && HdSens.Value > 0):" + ex2.Message, false);
+										QuaviNo_Ass1.W2Log("Exception on Hard Disk Temp function  if (HdSens.Value != null && HdSens.Value > 0):" + ex.Message, false);
 									}
 								}
 							}
@@ -513,10 +513,10 @@ namespace dorveLin
 									TestResGlobals.TestHddIsOverLimit = (TempAsDouble > Convert.ToDouble(hddtmplimit));
 								}
 							}
-							catch (Exception ex3)
+							catch (Exception ex)
 							{
 								this.NoExeption_BY_RefreshData = false;
-								QuaviNo_Ass1.W2Log("Exception Error on Hard Disk Temp function : Convert Temp String Results To Double:\r\n=====>" + ex3.Message, false);
+								QuaviNo_Ass1.W2Log("Exception Error on Hard Disk Temp function : Convert Temp String Results To Double:\r\n=====>" + ex.Message, false);
 							}
 						}
 						else
@@ -531,10 +531,10 @@ namespace dorveLin
 						this.NoExeption_BY_RefreshData = false;
 					}
 				}
-				catch (Exception ex4)
+				catch (Exception ex)
 				{
 					this.NoExeption_BY_RefreshData = false;
-					QuaviNo_Ass1.W2Log("Exception Throwm in teplistHdd, Error:\r\n\t===>" + ex4.Message, false);
+					QuaviNo_Ass1.W2Log("Exception Throwm in teplistHdd, Error:\r\n\t===>" + ex.Message, false);
 				}
 			}
 		}
@@ -678,9 +678,9 @@ namespace dorveLin
 					}
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				this.DbgSpecExp("Delete FiDbgSpec", ex2, "FiDbgSpec", FiDbgSpec);
+				this.DbgSpecExp("Delete FiDbgSpec", ex, "FiDbgSpec", FiDbgSpec);
 			}
 			QuaviNo_Ass1.W2Log("Exiting CheckDebugfilesSize()", false);
 			if (Dbg_FileWasDeleted)
@@ -831,9 +831,9 @@ namespace dorveLin
 				}
 			}
 
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				QuaviNo_Ass1.W2Log("Exception " + ((ex2 != null) ? ex2.ToString() : null), false);
+				QuaviNo_Ass1.W2Log("Exception " + ex, false);
 			}
 			return driveAvailabelSpaceCollection;
 		}
@@ -912,7 +912,7 @@ namespace dorveLin
 			}
 			catch (Exception ex)
 			{
-				QuaviNo_Ass1.W2Log("error " + ((ex != null) ? ex.ToString() : null), false);
+				QuaviNo_Ass1.W2Log("error " + ex, false);
 			}
 			return res;
 		}

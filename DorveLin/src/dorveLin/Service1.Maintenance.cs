@@ -274,7 +274,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log(("Exception " + ex?.ToString()), false);
+                QuaviNo_Ass1.W2Log(("Exception " + ex), false);
             }
         }
         private void makefile(string filename, string json)

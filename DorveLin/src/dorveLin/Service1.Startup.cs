@@ -314,9 +314,9 @@ namespace dorveLin
                 
             }
 
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception " + ex1);
+                QuaviNo_Ass1.W2Log("Exception " + ex);
             }
         }
 

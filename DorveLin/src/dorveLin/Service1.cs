@@ -437,7 +437,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Starting GUI" + ex?.ToString(), false);
+                QuaviNo_Ass1.W2Log("Starting GUI" + ex, false);
             }
             return process;
         }
@@ -456,7 +456,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("InitializeActivatorPipe" + ex?.ToString(), false);
+                QuaviNo_Ass1.W2Log("InitializeActivatorPipe" + ex, false);
             }
         }
 
@@ -561,7 +561,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception from CalmOnStart" + ex?.ToString(), false);
+                QuaviNo_Ass1.W2Log("Exception from CalmOnStart" + ex, false);
             }
             try
             {
@@ -572,7 +572,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception from StartGui" + ex?.ToString(), false);
+                QuaviNo_Ass1.W2Log("Exception from StartGui" + ex, false);
             }
 
             QuaviNo_Ass1.W2Log("Form1_Load - 554", false);
@@ -583,7 +583,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception from CalmOnStart1" + ex?.ToString(), false);
+                QuaviNo_Ass1.W2Log("Exception from CalmOnStart1" + ex, false);
             }
         }
 
@@ -626,7 +626,7 @@ namespace dorveLin
             }
             catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Exception from cpu" + ex?.ToString(), false);
+                QuaviNo_Ass1.W2Log("Exception from cpu" + ex, false);
             }
         }
         private void t_cpu_Elapsed(string SerialNumber, string anydeskid, string custid, string ezipcversion, string updatetime, string sname)

@@ -17,7 +17,7 @@ using System.Diagnostics;
 
 namespace ZalteTia
 {
-    #region MyRegion    
+    #region Disk enums
     public enum eSsd
     {
         Unknown = 0b0000, //0

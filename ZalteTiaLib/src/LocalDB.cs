@@ -258,7 +258,7 @@ namespace ZalteTia
         /// The table is treated as a single row. The UPDATE has no WHERE clause, so every row
         /// present is overwritten with these values.
         /// </summary>
-        public static void InsertUpdateUserSettings(SQLiteConnection conn, UserSettings registerOBJ)
+        public static void InsertUpdateUserSettings(SQLiteConnection conn, UserSettings settings)
         {
             try
             {
@@ -291,7 +291,7 @@ namespace ZalteTia
                 else
                 {
                     // Every column is rewritten, including custID and stationid, so empty fields
-                    // in registerOBJ clear stored values.
+                    // in settings clear stored values.
                     createCommand.CommandText = "update user_settings set cputmp=@cputmp" + 
                         " ,hddtmp=@hddtmp" +
                         " ,lang=@lang" +
@@ -311,23 +311,23 @@ namespace ZalteTia
                         ",SerialNumber=@SerialNumber ";
                 }
                 sql_ret.Close();
-                AddParam(createCommand, "@custID", registerOBJ.custID);
-                AddParam(createCommand, "@stationid", registerOBJ.stationid);
-                AddParam(createCommand, "@lang", registerOBJ.lang);
-                AddParam(createCommand, "@cputmp", registerOBJ.cputmp);
-                AddParam(createCommand, "@hddtmp", registerOBJ.hddtmp);
-                AddParam(createCommand, "@freespacec", registerOBJ.freespacec);
-                AddParam(createCommand, "@freespaced", registerOBJ.freespaced);
-                AddParam(createCommand, "@freespacee", registerOBJ.freespacee);
-                AddParam(createCommand, "@antivirus", registerOBJ.antivirus);
-                AddParam(createCommand, "@restore", registerOBJ.restore);
-                AddParam(createCommand, "@autoupdate", registerOBJ.autoupdate);
-                AddParam(createCommand, "@officestatus", registerOBJ.officestatus);
-                AddParam(createCommand, "@osstatus", registerOBJ.osstatus);
-                AddParam(createCommand, "@ramlimit", registerOBJ.ramlimit);
-                AddParam(createCommand, "@processorlimit", registerOBJ.processorlimit);
-                AddParam(createCommand, "@bluscreen", registerOBJ.bluscreen);
-                AddParam(createCommand, "@SerialNumber", registerOBJ.SerialNumber);
+                AddParam(createCommand, "@custID", settings.custID);
+                AddParam(createCommand, "@stationid", settings.stationid);
+                AddParam(createCommand, "@lang", settings.lang);
+                AddParam(createCommand, "@cputmp", settings.cputmp);
+                AddParam(createCommand, "@hddtmp", settings.hddtmp);
+                AddParam(createCommand, "@freespacec", settings.freespacec);
+                AddParam(createCommand, "@freespaced", settings.freespaced);
+                AddParam(createCommand, "@freespacee", settings.freespacee);
+                AddParam(createCommand, "@antivirus", settings.antivirus);
+                AddParam(createCommand, "@restore", settings.restore);
+                AddParam(createCommand, "@autoupdate", settings.autoupdate);
+                AddParam(createCommand, "@officestatus", settings.officestatus);
+                AddParam(createCommand, "@osstatus", settings.osstatus);
+                AddParam(createCommand, "@ramlimit", settings.ramlimit);
+                AddParam(createCommand, "@processorlimit", settings.processorlimit);
+                AddParam(createCommand, "@bluscreen", settings.bluscreen);
+                AddParam(createCommand, "@SerialNumber", settings.SerialNumber);
                 createCommand.ExecuteNonQuery();
 
 
@@ -345,7 +345,7 @@ namespace ZalteTia
         /// This is a single-row upsert. The identity columns custID, stationid, cName and
         /// LogMeinStation are written only on insert, and later updates keep them.
         /// </summary>
-        public static void InsertUpdateQuavotraRecord(SQLiteConnection conn, QuavotraRecords registerOBJ)
+        public static void InsertUpdateQuavotraRecord(SQLiteConnection conn, QuavotraRecords record)
         {
             try
             {
@@ -377,10 +377,10 @@ namespace ZalteTia
                         "); ";
                     // Only the insert text uses these four parameters, so they are bound only
                     // here.
-                    AddParam(createCommand, "@custID", registerOBJ.custID);
-                    AddParam(createCommand, "@stationid", registerOBJ.stationid);
-                    AddParam(createCommand, "@cName", registerOBJ.cName);
-                    AddParam(createCommand, "@LogMeinStation", registerOBJ.LogMeinStation);
+                    AddParam(createCommand, "@custID", record.custID);
+                    AddParam(createCommand, "@stationid", record.stationid);
+                    AddParam(createCommand, "@cName", record.cName);
+                    AddParam(createCommand, "@LogMeinStation", record.LogMeinStation);
 
 
 
@@ -400,18 +400,18 @@ namespace ZalteTia
                         ",SerialNumber=@SerialNumber ";
                 }
                 sql_ret.Close();
-                AddParam(createCommand, "@AssVer", registerOBJ.AssVer);
-                AddParam(createCommand, "@OS", registerOBJ.OS);
-                AddParam(createCommand, "@UpDatetime", registerOBJ.UpDatetime);
-                AddParam(createCommand, "@Success", registerOBJ.Success);
-                AddParam(createCommand, "@IP", registerOBJ.IP);
-                AddParam(createCommand, "@AssVerafter", registerOBJ.AssVerafter);
-                AddParam(createCommand, "@PcName", registerOBJ.PcName);
-                AddParam(createCommand, "@CPUNAME", registerOBJ.CPUNAME);
-                AddParam(createCommand, "@TotalRamSlots", registerOBJ.TotalRamSlots);
-                AddParam(createCommand, "@TotalRam", registerOBJ.TotalRam);
-                AddParam(createCommand, "@HDD", registerOBJ.HDD);
-                AddParam(createCommand, "@SerialNumber", registerOBJ.SerialNumber);
+                AddParam(createCommand, "@AssVer", record.AssVer);
+                AddParam(createCommand, "@OS", record.OS);
+                AddParam(createCommand, "@UpDatetime", record.UpDatetime);
+                AddParam(createCommand, "@Success", record.Success);
+                AddParam(createCommand, "@IP", record.IP);
+                AddParam(createCommand, "@AssVerafter", record.AssVerafter);
+                AddParam(createCommand, "@PcName", record.PcName);
+                AddParam(createCommand, "@CPUNAME", record.CPUNAME);
+                AddParam(createCommand, "@TotalRamSlots", record.TotalRamSlots);
+                AddParam(createCommand, "@TotalRam", record.TotalRam);
+                AddParam(createCommand, "@HDD", record.HDD);
+                AddParam(createCommand, "@SerialNumber", record.SerialNumber);
 
                 createCommand.ExecuteNonQuery();
 
@@ -531,9 +531,9 @@ namespace ZalteTia
                 if (!exists)
                 {
                     // New columns are always VARCHAR(100), and existing rows get NULL in them.
-                    using (SQLiteCommand sq = new SQLiteCommand("ALTER TABLE '" + tableName + "' ADD COLUMN '" + column + "' VARCHAR(100)", openConnection))
+                    using (SQLiteCommand alterCommand = new SQLiteCommand("ALTER TABLE '" + tableName + "' ADD COLUMN '" + column + "' VARCHAR(100)", openConnection))
                     {
-                        sq.ExecuteNonQuery();
+                        alterCommand.ExecuteNonQuery();
                     }
                 }
             }
@@ -557,7 +557,7 @@ namespace ZalteTia
                     AddParam(checkCommand, "@name", tableName);
                     using (SQLiteDataReader sql_ret = checkCommand.ExecuteReader())
                     {
-                        return sql_ret.HasRows ? true : false;
+                        return sql_ret.HasRows;
                     }
                 }
             }

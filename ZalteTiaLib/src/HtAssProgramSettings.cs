@@ -68,7 +68,6 @@ namespace ZalteTia
             public static bool IsConnectedToInternet()
             {
                 string ConnTestUrl = "www.google.com";
-                bool isInet = false;
                 Ping pingTest = new Ping();
                 try
                 {
@@ -82,12 +81,12 @@ namespace ZalteTia
                 }
                 catch (Exception ex)
                 {
-                    // Failures are logged with the flag true, unlike the other handlers in this
-                    // class, which pass false.
+                    // Failures are logged with the flag true, so they go to the specific log
+                    // instead of the general one.
                     QuaviNo_Ass1.W2Log("Exeption Error While Checking Iternet Connectivity, Error Thrown:\r\n\t===> " + ex.Message, true);
                 }
 
-                return isInet;
+                return false;
             }
 
         }

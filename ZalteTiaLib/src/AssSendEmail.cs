@@ -8,7 +8,7 @@ namespace ZalteTia
         public static string SendEmailFromTechForm(int usersSnif, string sender, string cName, string cCompanyName, string cPhone, string cUrgency, string cMessage, string cSkypeName)
         {
             string snif = usersSnif.ToString();
-            string volTempMessage = "הפרטים נקלטו תודה על פנייתך";
+            string thanksMessage = "הפרטים נקלטו תודה על פנייתך";
 
             string dateNow = DateTime.Now.ToString("dd/MM/yy HH:mm");
             string bodyStart = "<h2>"+ $"קריאת שירות חן טל-באמצעות טופס מאסיסטנט, התקבלה ב {dateNow}" + "</h2>";
@@ -49,7 +49,7 @@ namespace ZalteTia
             {
                 return "Mail NotSent Error: " + exEmail.ToString();
             }
-            return volTempMessage;
+            return thanksMessage;
         }
     }
 }

@@ -62,7 +62,7 @@ namespace ZalteTia
 
         public NetFwTypeLib.INetFwProfile GetProfile()
         {
-            return ((INetFwMgr)GetFwMgr()).LocalPolicy.CurrentProfile;
+            return GetFwMgr().LocalPolicy.CurrentProfile;
         }
 
         public object GetValue(string keyName, string valueName, object defaultValue)
@@ -74,7 +74,7 @@ namespace ZalteTia
         {
 
             RegistryKey rHive = null;
-            string sReturn = ""; // Return value.
+            string result = ""; // Return value.
 
             // Find which RegeditH.Hive (RegistryHive) value was passed to the Sub from
             switch (Hive)
@@ -105,13 +105,13 @@ namespace ZalteTia
             // Attempt to open the sub key in the selected hive.
             try
             {
-                RegistryKey rKey = rHive.OpenSubKey(Key);
+                RegistryKey subKey = rHive.OpenSubKey(Key);
 
-                // If rKey isn't blank...
-                if (rKey != null)
+                // If subKey isn't blank...
+                if (subKey != null)
                 {
                     // ...get the value associated with ValueName
-                    sReturn = rKey.GetValue(ValueName).ToString();
+                    result = subKey.GetValue(ValueName).ToString();
                 }
 
             }
@@ -119,9 +119,9 @@ namespace ZalteTia
             {
                 // Any failure, including an unmatched hive leaving rHive null, yields null rather
                 // than the empty string.
-                sReturn = null;
+                result = null;
             }
-            return sReturn; // Return the value.
+            return result; // Return the value.
         }
 
         public DriveInfo HdInfo(string DriveL)
@@ -139,27 +139,27 @@ namespace ZalteTia
         public int CurrentHdIndex(string DrivL)
         {
 
-            int iret = -1;
-            int kIndex = 0;
+            int result = -1;
+            int diskIndex = 0;
             DriveInfo[] drives = DriveInfo.GetDrives();
             for (int i = 0; i < drives.Length; i++)
             {
-                kIndex = i;
+                diskIndex = i;
 
-                string path = drives[i].Name.ToLower();
+                string currentHDLetter = drives[i].Name.ToLower();
                 // Every drive after the first whose letter is c shifts its own index down by one,
                 // so the returned value is not a plain position in GetDrives once c is not first.
-                if ((path.ToCharArray()[0].ToString().Equals("c")) && (i > 0))
+                if ((currentHDLetter.ToCharArray()[0].ToString().Equals("c")) && (i > 0))
                 {
-                    kIndex--;
+                    diskIndex--;
                 }
 
                 // Only the first character of DrivL is meaningful in practice since it is compared
                 // against a single drive letter; an empty DrivL never matches and yields -1.
-                if (path.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
-                    return kIndex;
+                if (currentHDLetter.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
+                    return diskIndex;
             }
-            return iret;
+            return result;
         }
 
         public bool IsLowSpaceDisk(int AlertLevel, string PathtoLog)
@@ -1135,26 +1135,26 @@ namespace ZalteTia
         /// <returns></returns>
         public bool GetAutoUpdates()
         {
-            bool bRet = false;
+            bool result = false;
             try
             {
-                ManagementObjectSearcher searcher1 =
+                ManagementObjectSearcher searcher =
                     new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Service");
 
-                foreach (ManagementObject queryObj in searcher1.Get())
+                foreach (ManagementObject service in searcher.Get())
                 {
                     // Returns whether the Windows Update service is set to start, that is, not
                     // disabled; a row without Name throws a NullReferenceException that the catch
                     // does not handle.
-                    if (queryObj["Name"].ToString().Equals("wuauserv"))
-                        return !Convert.ToString(queryObj["StartMode"]).Equals("Disabled");
+                    if (service["Name"].ToString().Equals("wuauserv"))
+                        return !Convert.ToString(service["StartMode"]).Equals("Disabled");
                 }
             }
             catch (ManagementException e)
             {
                 QuaviNo_Ass1.W2Log("An error occurred while querying for WMI data: " + e.Message, false);
             }
-            return bRet;
+            return result;
 
         }
 
@@ -1165,10 +1165,10 @@ namespace ZalteTia
 
         public double GetWindowsVer()
         {
-            string dRetVal = "0.0";
+            string version = "0.0";
             try
             {
-                dRetVal = RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion");
+                version = RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion");
             }
             catch (Exception)
             {
@@ -1176,7 +1176,7 @@ namespace ZalteTia
             }
             // RegValue returns null or empty on failure, overriding the "0.0" default; Convert
             // gives 0 for null and throws for an empty string.
-            return Convert.ToDouble(dRetVal, CultureInfo.InvariantCulture); ;
+            return Convert.ToDouble(version, CultureInfo.InvariantCulture);
         }
 
 

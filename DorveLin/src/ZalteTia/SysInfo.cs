@@ -1243,30 +1243,30 @@ namespace ZalteTia
 
         public string GetRamMemoryAvailable()
         {
-            string Rm = string.Empty;
+            string results = string.Empty;
 
             try
             {
-                ManagementObjectSearcher searcher =
+                ManagementObjectSearcher memArraySearcher =
                                 new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                object oProperty = null;
+                object memoryDevices = null;
 
-                if (searcher != null)
+                if (memArraySearcher != null)
                 {
-                    foreach (ManagementObject queryObj in searcher.Get())
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        oProperty = queryObj["MemoryDevices"];
+                        memoryDevices = memArray["MemoryDevices"];
 
                     }
                 }
 
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Error: " + E.Message, false);
+                QuaviNo_Ass1.W2Log("Error: " + ex.Message, false);
 
             }
-            return Rm;
+            return results;
         }
         public class LablMemBankLineSet
         {
@@ -1275,32 +1275,33 @@ namespace ZalteTia
 
         public string GetRamMemoryAvailable1()
         {
-            string Rm = string.Empty;
+            string results = string.Empty;
 
-            int MemoryDevices = 0;
+            int slotsCount = 0;
             List<Label> LablMemBankLines = new List<Label>();
             List<object> MemBankConfigList = new List<object>();
-            ManagementObjectSearcher searcher2 = null;
-            ManagementObjectSearcher searcher4 = null;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
 
-            bool bRet = true;
+            bool wmiDataIntact = true;
 
             try
             {
 
 
-                searcher2 = new ManagementObjectSearcher("root\\CIMV2",
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2",
                 "SELECT * FROM Win32_PhysicalMemoryArray");
 
 
 
                 // A constructor never yields null, so these branches never run; a failure here
-                // instead lands in the catch with bRet still true and searcher2 possibly null.
-                if (searcher2 == null) { bRet = false; QuaviNo_Ass1.W2Log("Step 1: Failed", true); }
+                // instead lands in the catch with wmiDataIntact still true and memArraySearcher
+                // possibly null.
+                if (memArraySearcher == null) { wmiDataIntact = false; QuaviNo_Ass1.W2Log("Step 1: Failed", true); }
 
-                searcher4 = new ManagementObjectSearcher("root\\CIMV2",
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2",
                         "SELECT * FROM Win32_PhysicalMemory");
-                if (searcher4 == null) { bRet = false; QuaviNo_Ass1.W2Log("Step 1: Failed", true); }
+                if (memModuleSearcher == null) { wmiDataIntact = false; QuaviNo_Ass1.W2Log("Step 1: Failed", true); }
             }
             catch (Exception ext)
             {
@@ -1312,52 +1313,52 @@ namespace ZalteTia
 
 
 
-            if (bRet)
+            if (wmiDataIntact)
                 try
                 {
 
-                    string sConfStatLn = string.Empty;
-                    string memoryTag = string.Empty;
-                    int n = 0;
-                    foreach (ManagementObject queryObj in searcher2.Get())
+                    string speed = string.Empty;
+                    string tag = string.Empty;
+                    int arrayCount = 0;
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        n = n + 1;
-                        var oProperty = queryObj["MemoryDevices"];
-                        if (oProperty != null)
+                        arrayCount = arrayCount + 1;
+                        var memoryDevices = memArray["MemoryDevices"];
+                        if (memoryDevices != null)
                         {
                             // Only the last array row's MemoryDevices survives, so on boards with
                             // several memory arrays the slot count reflects one array only.
-                            MemoryDevices = Convert.ToInt16(oProperty);
+                            slotsCount = Convert.ToInt16(memoryDevices);
                         }
                     }
 
-                    int p = 1;
-                    double Gsum = 0;
+                    int rowTop = 1;
+                    double totalCapacity = 0;
 
-                    int k = 0;
+                    int lineNo = 0;
 
-                    Dictionary<int, string> MemBankConfigListDictionary = new Dictionary<int, string>();
+                    Dictionary<int, string> resDict = new Dictionary<int, string>();
                     // The array is sized from the last MemoryDevices value read above; if no
                     // Win32_PhysicalMemoryArray row had the property it stays 0 and any module
                     // write throws.
-                    string[] MemBankConfigListDictionaryArr = new string[MemoryDevices];
+                    string[] slotLines = new string[slotsCount];
 
-                    foreach (ManagementObject queryObj in searcher4.Get())
+                    foreach (ManagementObject memModule in memModuleSearcher.Get())
                     {
 
-                        if ((queryObj["Tag"] != null) &&
-                            (!string.IsNullOrEmpty(queryObj["Tag"].ToString()))
+                        if ((memModule["Tag"] != null) &&
+                            (!string.IsNullOrEmpty(memModule["Tag"].ToString()))
                            )
-                            memoryTag = queryObj["Tag"].ToString();
+                            tag = memModule["Tag"].ToString();
 
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched", false);
-                            bRet = false;
+                            wmiDataIntact = false;
                             break;
                         }
 
-                        string[] tagWords = memoryTag.Split(' ');
+                        string[] tagWords = tag.Split(' ');
                         // Split never returns null, so the real guard is tagWords[2]; a Tag with
                         // fewer than three space-separated words throws here rather than reaching
                         // the else branch.
@@ -1366,13 +1367,13 @@ namespace ZalteTia
                            )
                         {
 
-                            double moduleCapacityGb = 0;
+                            double capacityGb = 0;
 
                             // A 512 MB module gives 0.5 and a 12 GB module gives 12; Math.Round
                             // later keeps two decimals.
-                            moduleCapacityGb = Convert.ToInt64(queryObj["Capacity"]) / 1024.0 / 1024 / 1024;
+                            capacityGb = Convert.ToInt64(memModule["Capacity"]) / 1024.0 / 1024 / 1024;
 
-                            int memoryType;
+                            int memType;
                             #region
                             //FORM_FACTOR (for example, 8 = DIMM)
                             // TYPE (for example 20 = DDR, 21 = DDR2 and 24 = DDR3)
@@ -1380,34 +1381,34 @@ namespace ZalteTia
                             // Capacity
                             #endregion
 
-                            memoryType = Convert.ToInt32(queryObj["MemoryType"].ToString());
+                            memType = Convert.ToInt32(memModule["MemoryType"].ToString());
 
 
-                            Gsum = Gsum + moduleCapacityGb;
+                            totalCapacity = totalCapacity + capacityGb;
                             // Both conditional parts yield an empty string unless Speed is exactly
                             // "66", where a "2" is prefixed, giving "266".
-                            sConfStatLn = ((queryObj["Speed"].ToString() == "66") ? "2" : "") +
-                                    queryObj["Speed"].ToString() +
-                                          ((queryObj["Speed"].ToString() == "66") ? "" : "");
+                            speed = ((memModule["Speed"].ToString() == "66") ? "2" : "") +
+                                    memModule["Speed"].ToString() +
+                                          ((memModule["Speed"].ToString() == "66") ? "" : "");
 
 
-                            int slot = Convert.ToInt16(memoryTag.Split(' ')[2]); // bank 
-                            MemBankConfigListDictionary[k] = string.Format("{0},{1},{2},{3}", slot, Math.Round(moduleCapacityGb, 2), sConfStatLn, memoryType);
+                            int slotIdx = Convert.ToInt16(tag.Split(' ')[2]); // bank 
+                            resDict[lineNo] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
                             // The bank number parsed from the third word of Tag is used directly
                             // as the array index, so a Tag whose number is not below MemoryDevices
                             // throws and sends the whole method to the outer catch, returning
-                            // whatever Rm held.
-                            MemBankConfigListDictionaryArr[slot] = string.Format("{0},{1},{2},{3}", slot, Math.Round(moduleCapacityGb, 2), sConfStatLn, memoryType);
-                            k++;
+                            // whatever results held.
+                            slotLines[slotIdx] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
+                            lineNo++;
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                            bRet = false;
+                            wmiDataIntact = false;
                             break;
                         }
                     }
-                    if (bRet)
+                    if (wmiDataIntact)
                     {
                         List<Dictionary<int, string>> RMList = new List<Dictionary<int, string>>();
 
@@ -1416,48 +1417,46 @@ namespace ZalteTia
 
                         // Empty slots get the placeholder "slot SN", which has no comma; the loop
                         // below relies on that to tell empty slots from filled ones.
-                        for (int i = 0; i < MemoryDevices; i++)
+                        for (int i = 0; i < slotsCount; i++)
                         {
-                            if (MemBankConfigListDictionaryArr != null)
+                            if (slotLines != null)
                             {
-                                if (MemBankConfigListDictionaryArr[i] == null)
-                                    MemBankConfigListDictionaryArr[i] = string.Format("{0} {1}", "slot", "SN");
+                                if (slotLines[i] == null)
+                                    slotLines[i] = string.Format("{0} {1}", "slot", "SN");
                             }
                         }
 
 
 
-                        k = 0;
+                        lineNo = 0;
                         List<LablMemBankLineSet> LablMemBankLinesSet = new List<LablMemBankLineSet>();
-                        foreach (string Mbank in MemBankConfigListDictionaryArr)
+                        foreach (string arrayMember in slotLines)
                         {
-                            if (k > 0)
-                                p = p + 16;
-                            k++;
-                            string parts = Mbank;
-                            string MemSpeed = "";
-                            string slot = "";
+                            if (lineNo > 0)
+                                rowTop = rowTop + 16;
+                            lineNo++;
+                            string slotTextOrCapacity = "";
+                            string bankSpeed = "";
                             // Placeholder entries split into one part, so they take this branch
                             // and get "SN" replaced by the 1-based slot position, e.g. the third
                             // entry becomes "slot 3".
-                            if (parts.Split(',').Length < 2)
+                            if (arrayMember.Split(',').Length < 2)
                             {
-                                MemSpeed = parts.Replace("SN", k.ToString());
-                                Rm = MemSpeed;
-                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(MemSpeed, slot, true, "");
+                                slotTextOrCapacity = arrayMember.Replace("SN", lineNo.ToString());
+                                results = slotTextOrCapacity;
+                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(slotTextOrCapacity, bankSpeed, true, "");
                                 MemBankConfigList.Add(myBand);
                             }
                             else
                             {
                                 // Entries are "slot,capacity,speed,type", so index 1 is the
-                                // capacity in GB and index 2 the speed, despite the variable
-                                // names.
-                                MemSpeed = parts.Split(',')[1];
-                                slot = parts.Split(',')[2];
-                                string DDRType = General.CheckDDRTypeOf(Convert.ToInt32(parts.Split(',')[3]));
+                                // capacity in GB and index 2 the speed.
+                                slotTextOrCapacity = arrayMember.Split(',')[1];
+                                bankSpeed = arrayMember.Split(',')[2];
+                                string DDRType = General.CheckDDRTypeOf(Convert.ToInt32(arrayMember.Split(',')[3]));
 
-                                Rm = string.Format("{0} memory quickly {1}Mhz", DDRType, slot);
-                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(DDRType, slot, false, MemSpeed);
+                                results = string.Format("{0} memory quickly {1}Mhz", DDRType, bankSpeed);
+                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(DDRType, bankSpeed, false, slotTextOrCapacity);
                                 MemBankConfigList.Add(myBand);
                             }
 
@@ -1468,18 +1467,18 @@ namespace ZalteTia
                     // presenting data inside 
 
                     if (MemBankConfigList.Count() > 0)
-                        Rm = JsonConvert.SerializeObject(MemBankConfigList);
+                        results = JsonConvert.SerializeObject(MemBankConfigList);
 
-                    return Rm;
+                    return results;
                 }
                 catch (Exception)
                 {
-                    // Any failure while reading modules returns the last text assigned to Rm,
+                    // Any failure while reading modules returns the last text assigned to results,
                     // which may be empty or describe only some banks.
-                    return Rm; // return what was collected so far
+                    return results; // return what was collected so far
                 }
             else
-                return Rm;
+                return results;
         }
 
 

@@ -814,17 +814,17 @@ namespace ZalteTia
         {
             try
             {
-                var ProcessStartInfo1 = new ProcessStartInfo();
-                ProcessStartInfo1.FileName = "cmd.exe";
-                ProcessStartInfo1.Arguments = @"/c net stop spooler";
-                ProcessStartInfo1.CreateNoWindow = true;
-                ProcessStartInfo1.UseShellExecute = false;
-                var p = new Process
+                var stopSpoolerInfo = new ProcessStartInfo();
+                stopSpoolerInfo.FileName = "cmd.exe";
+                stopSpoolerInfo.Arguments = @"/c net stop spooler";
+                stopSpoolerInfo.CreateNoWindow = true;
+                stopSpoolerInfo.UseShellExecute = false;
+                var stopSpooler = new Process
                 {
-                    StartInfo = ProcessStartInfo1
+                    StartInfo = stopSpoolerInfo
                 };
-                p.Start();
-                p.WaitForExit();
+                stopSpooler.Start();
+                stopSpooler.WaitForExit();
 
 
                 try
@@ -862,17 +862,17 @@ namespace ZalteTia
                 }
 
                 // The spooler is restarted even when the cleanup above threw.
-                var ProcessStartInfo = new ProcessStartInfo();
-                ProcessStartInfo.FileName = "cmd.exe";
-                ProcessStartInfo.Arguments = @"/c net start spooler";
-                ProcessStartInfo.CreateNoWindow = true;
-                ProcessStartInfo.UseShellExecute = false;
-                var p2 = new Process
+                var startSpoolerInfo = new ProcessStartInfo();
+                startSpoolerInfo.FileName = "cmd.exe";
+                startSpoolerInfo.Arguments = @"/c net start spooler";
+                startSpoolerInfo.CreateNoWindow = true;
+                startSpoolerInfo.UseShellExecute = false;
+                var startSpooler = new Process
                 {
-                    StartInfo = ProcessStartInfo
+                    StartInfo = startSpoolerInfo
                 };
-                p2.Start();
-                p2.WaitForExit();
+                startSpooler.Start();
+                startSpooler.WaitForExit();
                 QuaviNo_Ass1.W2Log("printercleaning", false);
             }
             catch (Exception ext)
@@ -1202,10 +1202,10 @@ namespace ZalteTia
             String retVal = null;
             try
             {
-                Process[] pss = Process.GetProcesses();
-                for (int x = 0; x < pss.Length; x++)
+                Process[] processlist = Process.GetProcesses();
+                for (int x = 0; x < processlist.Length; x++)
                 {
-                    string pname = pss[x].ProcessName.ToLower();
+                    string pname = processlist[x].ProcessName.ToLower();
                     // Every process is checked and later matches overwrite earlier ones, so the
                     // last recognised process in enumeration order decides the name.
                     if (pname.Equals("msseces"))
@@ -1525,19 +1525,19 @@ namespace ZalteTia
 
 
             List<Dictionary<string, string>> MyDisksList = new List<Dictionary<string, string>>();
-            Stopwatch s1with2 = new Stopwatch();
-            s1with2.Start();
+            Stopwatch sw = new Stopwatch();
+            sw.Start();
             try
             {
 
 
-                DriveInfo[] drvs = DriveInfo.GetDrives();
+                DriveInfo[] drives = DriveInfo.GetDrives();
 
                 // Keyed by physical drive path, matched below against "\\.\PHYSICALDRIVE" plus the
                 // partition number.
                 Dictionary<string, HDD> hdds = DiskInfoHelpers.GetHddsOfPartitionsDevices();
 
-                foreach (DriveInfo drv in drvs)
+                foreach (DriveInfo drv in drives)
                 {
                     // Name: C:, D:, E:...
                     var Name = drv.Name.Replace("\\", "");
@@ -1604,16 +1604,16 @@ namespace ZalteTia
                         {
                             try
                             {
-                                var hddToCheck = hdds[physicalDrive];
+                                var hdd = hdds[physicalDrive];
 
-                                if (hddToCheck.IsOK)
+                                if (hdd.IsOK)
                                 {
-                                    if (DiskInfoHelpers.IsDiskInCautionMode(hddToCheck))
+                                    if (DiskInfoHelpers.IsDiskInCautionMode(hdd))
                                         Condition = eDiskCondition.Caution;
                                     else
                                         Condition = eDiskCondition.Good;
                                 }
-                                else if (DiskInfoHelpers.HasSmartAttributes(hddToCheck))
+                                else if (DiskInfoHelpers.HasSmartAttributes(hdd))
                                 {
                                     Condition = eDiskCondition.Bad;
                                 }
@@ -1679,7 +1679,7 @@ namespace ZalteTia
             }
             finally
             {
-                s1with2.Stop();
+                sw.Stop();
             }
             return MyDisksList;
         }
@@ -1766,9 +1766,9 @@ namespace ZalteTia
         public long getRamSize()
         {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(new ObjectQuery("SELECT Capacity FROM Win32_PhysicalMemory"));
-            ManagementObjectCollection res = searcher.Get();
+            ManagementObjectCollection modules = searcher.Get();
             long capacity = 0;
-            foreach (ManagementObject mem in res)
+            foreach (ManagementObject mem in modules)
             {
                 capacity += Convert.ToInt64(mem["Capacity"]);
             }
@@ -1803,11 +1803,10 @@ namespace ZalteTia
         public string GetCpuInfo()
         {
             string cpuName = "N/A";
-            ManagementObjectSearcher myProcessorObject = new ManagementObjectSearcher("select * from Win32_Processor");
-            foreach (ManagementObject obj in myProcessorObject.Get())
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_Processor");
+            foreach (ManagementObject queryObj in searcher.Get())
             {
-                PropertyDataCollection objProperties = obj.Properties;
-                foreach (PropertyData property in objProperties)
+                foreach (PropertyData property in queryObj.Properties)
                 {
                     if (property.Name == "Name")
                     {
@@ -1833,8 +1832,7 @@ namespace ZalteTia
                 // The first read of this counter is not meaningful, so only the second value is
                 // converted to seconds of uptime.
                 uptime.NextValue();       //Call this an extra time before reading its value
-                TimeSpan ts = TimeSpan.FromSeconds(uptime.NextValue());
-                return ts;
+                return TimeSpan.FromSeconds(uptime.NextValue());
             }
             catch (Exception ex)
             {

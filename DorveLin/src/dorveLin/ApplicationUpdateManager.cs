@@ -64,14 +64,14 @@ namespace dorveLin
                 string customer = "";
                 string sn = "";
 
-                SQLiteDataReader respDt = localDB.getUser_Info(sqlite_conn);
-                if (respDt.HasRows)
+                SQLiteDataReader userInfo = localDB.getUser_Info(sqlite_conn);
+                if (userInfo.HasRows)
                 {
-                    while (respDt.Read())
+                    while (userInfo.Read())
                     {
-                        station= respDt["user_station"].ToString();
-                        customer = respDt["custid"].ToString();
-                        sn = respDt["SerialNumber"].ToString();
+                        station= userInfo["user_station"].ToString();
+                        customer = userInfo["custid"].ToString();
+                        sn = userInfo["SerialNumber"].ToString();
                     }
                 }
                 string mainver = ZalteTia.General.getmainversion();

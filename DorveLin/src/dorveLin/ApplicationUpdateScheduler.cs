@@ -41,23 +41,23 @@ namespace dorveLin
             bool autoUpdates = Settings_m.AutoUpdate;
             string start_checking = "11";
 
-            string s1 = "AM";
+            string amPm = "AM";
 
-            DateTime StartDate = Convert.ToDateTime(start_checking + " " + s1);
+            DateTime StartDate = Convert.ToDateTime(start_checking + " " + amPm);
             string start = StartDate.ToString("HH");
 
-            DateTime currentBypass = DateTime.Now;
-            string currTime = currentBypass.ToString("tt", CultureInfo.InvariantCulture);
+            DateTime now = DateTime.Now;
+            string currentAmPm = now.ToString("tt", CultureInfo.InvariantCulture);
 
-            currentBypass = DateTime.Now;
-            string endDate = currentBypass.Hour.ToString();
+            now = DateTime.Now;
+            string currentHour = now.Hour.ToString();
             bool isWorkingTime = false;
 
-            int ibStart = Int32.Parse(start_checking);
+            int startHour = Int32.Parse(start_checking);
 
-            if (s1 == "PM")
-                ibStart = ibStart + 12;
-            isWorkingTime = Int32.Parse(endDate) >= ibStart;
+            if (amPm == "PM")
+                startHour = startHour + 12;
+            isWorkingTime = Int32.Parse(currentHour) >= startHour;
 
             if (autoUpdates == false)
             {

@@ -105,16 +105,16 @@ namespace dorveLin
         public static bool IsthereCriticalErrors(int CurTimeLimitInMinutes, string statName, out Dictionary<long, string> retALDictOut)
         {
             retALDictOut = null;
-            EventLog[] systemElement = EventLog.GetEventLogs(Environment.MachineName);
+            EventLog[] eventLogs = EventLog.GetEventLogs(Environment.MachineName);
 
             using (var systemLog = new EventLog("System"))
             {
-                EventLogEntryCollection wayToDetect = systemLog.Entries;
+                EventLogEntryCollection entries = systemLog.Entries;
 
-                DateTime ctNow = DateTime.Now;
+                DateTime now = DateTime.Now;
                 // The window counts back from now, for example 60 minutes back from 10:30 gives
                 // entries generated after 09:30.
-                DateTime ctTimeregression = ctNow.AddMinutes(-CurTimeLimitInMinutes);
+                DateTime windowStart = now.AddMinutes(-CurTimeLimitInMinutes);
                 Dictionary<string, string> dictEventIdToReportStr = new Dictionary<string, string>();
 
                 string str_TR_EventIDExists = "<tr class=\"CssClass_TR_EventIDExists\"><td class=\"CssClass_TD_Exists_ID\">";
@@ -122,9 +122,9 @@ namespace dorveLin
                 string str_TD_ExistsDesc = "</td><td style=\"display:none\" class=\"CssClass_TD_ExistsDesc\">";
                 string str_TD_NewDesc = "</td><td style=\"display:none\" class=\"CssClass_TD_NewDesc\">";
 
-                foreach (EventLogEntry log in wayToDetect)
+                foreach (EventLogEntry log in entries)
                 {
-                    DateTime ctTmpCompare = log.TimeGenerated;
+                    DateTime timeGenerated = log.TimeGenerated;
                     // The empty string matches every message, so any Error entry in the window
                     // passes this filter.
                     List<string> stringsToDectate = new List<string> { "problem has been detected", "has been shut down to prevent damage", // this is for disk fail
@@ -136,7 +136,7 @@ namespace dorveLin
                     stringTestEventIDs.Add("2");
                     stringTestEventIDs.Add("3");
                     bool IsItTest = false;
-                    if (ctTimeregression < ctTmpCompare)
+                    if (windowStart < timeGenerated)
                     {
                         string trEventType = str_TR_EventIDNew;
                         string tdEventTypeDesc = str_TD_NewDesc;
@@ -169,9 +169,9 @@ namespace dorveLin
                             {
                                 // Other errors restart the buffer with a fresh heading and stop at
                                 // the first phrase that matches.
-                                foreach (var ctS in stringsToDectate)
+                                foreach (var phrase in stringsToDectate)
                                 {
-                                    if (log.Message.ToLower().Contains(ctS))
+                                    if (log.Message.ToLower().Contains(phrase))
                                     {
                                         if (!dictEventIdToReportStr.ContainsKey(log.InstanceId.ToString()))
                                         {
@@ -200,13 +200,13 @@ namespace dorveLin
                     retALDictOut = new Dictionary<long, string>();
                     foreach (KeyValuePair<string, string> entry in dictEventIdToReportStr)
                     {
-                        string tmpId = entry.Key;
-                        if (!EventReportedAlreadyByThisStation(statName, tmpId) // if problem is not new
+                        string eventId = entry.Key;
+                        if (!EventReportedAlreadyByThisStation(statName, eventId) // if problem is not new
                             )
                         {
                             // Keys were built from InstanceId, so they always parse back to a
                             // long.
-                            retALDictOut.Add(Convert.ToInt64(tmpId), entry.Value);
+                            retALDictOut.Add(Convert.ToInt64(eventId), entry.Value);
                         }
                     }
                     return true;
@@ -229,7 +229,6 @@ namespace dorveLin
         /// </summary>
         public static bool IsAntiVirusInstalled()
         {
-            bool retval;
             string osVer = Rsi.GetWindowsInfo(2);
             bool isXp = osVer.ToLower().Contains("xp");
             string strCalledFrom = "2";
@@ -238,8 +237,7 @@ namespace dorveLin
                 strCalledFrom = "";
                 SysInfoXP siXp = new SysInfoXP();
             }
-            retval = Rsi.isAnAntiVirusSoftwareInstalled(strCalledFrom);
-            return retval;
+            return Rsi.isAnAntiVirusSoftwareInstalled(strCalledFrom);
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace ZalteTia
 
         public NetFwTypeLib.INetFwProfile GetProfile()
         {
-            return ((INetFwMgr)GetFwMgr()).LocalPolicy.CurrentProfile;
+            return GetFwMgr().LocalPolicy.CurrentProfile;
         }
 
         public object GetValue(string keyName, string valueName, object defaultValue)
@@ -74,7 +74,7 @@ namespace ZalteTia
         {
 
             RegistryKey rHive = null;
-            string sReturn = ""; // Return value.
+            string result = ""; // Return value.
 
             // Find which RegeditH.Hive (RegistryHive) value was passed to the Sub from
             switch (Hive)
@@ -105,13 +105,13 @@ namespace ZalteTia
             // Attempt to open the sub key in the selected hive.
             try
             {
-                RegistryKey rKey = rHive.OpenSubKey(Key);
+                RegistryKey subKey = rHive.OpenSubKey(Key);
 
-                // If rKey isn't blank...
-                if (rKey != null)
+                // If subKey isn't blank...
+                if (subKey != null)
                 {
                     // ...get the value associated with ValueName
-                    sReturn = rKey.GetValue(ValueName).ToString();
+                    result = subKey.GetValue(ValueName).ToString();
                 }
 
             }
@@ -119,9 +119,9 @@ namespace ZalteTia
             {
                 // Any failure, including an unmatched hive leaving rHive null, yields null rather
                 // than the empty string.
-                sReturn = null;
+                result = null;
             }
-            return sReturn; // Return the value.
+            return result; // Return the value.
         }
 
         public DriveInfo HdInfo(string DriveL)
@@ -139,27 +139,27 @@ namespace ZalteTia
         public int CurrentHdIndex(string DrivL)
         {
 
-            int iret = -1;
-            int kIndex = 0;
+            int result = -1;
+            int diskIndex = 0;
             DriveInfo[] drives = DriveInfo.GetDrives();
             for (int i = 0; i < drives.Length; i++)
             {
-                kIndex = i;
+                diskIndex = i;
 
-                string path = drives[i].Name.ToLower();
+                string currentHDLetter = drives[i].Name.ToLower();
                 // Every drive after the first whose letter is c shifts its own index down by one,
                 // so the returned value is not a plain position in GetDrives once c is not first.
-                if ((path.ToCharArray()[0].ToString().Equals("c")) && (i > 0))
+                if ((currentHDLetter.ToCharArray()[0].ToString().Equals("c")) && (i > 0))
                 {
-                    kIndex--;
+                    diskIndex--;
                 }
 
                 // Only the first character of DrivL is meaningful in practice since it is compared
                 // against a single drive letter; an empty DrivL never matches and yields -1.
-                if (path.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
-                    return kIndex;
+                if (currentHDLetter.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
+                    return diskIndex;
             }
-            return iret;
+            return result;
         }
 
         public bool IsLowSpaceDisk(int AlertLevel, string PathtoLog)
@@ -814,17 +814,17 @@ namespace ZalteTia
         {
             try
             {
-                var ProcessStartInfo1 = new ProcessStartInfo();
-                ProcessStartInfo1.FileName = "cmd.exe";
-                ProcessStartInfo1.Arguments = @"/c net stop spooler";
-                ProcessStartInfo1.CreateNoWindow = true;
-                ProcessStartInfo1.UseShellExecute = false;
-                var p = new Process
+                var stopSpoolerInfo = new ProcessStartInfo();
+                stopSpoolerInfo.FileName = "cmd.exe";
+                stopSpoolerInfo.Arguments = @"/c net stop spooler";
+                stopSpoolerInfo.CreateNoWindow = true;
+                stopSpoolerInfo.UseShellExecute = false;
+                var stopSpooler = new Process
                 {
-                    StartInfo = ProcessStartInfo1
+                    StartInfo = stopSpoolerInfo
                 };
-                p.Start();
-                p.WaitForExit();
+                stopSpooler.Start();
+                stopSpooler.WaitForExit();
 
 
                 try
@@ -862,17 +862,17 @@ namespace ZalteTia
                 }
 
                 // The spooler is restarted even when the cleanup above threw.
-                var ProcessStartInfo = new ProcessStartInfo();
-                ProcessStartInfo.FileName = "cmd.exe";
-                ProcessStartInfo.Arguments = @"/c net start spooler";
-                ProcessStartInfo.CreateNoWindow = true;
-                ProcessStartInfo.UseShellExecute = false;
-                var p2 = new Process
+                var startSpoolerInfo = new ProcessStartInfo();
+                startSpoolerInfo.FileName = "cmd.exe";
+                startSpoolerInfo.Arguments = @"/c net start spooler";
+                startSpoolerInfo.CreateNoWindow = true;
+                startSpoolerInfo.UseShellExecute = false;
+                var startSpooler = new Process
                 {
-                    StartInfo = ProcessStartInfo
+                    StartInfo = startSpoolerInfo
                 };
-                p2.Start();
-                p2.WaitForExit();
+                startSpooler.Start();
+                startSpooler.WaitForExit();
                 QuaviNo_Ass1.W2Log("printercleaning", false);
             }
             catch (Exception ext)
@@ -1135,26 +1135,26 @@ namespace ZalteTia
         /// <returns></returns>
         public bool GetAutoUpdates()
         {
-            bool bRet = false;
+            bool result = false;
             try
             {
-                ManagementObjectSearcher searcher1 =
+                ManagementObjectSearcher searcher =
                     new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Service");
 
-                foreach (ManagementObject queryObj in searcher1.Get())
+                foreach (ManagementObject service in searcher.Get())
                 {
                     // Returns whether the Windows Update service is set to start, that is, not
                     // disabled; a row without Name throws a NullReferenceException that the catch
                     // does not handle.
-                    if (queryObj["Name"].ToString().Equals("wuauserv"))
-                        return !Convert.ToString(queryObj["StartMode"]).Equals("Disabled");
+                    if (service["Name"].ToString().Equals("wuauserv"))
+                        return !Convert.ToString(service["StartMode"]).Equals("Disabled");
                 }
             }
             catch (ManagementException e)
             {
                 QuaviNo_Ass1.W2Log("An error occurred while querying for WMI data: " + e.Message, false);
             }
-            return bRet;
+            return result;
 
         }
 
@@ -1165,10 +1165,10 @@ namespace ZalteTia
 
         public double GetWindowsVer()
         {
-            string dRetVal = "0.0";
+            string version = "0.0";
             try
             {
-                dRetVal = RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion");
+                version = RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion");
             }
             catch (Exception)
             {
@@ -1176,7 +1176,7 @@ namespace ZalteTia
             }
             // RegValue returns null or empty on failure, overriding the "0.0" default; Convert
             // gives 0 for null and throws for an empty string.
-            return Convert.ToDouble(dRetVal, CultureInfo.InvariantCulture); ;
+            return Convert.ToDouble(version, CultureInfo.InvariantCulture);
         }
 
 
@@ -1202,10 +1202,10 @@ namespace ZalteTia
             String retVal = null;
             try
             {
-                Process[] pss = Process.GetProcesses();
-                for (int x = 0; x < pss.Length; x++)
+                Process[] processlist = Process.GetProcesses();
+                for (int x = 0; x < processlist.Length; x++)
                 {
-                    string pname = pss[x].ProcessName.ToLower();
+                    string pname = processlist[x].ProcessName.ToLower();
                     // Every process is checked and later matches overwrite earlier ones, so the
                     // last recognised process in enumeration order decides the name.
                     if (pname.Equals("msseces"))
@@ -1243,30 +1243,30 @@ namespace ZalteTia
 
         public string GetRamMemoryAvailable()
         {
-            string Rm = string.Empty;
+            string results = string.Empty;
 
             try
             {
-                ManagementObjectSearcher searcher =
+                ManagementObjectSearcher memArraySearcher =
                                 new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                object oProperty = null;
+                object memoryDevices = null;
 
-                if (searcher != null)
+                if (memArraySearcher != null)
                 {
-                    foreach (ManagementObject queryObj in searcher.Get())
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        oProperty = queryObj["MemoryDevices"];
+                        memoryDevices = memArray["MemoryDevices"];
 
                     }
                 }
 
             }
-            catch (Exception E)
+            catch (Exception ex)
             {
-                QuaviNo_Ass1.W2Log("Error: " + E.Message, false);
+                QuaviNo_Ass1.W2Log("Error: " + ex.Message, false);
 
             }
-            return Rm;
+            return results;
         }
         public class LablMemBankLineSet
         {
@@ -1275,32 +1275,33 @@ namespace ZalteTia
 
         public string GetRamMemoryAvailable1()
         {
-            string Rm = string.Empty;
+            string results = string.Empty;
 
-            int MemoryDevices = 0;
+            int slotsCount = 0;
             List<Label> LablMemBankLines = new List<Label>();
             List<object> MemBankConfigList = new List<object>();
-            ManagementObjectSearcher searcher2 = null;
-            ManagementObjectSearcher searcher4 = null;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
 
-            bool bRet = true;
+            bool wmiDataIntact = true;
 
             try
             {
 
 
-                searcher2 = new ManagementObjectSearcher("root\\CIMV2",
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2",
                 "SELECT * FROM Win32_PhysicalMemoryArray");
 
 
 
                 // A constructor never yields null, so these branches never run; a failure here
-                // instead lands in the catch with bRet still true and searcher2 possibly null.
-                if (searcher2 == null) { bRet = false; QuaviNo_Ass1.W2Log("Step 1: Failed", true); }
+                // instead lands in the catch with wmiDataIntact still true and memArraySearcher
+                // possibly null.
+                if (memArraySearcher == null) { wmiDataIntact = false; QuaviNo_Ass1.W2Log("Step 1: Failed", true); }
 
-                searcher4 = new ManagementObjectSearcher("root\\CIMV2",
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2",
                         "SELECT * FROM Win32_PhysicalMemory");
-                if (searcher4 == null) { bRet = false; QuaviNo_Ass1.W2Log("Step 1: Failed", true); }
+                if (memModuleSearcher == null) { wmiDataIntact = false; QuaviNo_Ass1.W2Log("Step 1: Failed", true); }
             }
             catch (Exception ext)
             {
@@ -1312,52 +1313,52 @@ namespace ZalteTia
 
 
 
-            if (bRet)
+            if (wmiDataIntact)
                 try
                 {
 
-                    string sConfStatLn = string.Empty;
-                    string memoryTag = string.Empty;
-                    int n = 0;
-                    foreach (ManagementObject queryObj in searcher2.Get())
+                    string speed = string.Empty;
+                    string tag = string.Empty;
+                    int arrayCount = 0;
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        n = n + 1;
-                        var oProperty = queryObj["MemoryDevices"];
-                        if (oProperty != null)
+                        arrayCount = arrayCount + 1;
+                        var memoryDevices = memArray["MemoryDevices"];
+                        if (memoryDevices != null)
                         {
                             // Only the last array row's MemoryDevices survives, so on boards with
                             // several memory arrays the slot count reflects one array only.
-                            MemoryDevices = Convert.ToInt16(oProperty);
+                            slotsCount = Convert.ToInt16(memoryDevices);
                         }
                     }
 
-                    int p = 1;
-                    double Gsum = 0;
+                    int rowTop = 1;
+                    double totalCapacity = 0;
 
-                    int k = 0;
+                    int lineNo = 0;
 
-                    Dictionary<int, string> MemBankConfigListDictionary = new Dictionary<int, string>();
+                    Dictionary<int, string> resDict = new Dictionary<int, string>();
                     // The array is sized from the last MemoryDevices value read above; if no
                     // Win32_PhysicalMemoryArray row had the property it stays 0 and any module
                     // write throws.
-                    string[] MemBankConfigListDictionaryArr = new string[MemoryDevices];
+                    string[] slotLines = new string[slotsCount];
 
-                    foreach (ManagementObject queryObj in searcher4.Get())
+                    foreach (ManagementObject memModule in memModuleSearcher.Get())
                     {
 
-                        if ((queryObj["Tag"] != null) &&
-                            (!string.IsNullOrEmpty(queryObj["Tag"].ToString()))
+                        if ((memModule["Tag"] != null) &&
+                            (!string.IsNullOrEmpty(memModule["Tag"].ToString()))
                            )
-                            memoryTag = queryObj["Tag"].ToString();
+                            tag = memModule["Tag"].ToString();
 
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched", false);
-                            bRet = false;
+                            wmiDataIntact = false;
                             break;
                         }
 
-                        string[] tagWords = memoryTag.Split(' ');
+                        string[] tagWords = tag.Split(' ');
                         // Split never returns null, so the real guard is tagWords[2]; a Tag with
                         // fewer than three space-separated words throws here rather than reaching
                         // the else branch.
@@ -1366,13 +1367,13 @@ namespace ZalteTia
                            )
                         {
 
-                            double moduleCapacityGb = 0;
+                            double capacityGb = 0;
 
                             // A 512 MB module gives 0.5 and a 12 GB module gives 12; Math.Round
                             // later keeps two decimals.
-                            moduleCapacityGb = Convert.ToInt64(queryObj["Capacity"]) / 1024.0 / 1024 / 1024;
+                            capacityGb = Convert.ToInt64(memModule["Capacity"]) / 1024.0 / 1024 / 1024;
 
-                            int memoryType;
+                            int memType;
                             #region
                             //FORM_FACTOR (for example, 8 = DIMM)
                             // TYPE (for example 20 = DDR, 21 = DDR2 and 24 = DDR3)
@@ -1380,34 +1381,34 @@ namespace ZalteTia
                             // Capacity
                             #endregion
 
-                            memoryType = Convert.ToInt32(queryObj["MemoryType"].ToString());
+                            memType = Convert.ToInt32(memModule["MemoryType"].ToString());
 
 
-                            Gsum = Gsum + moduleCapacityGb;
+                            totalCapacity = totalCapacity + capacityGb;
                             // Both conditional parts yield an empty string unless Speed is exactly
                             // "66", where a "2" is prefixed, giving "266".
-                            sConfStatLn = ((queryObj["Speed"].ToString() == "66") ? "2" : "") +
-                                    queryObj["Speed"].ToString() +
-                                          ((queryObj["Speed"].ToString() == "66") ? "" : "");
+                            speed = ((memModule["Speed"].ToString() == "66") ? "2" : "") +
+                                    memModule["Speed"].ToString() +
+                                          ((memModule["Speed"].ToString() == "66") ? "" : "");
 
 
-                            int slot = Convert.ToInt16(memoryTag.Split(' ')[2]); // bank 
-                            MemBankConfigListDictionary[k] = string.Format("{0},{1},{2},{3}", slot, Math.Round(moduleCapacityGb, 2), sConfStatLn, memoryType);
+                            int slotIdx = Convert.ToInt16(tag.Split(' ')[2]); // bank 
+                            resDict[lineNo] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
                             // The bank number parsed from the third word of Tag is used directly
                             // as the array index, so a Tag whose number is not below MemoryDevices
                             // throws and sends the whole method to the outer catch, returning
-                            // whatever Rm held.
-                            MemBankConfigListDictionaryArr[slot] = string.Format("{0},{1},{2},{3}", slot, Math.Round(moduleCapacityGb, 2), sConfStatLn, memoryType);
-                            k++;
+                            // whatever results held.
+                            slotLines[slotIdx] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
+                            lineNo++;
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                            bRet = false;
+                            wmiDataIntact = false;
                             break;
                         }
                     }
-                    if (bRet)
+                    if (wmiDataIntact)
                     {
                         List<Dictionary<int, string>> RMList = new List<Dictionary<int, string>>();
 
@@ -1416,48 +1417,46 @@ namespace ZalteTia
 
                         // Empty slots get the placeholder "slot SN", which has no comma; the loop
                         // below relies on that to tell empty slots from filled ones.
-                        for (int i = 0; i < MemoryDevices; i++)
+                        for (int i = 0; i < slotsCount; i++)
                         {
-                            if (MemBankConfigListDictionaryArr != null)
+                            if (slotLines != null)
                             {
-                                if (MemBankConfigListDictionaryArr[i] == null)
-                                    MemBankConfigListDictionaryArr[i] = string.Format("{0} {1}", "slot", "SN");
+                                if (slotLines[i] == null)
+                                    slotLines[i] = string.Format("{0} {1}", "slot", "SN");
                             }
                         }
 
 
 
-                        k = 0;
+                        lineNo = 0;
                         List<LablMemBankLineSet> LablMemBankLinesSet = new List<LablMemBankLineSet>();
-                        foreach (string Mbank in MemBankConfigListDictionaryArr)
+                        foreach (string arrayMember in slotLines)
                         {
-                            if (k > 0)
-                                p = p + 16;
-                            k++;
-                            string parts = Mbank;
-                            string MemSpeed = "";
-                            string slot = "";
+                            if (lineNo > 0)
+                                rowTop = rowTop + 16;
+                            lineNo++;
+                            string slotTextOrCapacity = "";
+                            string bankSpeed = "";
                             // Placeholder entries split into one part, so they take this branch
                             // and get "SN" replaced by the 1-based slot position, e.g. the third
                             // entry becomes "slot 3".
-                            if (parts.Split(',').Length < 2)
+                            if (arrayMember.Split(',').Length < 2)
                             {
-                                MemSpeed = parts.Replace("SN", k.ToString());
-                                Rm = MemSpeed;
-                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(MemSpeed, slot, true, "");
+                                slotTextOrCapacity = arrayMember.Replace("SN", lineNo.ToString());
+                                results = slotTextOrCapacity;
+                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(slotTextOrCapacity, bankSpeed, true, "");
                                 MemBankConfigList.Add(myBand);
                             }
                             else
                             {
                                 // Entries are "slot,capacity,speed,type", so index 1 is the
-                                // capacity in GB and index 2 the speed, despite the variable
-                                // names.
-                                MemSpeed = parts.Split(',')[1];
-                                slot = parts.Split(',')[2];
-                                string DDRType = General.CheckDDRTypeOf(Convert.ToInt32(parts.Split(',')[3]));
+                                // capacity in GB and index 2 the speed.
+                                slotTextOrCapacity = arrayMember.Split(',')[1];
+                                bankSpeed = arrayMember.Split(',')[2];
+                                string DDRType = General.CheckDDRTypeOf(Convert.ToInt32(arrayMember.Split(',')[3]));
 
-                                Rm = string.Format("{0} memory quickly {1}Mhz", DDRType, slot);
-                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(DDRType, slot, false, MemSpeed);
+                                results = string.Format("{0} memory quickly {1}Mhz", DDRType, bankSpeed);
+                                Tuple<string, string, bool, string> myBand = new Tuple<string, string, bool, string>(DDRType, bankSpeed, false, slotTextOrCapacity);
                                 MemBankConfigList.Add(myBand);
                             }
 
@@ -1468,18 +1467,18 @@ namespace ZalteTia
                     // presenting data inside 
 
                     if (MemBankConfigList.Count() > 0)
-                        Rm = JsonConvert.SerializeObject(MemBankConfigList);
+                        results = JsonConvert.SerializeObject(MemBankConfigList);
 
-                    return Rm;
+                    return results;
                 }
                 catch (Exception)
                 {
-                    // Any failure while reading modules returns the last text assigned to Rm,
+                    // Any failure while reading modules returns the last text assigned to results,
                     // which may be empty or describe only some banks.
-                    return Rm; // return what was collected so far
+                    return results; // return what was collected so far
                 }
             else
-                return Rm;
+                return results;
         }
 
 
@@ -1526,19 +1525,19 @@ namespace ZalteTia
 
 
             List<Dictionary<string, string>> MyDisksList = new List<Dictionary<string, string>>();
-            Stopwatch s1with2 = new Stopwatch();
-            s1with2.Start();
+            Stopwatch sw = new Stopwatch();
+            sw.Start();
             try
             {
 
 
-                DriveInfo[] drvs = DriveInfo.GetDrives();
+                DriveInfo[] drives = DriveInfo.GetDrives();
 
                 // Keyed by physical drive path, matched below against "\\.\PHYSICALDRIVE" plus the
                 // partition number.
                 Dictionary<string, HDD> hdds = DiskInfoHelpers.GetHddsOfPartitionsDevices();
 
-                foreach (DriveInfo drv in drvs)
+                foreach (DriveInfo drv in drives)
                 {
                     // Name: C:, D:, E:...
                     var Name = drv.Name.Replace("\\", "");
@@ -1605,16 +1604,16 @@ namespace ZalteTia
                         {
                             try
                             {
-                                var hddToCheck = hdds[physicalDrive];
+                                var hdd = hdds[physicalDrive];
 
-                                if (hddToCheck.IsOK)
+                                if (hdd.IsOK)
                                 {
-                                    if (DiskInfoHelpers.IsDiskInCautionMode(hddToCheck))
+                                    if (DiskInfoHelpers.IsDiskInCautionMode(hdd))
                                         Condition = eDiskCondition.Caution;
                                     else
                                         Condition = eDiskCondition.Good;
                                 }
-                                else if (DiskInfoHelpers.HasSmartAttributes(hddToCheck))
+                                else if (DiskInfoHelpers.HasSmartAttributes(hdd))
                                 {
                                     Condition = eDiskCondition.Bad;
                                 }
@@ -1680,7 +1679,7 @@ namespace ZalteTia
             }
             finally
             {
-                s1with2.Stop();
+                sw.Stop();
             }
             return MyDisksList;
         }
@@ -1767,9 +1766,9 @@ namespace ZalteTia
         public long getRamSize()
         {
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(new ObjectQuery("SELECT Capacity FROM Win32_PhysicalMemory"));
-            ManagementObjectCollection res = searcher.Get();
+            ManagementObjectCollection modules = searcher.Get();
             long capacity = 0;
-            foreach (ManagementObject mem in res)
+            foreach (ManagementObject mem in modules)
             {
                 capacity += Convert.ToInt64(mem["Capacity"]);
             }
@@ -1804,11 +1803,10 @@ namespace ZalteTia
         public string GetCpuInfo()
         {
             string cpuName = "N/A";
-            ManagementObjectSearcher myProcessorObject = new ManagementObjectSearcher("select * from Win32_Processor");
-            foreach (ManagementObject obj in myProcessorObject.Get())
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_Processor");
+            foreach (ManagementObject queryObj in searcher.Get())
             {
-                PropertyDataCollection objProperties = obj.Properties;
-                foreach (PropertyData property in objProperties)
+                foreach (PropertyData property in queryObj.Properties)
                 {
                     if (property.Name == "Name")
                     {
@@ -1834,8 +1832,7 @@ namespace ZalteTia
                 // The first read of this counter is not meaningful, so only the second value is
                 // converted to seconds of uptime.
                 uptime.NextValue();       //Call this an extra time before reading its value
-                TimeSpan ts = TimeSpan.FromSeconds(uptime.NextValue());
-                return ts;
+                return TimeSpan.FromSeconds(uptime.NextValue());
             }
             catch (Exception ex)
             {

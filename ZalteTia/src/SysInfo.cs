@@ -100,46 +100,46 @@ namespace ZalteTia
         /// </summary>
         public string RegValue(RegistryHive Hive, string Key, string ValueName)
         {
-            string tmp = "";
-            RegistryKey BaseReaded = null;
+            string result = "";
+            RegistryKey RootKey = null;
             switch (Hive)
             {
                 case RegistryHive.ClassesRoot:
-                    BaseReaded = Registry.ClassesRoot;
+                    RootKey = Registry.ClassesRoot;
                     break;
                 case RegistryHive.CurrentConfig:
-                    BaseReaded = Registry.CurrentConfig;
+                    RootKey = Registry.CurrentConfig;
                     break;
                 case RegistryHive.CurrentUser:
-                    BaseReaded = Registry.CurrentUser;
+                    RootKey = Registry.CurrentUser;
                     break;
                 case RegistryHive.DynData:
-                    BaseReaded = Registry.DynData;
+                    RootKey = Registry.DynData;
                     break;
                 case RegistryHive.LocalMachine:
-                    BaseReaded = Registry.LocalMachine;
+                    RootKey = Registry.LocalMachine;
                     break;
                 case RegistryHive.PerformanceData:
-                    BaseReaded = Registry.PerformanceData;
+                    RootKey = Registry.PerformanceData;
                     break;
                 case RegistryHive.Users:
-                    BaseReaded = Registry.Users;
+                    RootKey = Registry.Users;
                     break;
             }
             try
             {
-                RegistryKey RegKey = BaseReaded.OpenSubKey(Key);
-                if (RegKey != null)
+                RegistryKey subKey = RootKey.OpenSubKey(Key);
+                if (subKey != null)
                 {
-                    tmp = RegKey.GetValue(ValueName).ToString();
+                    result = subKey.GetValue(ValueName).ToString();
                 }
             }
             catch (Exception)
             {
-                tmp = null;
+                result = null;
             }
             
-            return tmp;
+            return result;
 
         }
         /// <summary>
@@ -163,21 +163,21 @@ namespace ZalteTia
         /// </summary>
         public int CurrentHdIndex(string DrivL)
         {
-            int index = -1;
-            int tempcounter = 0;
-            DriveInfo[] Drivinf = DriveInfo.GetDrives();
-            for (int i = 0; i < Drivinf.Length; i++)
+            int result = -1;
+            int diskIndex = 0;
+            DriveInfo[] drives = DriveInfo.GetDrives();
+            for (int i = 0; i < drives.Length; i++)
             {
-                tempcounter = i;
-                string al = Drivinf[i].Name.ToLower();
-                if ((al.ToCharArray()[0].ToString().Equals("c")) && (i > 0))
-                    tempcounter--;
-                if (al.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
+                diskIndex = i;
+                string currentHDLetter = drives[i].Name.ToLower();
+                if ((currentHDLetter.ToCharArray()[0].ToString().Equals("c")) && (i > 0))
+                    diskIndex--;
+                if (currentHDLetter.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
                 {
-                    return tempcounter;
+                    return diskIndex;
                 }
             }
-            return index;
+            return result;
         }
 
         /// <summary>
@@ -327,12 +327,12 @@ namespace ZalteTia
                     {
                         return false;
                     }
-                    object a = rk.GetValue("EnableFirewall", null);
-                    if (a == null)
+                    object enableFirewall = rk.GetValue("EnableFirewall", null);
+                    if (enableFirewall == null)
                     {
                         return false;
                     }
-                    else if ((int)a == 1)
+                    else if ((int)enableFirewall == 1)
                     {
                         return true; // Firewall Is On
                     }
@@ -356,20 +356,20 @@ namespace ZalteTia
         /// </summary>
         public string GetLanIPAddress()
         {
-            string tVal = null;
+            string LANAddress = null;
             try
             {
-                IPAddress[] ipAdd = Dns.GetHostByName(Dns.GetHostName()).AddressList;
-                int loopTo = ipAdd.GetUpperBound(0);
+                IPAddress[] addresslist = Dns.GetHostByName(Dns.GetHostName()).AddressList;
+                int loopTo = addresslist.GetUpperBound(0);
                 for (int i = 0; i <= loopTo; i++)
-                    tVal = ipAdd[i].ToString();
+                    LANAddress = addresslist[i].ToString();
 
             }
             catch (Exception ex)
             {
                 QuaviNo_Ass1.W2Log("GetLanIPAddress: " + ex.Message, false);
             }
-            return tVal;
+            return LANAddress;
         }
 
         /// <summary>
@@ -541,12 +541,12 @@ namespace ZalteTia
                     {
                         return false;
                     }
-                    string sd = rk.GetValue("RPSessionInterval").ToString();
-                    if (sd == null)
+                    string rpSessionInterval = rk.GetValue("RPSessionInterval").ToString();
+                    if (rpSessionInterval == null)
                     {
                         return false;
                     }
-                    if (sd.Contains("1"))
+                    if (rpSessionInterval.Contains("1"))
                     {
                         return true;
                     }
@@ -737,10 +737,10 @@ namespace ZalteTia
             //C:\Users\USER_NAME\AppData\Local\Temp\EdgeTempFiles
             try
             {
-                string picPath1 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Temp\EdgeTempFiles");
-                if (System.IO.Directory.Exists(picPath1))
+                string tempFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Temp\EdgeTempFiles");
+                if (System.IO.Directory.Exists(tempFilePath))
                 {
-                    Directory.Delete(picPath1, true);
+                    Directory.Delete(tempFilePath, true);
                 }
                 QuaviNo_Ass1.W2Log("emptyTemporaryfileedges", false);
             }
@@ -809,10 +809,10 @@ namespace ZalteTia
             try
             {
                 //C:\Users\USER_NAME\AppData\Local\Microsoft\Windows\Temporary Internet Files
-                string picPath1 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Microsoft\Windows\Temporary Internet Files");
-                if (System.IO.Directory.Exists(picPath1))
+                string temporaryfilepath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Microsoft\Windows\Temporary Internet Files");
+                if (System.IO.Directory.Exists(temporaryfilepath))
                 {
-                    Directory.Delete(picPath1, true);
+                    Directory.Delete(temporaryfilepath, true);
                 }
                 QuaviNo_Ass1.W2Log("emptytemporaryfileie", false);
             }
@@ -892,11 +892,11 @@ namespace ZalteTia
         public bool isAnAntiVirusSoftwareInstalled(string CenterType)
         {
             ManagementObjectCollection managementObjectCollection;
-            string buffer;
+            string antiVirusStateString;
             object productState;
-            var Result = false;
+            var antiVirusInstalled = false;
             QuaviNo_Ass1.W2Log("Entered Rsi.isAnAntiVirusSoftwareInstalled()", true);
-            var strResult = "";
+            var strAntiVirusDetails = "";
             var oConnection = new ConnectionOptions();
             oConnection.EnablePrivileges = true;
             oConnection.Impersonation = ImpersonationLevel.Impersonate;
@@ -908,10 +908,10 @@ namespace ZalteTia
             var oManagementObjectSearcher = new ManagementObjectSearcher(oManagementScope, oObjectQuery);
             managementObjectCollection = oManagementObjectSearcher.Get();
 
-            strResult = "";
+            strAntiVirusDetails = "";
             if (managementObjectCollection.Count > 0)
             {
-                Result = true;
+                antiVirusInstalled = true;
 
                 QuaviNo_Ass1.W2Log("[====> AntiVirus Sofware Exists, Installed Application Info", true);
                 foreach (ManagementObject AntivirusObj in managementObjectCollection)
@@ -922,18 +922,18 @@ namespace ZalteTia
                         {
                             // Get display name from object
                             dynamic displayNameProp = AntivirusObj["displayName"];
-                            strResult += "\r\n\t==> " + displayNameProp.ToString();
+                            strAntiVirusDetails += "\r\n\t==> " + displayNameProp.ToString();
                         }
                         else
                         {
-                            strResult += "\r\n\t==>[No Wmi AntiVirus property \"displayName\"]";
+                            strAntiVirusDetails += "\r\n\t==>[No Wmi AntiVirus property \"displayName\"]";
                         }
                     }
                     catch (Exception ex)
                     {
                         QuaviNo_Ass1.W2Log("[====>Exception Error Trying ManagementObject \"displayName\"" + ex.Message, true);
                     }
-                    buffer = "NOT Up To Date !!!";
+                    antiVirusStateString = "NOT Up To Date !!!";
                     try
                     {
                         if (AntivirusObj["productState"] != null)
@@ -946,14 +946,14 @@ namespace ZalteTia
                                 // other value keeps the "NOT Up To Date" text.
                                 if ((productState.ToString().Equals("266240")) || (productState.ToString().Equals("262144")))
                                 {
-                                    buffer = "it IS Up-To-Date (:";
+                                    antiVirusStateString = "it IS Up-To-Date (:";
                                 }
                             }
-                            strResult = strResult + ",\t status: " + buffer;
+                            strAntiVirusDetails = strAntiVirusDetails + ",\t status: " + antiVirusStateString;
                         }
                         else
                         {
-                            strResult += "\r\n\t==>[No Wmi AntiVirus property \"productState\"]";
+                            strAntiVirusDetails += "\r\n\t==>[No Wmi AntiVirus property \"productState\"]";
                         }
                     }
                     catch (Exception ex)
@@ -961,13 +961,13 @@ namespace ZalteTia
                         QuaviNo_Ass1.W2Log("[====>Exception Error Trying ManagementObject \"productState\"" + ex.Message, true);
                     }
                 }
-                QuaviNo_Ass1.W2Log(strResult, true);
+                QuaviNo_Ass1.W2Log(strAntiVirusDetails, true);
             }
             else
             {
                 QuaviNo_Ass1.W2Log("[====> NO AntiVirus Sofware Exists !!!!!", true);
             }
-            return Result;
+            return antiVirusInstalled;
         }
 
         /// <summary>
@@ -998,15 +998,15 @@ namespace ZalteTia
 
         public double GetWindowsVer()
         {
-            string tmp = "0.0";
+            string version = "0.0";
             try
             {
-                tmp = this.RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion");
+                version = this.RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion");
             }
             catch (Exception)
             {
             }
-            return Convert.ToDouble(tmp, System.Globalization.CultureInfo.InvariantCulture);
+            return Convert.ToDouble(version, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

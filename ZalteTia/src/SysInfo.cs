@@ -1144,30 +1144,28 @@ namespace ZalteTia
 
             List<Label> Lbllist = new List<Label>();
 
-            string Result = "";
-            bool Success = false;
+            bool wmiDataIntact = true;
             QuaviNo_Ass1.W2Log("======Entered GetMemoryBanksAvailable()======", true);
-            ManagementObjectSearcher memory_devices_collection = null;
-            ManagementObjectSearcher mems_collection = null;
-            Success = true;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
             try
             {
                 QuaviNo_Ass1.W2Log("Step 1: Accessing Win32_PhysicalMemoryArray", true);
 
-                memory_devices_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (memory_devices_collection == null)
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher == null)
                 {
-                    Success = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
                 QuaviNo_Ass1.W2Log("Step 1: OK", true);
 
                 QuaviNo_Ass1.W2Log("Step 2: Accessing Win32_PhysicalMemory", true);
 
-                mems_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
-                if (mems_collection == null)
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
+                if (memModuleSearcher == null)
                 {
-                    Success = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
                 QuaviNo_Ass1.W2Log("Step 2: OK", true);
@@ -1178,23 +1176,23 @@ namespace ZalteTia
                 QuaviNo_Ass1.W2Log("Exeption Was Thrown:\r\n\t====> " + ex.Message, false);
             }
 
-            if (Success)
+            if (wmiDataIntact)
             {
                 try
                 {
-                    string RawTagStrng = string.Empty;
-                    string speedCast = string.Empty;
-                    string DescripSubStr = string.Empty;
-                    int memTmpCounter = 0;
-                    int memLineOnActiveForms;
-                    double tmpMemSizeTot;
+                    string tag = string.Empty;
+                    string speed = string.Empty;
+                    string strRet = string.Empty;
+                    int arrayCount = 0;
+                    int rowTop;
+                    double totalCapacity;
                     int tmpSpencer;
-                    Dictionary<int, string> dic = new Dictionary<int, string>();
-                    string[] slotNumbers;
-                    foreach (ManagementObject mobj in memory_devices_collection.Get())
+                    Dictionary<int, string> resDict = new Dictionary<int, string>();
+                    string[] slotLines;
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        memTmpCounter++;
-                        object memoryDevices = mobj["MemoryDevices"];
+                        arrayCount++;
+                        object memoryDevices = memArray["MemoryDevices"];
                         if (memoryDevices != null)
                         {
                             //get the number of memory slots
@@ -1202,75 +1200,75 @@ namespace ZalteTia
                         }
                     }
 
-                    memLineOnActiveForms = 1;
-                    tmpMemSizeTot = 0.0;
+                    rowTop = 1;
+                    totalCapacity = 0.0;
                     tmpSpencer = 0;
                     // The slot array is sized from the last memory array's MemoryDevices value.
                     // With zero slots, any module's index overflows the array.
-                    slotNumbers = new string[slotsCount];
+                    slotLines = new string[slotsCount];
 
-                    foreach (ManagementObject MEMInstance in mems_collection.Get())
+                    foreach (ManagementObject memModule in memModuleSearcher.Get())
                     {
                         //1. Check tag has a valid value
-                        if (MEMInstance["Tag"] != null && string.IsNullOrEmpty(MEMInstance["Tag"].ToString()) == false)
+                        if (memModule["Tag"] != null && string.IsNullOrEmpty(memModule["Tag"].ToString()) == false)
                         {
-                            RawTagStrng = MEMInstance["Tag"].ToString();
+                            tag = memModule["Tag"].ToString();
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched", false);
-                            Success = false;
+                            wmiDataIntact = false;
                             break;
                         }
 
                         //2. Spilt Tag information by space
-                        string[] MemoryTags = RawTagStrng.Split(' ');
+                        string[] tagWords = tag.Split(' ');
 
                         //Validation
-                        if (MemoryTags != null && string.IsNullOrEmpty(MemoryTags[2]) == false)
+                        if (tagWords != null && string.IsNullOrEmpty(tagWords[2]) == false)
                         {
-                            var MemCapacity = 0.0;   // Memory physical size    
+                            var capacityGb = 0.0;   // Memory physical size    
                             // For example, 8589934592 bytes gives 8, and a 512 MiB module
                             // gives 0.5.
-                            MemCapacity = Convert.ToInt64(MEMInstance["Capacity"]) / 1024.0 / 1024 / 1024;
-                            var memType = Convert.ToInt32(MEMInstance["MemoryType"].ToString());   // Memory type (Manuf)    
-                            tmpMemSizeTot += MemCapacity;
-                            TotalMemAvailAmountGb = tmpMemSizeTot;
+                            capacityGb = Convert.ToInt64(memModule["Capacity"]) / 1024.0 / 1024 / 1024;
+                            var memType = Convert.ToInt32(memModule["MemoryType"].ToString());   // Memory type (Manuf)    
+                            totalCapacity += capacityGb;
+                            TotalMemAvailAmountGb = totalCapacity;
 
                                 //Set final output of memory speed Manually
-                                speedCast = (MEMInstance["Speed"].ToString().Equals("66") ? "2" : "") + MEMInstance["Speed"].ToString() + (MEMInstance["Speed"].ToString().Equals("66") ? "" : "");
+                                speed = (memModule["Speed"].ToString().Equals("66") ? "2" : "") + memModule["Speed"].ToString() + (memModule["Speed"].ToString().Equals("66") ? "" : "");
 
                                 // The slot index is the third space-separated token of Tag, e.g.
                                 // "Physical Memory 2" gives 2. A Tag with fewer than three tokens,
                                 // or an index of slotsCount or above, throws and ends in the outer
                                 // catch.
-                                int MemoryTagIndex = Convert.ToInt16(RawTagStrng.Split(' ')[2]);
-                                //dic holds the active memoey slots
-                                dic[tmpSpencer] = string.Format("{0},{1},{2},{3}", MemoryTagIndex, Math.Round(MemCapacity, (2)), speedCast, memType);
+                                int slotIdx = Convert.ToInt16(tag.Split(' ')[2]);
+                                //resDict holds the active memoey slots
+                                resDict[tmpSpencer] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
                                  
-                                //slots holds all memory slots
-                                slotNumbers[MemoryTagIndex] = string.Format("{0},{1},{2},{3}", MemoryTagIndex, Math.Round(MemCapacity, (2)), speedCast, memType);
+                                //slotLines holds all memory slots
+                                slotLines[slotIdx] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
                                 tmpSpencer++;
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                            Success = false;
+                            wmiDataIntact = false;
                             break;
                         }
                     }
 
-                    if (Success)
+                    if (wmiDataIntact)
                     {
                         List<Dictionary<int,string>> CollectionPopulation = new List<Dictionary<int, string>>();
                         //Mark empty slots
-                        for (int i = 0; i < slotsCount; i = i + 1)
+                        for (int i = 0; i < slotsCount; i++)
                         {
-                            if (slotNumbers != null && slotNumbers[i] == null)
+                            if (slotLines != null && slotLines[i] == null)
                             {
                                 // Empty slots get the placeholder "slot SN". SN is later replaced
                                 // by the 1-based position, so index 2 becomes "slot 3".
-                                slotNumbers[i] = string.Format("{0} {1}", "slot", "SN");
+                                slotLines[i] = string.Format("{0} {1}", "slot", "SN");
                             } 
                         }
 
@@ -1278,35 +1276,33 @@ namespace ZalteTia
 
                         List<LablMemBankLineSet> Lablsk = new List<LablMemBankLineSet>();
 
-                        foreach (string lne in slotNumbers)
+                        foreach (string arrayMember in slotLines)
                         {
                             if (tmpSpencer > 0)
                             {
                                 // The line offset starts at 1 and grows by 16 for every slot after
                                 // the first: 1, 17, 33 and so on.
-                                memLineOnActiveForms = memLineOnActiveForms + 16;
+                                rowTop = rowTop + 16;
                             }
                             tmpSpencer++;
-                            string OrigString = lne;
-                            string MemTypeCast = "";
-                            if (lne.Split(',').Length < 2)
+                            string memTypeText = "";
+                            if (arrayMember.Split(',').Length < 2)
                             {
-                                DescripSubStr = OrigString.Replace("SN", tmpSpencer.ToString());
+                                strRet = arrayMember.Replace("SN", tmpSpencer.ToString());
                             }
                             else
                             {
-                                DescripSubStr = lne.Split(',')[2];
-                                MemTypeCast = General.CheckDDRTypeOf(Convert.ToInt32((lne.Split(',')[3])));
-                                DescripSubStr = string.Format(" זיכרון במהירות {0} {1}Mhz", MemTypeCast, DescripSubStr);
-                                QuaviNo_Ass1.W2Log("Ret" + DescripSubStr, false);
+                                strRet = arrayMember.Split(',')[2];
+                                memTypeText = General.CheckDDRTypeOf(Convert.ToInt32((arrayMember.Split(',')[3])));
+                                strRet = string.Format(" זיכרון במהירות {0} {1}Mhz", memTypeText, strRet);
+                                QuaviNo_Ass1.W2Log("Ret" + strRet, false);
                             }
                         }
                     }
 
                     // Only the description of the last slot in index order is returned. Earlier
                     // slots are computed but overwritten.
-                    Result = DescripSubStr;
-                    return Result;
+                    return strRet;
 
                 }
                 catch (Exception ex)
@@ -1321,16 +1317,16 @@ namespace ZalteTia
 
         public string GetRamMemoryAvailable()
         {
-            string Return = string.Empty;
+            string results = string.Empty;
 
             try
             {
-                ManagementObjectSearcher memory_devices_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (memory_devices_collection != null)
+                ManagementObjectSearcher memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher != null)
                 {
-                    foreach (ManagementObject mobj in memory_devices_collection.Get().Cast<ManagementObject>())
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        object memoryDevices = mobj["MemoryDevices"];
+                        object memoryDevices = memArray["MemoryDevices"];
                     }
                 }
             }
@@ -1340,7 +1336,7 @@ namespace ZalteTia
             }
 
 
-            return Return;
+            return results;
         }
 
         /// <summary>
@@ -1352,28 +1348,28 @@ namespace ZalteTia
         /// </summary>
         public string GetRamMemoryAvailable1()
         {
-            string Return = string.Empty;
+            string results = string.Empty;
             int slotsCount = 0;
             var Lblsk = new List<Label>();
-            var Av = new List<object>();
+            var slotEntries = new List<object>();
 
-            ManagementObjectSearcher memory_devices_collection = null;
-            ManagementObjectSearcher mems_collection = null;
-            bool Success = true;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
+            bool wmiDataIntact = true;
             try
             {
 
-                memory_devices_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (memory_devices_collection == null)
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher == null)
                 {
-                    Success = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
 
-                mems_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
-                if (mems_collection == null)
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
+                if (memModuleSearcher == null)
                 {
-                    Success = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
             }
@@ -1382,17 +1378,17 @@ namespace ZalteTia
                 QuaviNo_Ass1.W2Log("GetRamMemoryAvailable1  Exeption Was Thrown:\r\n\t====> " + ex.Message, false);
             }
 
-            if (Success)
+            if (wmiDataIntact)
             {
                 try
                 {
-                    string RawTagStrng = string.Empty;
-                    string speedCast = string.Empty;
-                    int memTmpCounter = 0;
-                    foreach (ManagementObject mobj in memory_devices_collection.Get())
+                    string tag = string.Empty;
+                    string speed = string.Empty;
+                    int arrayCount = 0;
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        memTmpCounter++;
-                        object memoryDevices = mobj["MemoryDevices"];
+                        arrayCount++;
+                        object memoryDevices = memArray["MemoryDevices"];
                         if (memoryDevices != null)
                         {
                             //get the number of memory slots
@@ -1400,134 +1396,134 @@ namespace ZalteTia
                         }
                     }
 
-                    var memLineOnActiveForms = 1;
-                    var tmpMemSizeTot = 0.0;
+                    var rowTop = 1;
+                    var totalCapacity = 0.0;
                     var tmpSpencer = 0;
 
-                    Dictionary<int, string> dic = new Dictionary<int, string>();
-                    string[] slots = new string[slotsCount];
+                    Dictionary<int, string> resDict = new Dictionary<int, string>();
+                    string[] slotLines = new string[slotsCount];
 
-                    foreach (ManagementObject MEMInstance in mems_collection.Get())
+                    foreach (ManagementObject memModule in memModuleSearcher.Get())
                     {
                         //1. Check tag has a valid value
-                        if (MEMInstance["Tag"] != null && string.IsNullOrEmpty(MEMInstance["Tag"].ToString()) == false)
+                        if (memModule["Tag"] != null && string.IsNullOrEmpty(memModule["Tag"].ToString()) == false)
                         {
-                            RawTagStrng = MEMInstance["Tag"].ToString();
+                            tag = memModule["Tag"].ToString();
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched", false);
-                            Success = false;
+                            wmiDataIntact = false;
                             break;
                         }
 
                         //2. Spilt Tag information by space
-                        string[] MemoryTags = RawTagStrng.Split(' ');
+                        string[] tagWords = tag.Split(' ');
 
                         //Validation
-                        if (MemoryTags != null && string.IsNullOrEmpty(MemoryTags[2]) == false)
+                        if (tagWords != null && string.IsNullOrEmpty(tagWords[2]) == false)
                         {
-                            var MemCapacity = 0.0;   // Memory physical size    
-                            MemCapacity = Convert.ToInt64(MEMInstance["Capacity"]) / 1024.0 / 1024 / 1024;
-                            var memType = Convert.ToInt32(MEMInstance["MemoryType"].ToString());   // Memory type (Manuf)    
-                            tmpMemSizeTot += MemCapacity;
+                            var capacityGb = 0.0;   // Memory physical size    
+                            capacityGb = Convert.ToInt64(memModule["Capacity"]) / 1024.0 / 1024 / 1024;
+                            var memType = Convert.ToInt32(memModule["MemoryType"].ToString());   // Memory type (Manuf)    
+                            totalCapacity += capacityGb;
 
                                 //Set final output of memory speed Manually
-                                speedCast = (MEMInstance["Speed"].ToString().Equals("66") ? "2" : "") + MEMInstance["Speed"].ToString() + (MEMInstance["Speed"].ToString().Equals("66") ? "" : "");
+                                speed = (memModule["Speed"].ToString().Equals("66") ? "2" : "") + memModule["Speed"].ToString() + (memModule["Speed"].ToString().Equals("66") ? "" : "");
 
-                                int MemoryTagIndex = Convert.ToInt16(RawTagStrng.Split(' ')[2]);
-                                //dic holds the active memoey slots
-                                dic[tmpSpencer] = string.Format("{0},{1},{2},{3}", MemoryTagIndex, Math.Round(MemCapacity, (2)), speedCast, memType);
+                                int slotIdx = Convert.ToInt16(tag.Split(' ')[2]);
+                                //resDict holds the active memoey slots
+                                resDict[tmpSpencer] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
 
-                                //slots holds all memory slots
-                                slots[MemoryTagIndex] = string.Format("{0},{1},{2},{3}", MemoryTagIndex, Math.Round(MemCapacity, (2)), speedCast, memType);
+                                //slotLines holds all memory slots
+                                slotLines[slotIdx] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
                                 tmpSpencer++;
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                            Success = false;
+                            wmiDataIntact = false;
                             break;
                         }
                     }
 
 
-                    if (Success)
+                    if (wmiDataIntact)
                     {
                         List<Dictionary<int, string>> CollectionPopulation = new List<Dictionary<int, string>>();
                         //Mark empty slots
-                        for (int i = 0; i < slotsCount; i = i + 1)
+                        for (int i = 0; i < slotsCount; i++)
                         {
-                            if (slots != null && slots[i] == null)
+                            if (slotLines != null && slotLines[i] == null)
                             {
-                                slots[i] = string.Format("{0} {1}", "slot", "SN");
+                                slotLines[i] = string.Format("{0} {1}", "slot", "SN");
                             }
                         }
                         tmpSpencer = 0;
 
                         List<LablMemBankLineSet> Lablsk = new List<LablMemBankLineSet>();
 
-                        foreach (string lne in slots)
+                        foreach (string arrayMember in slotLines)
                         {
                             if (tmpSpencer > 0)
                             {
-                                memLineOnActiveForms = memLineOnActiveForms + 16;
+                                rowTop = rowTop + 16;
                             }
                             tmpSpencer++;
-                            string OrigString = lne;
-                            string outStr = "";
-                            string MemTypeCast = "";
-                            string MemVelocity = "";
-                            if (lne.Split(',').Length < 2)
+                            string memTypeText = "";
+                            string slotText = "";
+                            string capacity = "";
+                            string memSpeed = "";
+                            if (arrayMember.Split(',').Length < 2)
                             {
-                                outStr = OrigString.Replace("SN", tmpSpencer.ToString());
+                                slotText = arrayMember.Replace("SN", tmpSpencer.ToString());
                                 {
-                                    Return = outStr;
-                                    var Val1v = new
+                                    results = slotText;
+                                    var slotEntry = new
                                     {
-                                        Type = outStr,
-                                        Speed = MemVelocity,
+                                        Type = slotText,
+                                        Speed = memSpeed,
                                         NoPresence = true,
                                         presenceMessg = ""
                                     };
-                                    Av.Add(Val1v);
+                                    slotEntries.Add(slotEntry);
                                 }
                             }
                             else
                             {
                                 // Field 1 (capacity) goes into presenceMessg, and field 2 (speed)
                                 // goes into Speed.
-                                MemTypeCast = lne.Split(',')[1];
-                                MemVelocity = lne.Split(',')[2];
-                                OrigString = General.CheckDDRTypeOf(Convert.ToInt32((lne.Split(',')[3])));
-                                Return = string.Format("{0} memory quickly {1}Mhz", OrigString , MemVelocity);
-                                var Val1v = new
+                                capacity = arrayMember.Split(',')[1];
+                                memSpeed = arrayMember.Split(',')[2];
+                                memTypeText = General.CheckDDRTypeOf(Convert.ToInt32((arrayMember.Split(',')[3])));
+                                results = string.Format("{0} memory quickly {1}Mhz", memTypeText , memSpeed);
+                                var slotEntry = new
                                 {
-                                    Type = OrigString,
-                                    Speed = MemVelocity,
+                                    Type = memTypeText,
+                                    Speed = memSpeed,
                                     NoPresence = false,
-                                    presenceMessg = MemTypeCast
+                                    presenceMessg = capacity
                                 };
-                                Av.Add(Val1v);
+                                slotEntries.Add(slotEntry);
                             }
                         }
                     }
 
                     // The JSON replaces the plain text set inside the loop whenever at least one
                     // slot was listed.
-                    if (Av.Count() > 0)
-                        Return = Newtonsoft.Json.JsonConvert.SerializeObject(Av);
+                    if (slotEntries.Count() > 0)
+                        results = Newtonsoft.Json.JsonConvert.SerializeObject(slotEntries);
 
-                    return Return;
+                    return results;
                 }
                 catch (Exception)
                 {
-                    return Return;
+                    return results;
                 }
             }
             else
             {
-                return Return;
+                return results;
             }
         }
 

@@ -1532,10 +1532,10 @@ namespace ZalteTia
 
             Dictionary<string, string> Results = new Dictionary<string, string>();
 
-            ManagementObjectSearcher WmiQryObj = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DiskDrive");
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DiskDrive");
 
 
-            foreach (ManagementObject WmiDiskObj in WmiQryObj.Get().Cast<ManagementObject>())
+            foreach (ManagementObject drive in searcher.Get())
             {
 
             }
@@ -1600,39 +1600,39 @@ namespace ZalteTia
 
             try
             {
-                DriveInfo[] _Computer_drives = DriveInfo.GetDrives();
+                DriveInfo[] drives = DriveInfo.GetDrives();
 
                 Dictionary<string, HDD> hdds = DiskInfoHelpers.GetHddsOfPartitionsDevices();
 
-                foreach (DriveInfo _disk in _Computer_drives)
+                foreach (DriveInfo d in drives)
                 {
-                    string status = GetModelFromDrive(_disk.Name.Replace(@"\", ""));
+                    string status = GetModelFromDrive(d.Name.Replace(@"\", ""));
 
                     string sdMeasure = "GB";
                     // Sizes are read before the drive-type check. A drive that is not ready, such
                     // as an empty optical drive, has no sizes to read.
                     int sdtotSize; int sdavailableFSize;
-                            if (!_disk.IsReady)
+                            if (!d.IsReady)
                             {
                                 sdtotSize = sdavailableFSize = 0;
                             }
-                            else if (DiskInfoHelpers.DiskMeasure(_disk.TotalSize) == eDiskMeasureType.Megabyte)
+                            else if (DiskInfoHelpers.DiskMeasure(d.TotalSize) == eDiskMeasureType.Megabyte)
                             {
                                 sdMeasure = "MB";
                                 // The int cast truncates, so 476.9 GB is reported as 476.
-                                sdtotSize = (int)ConvertionHelper.ConvertBytesToMegabytes(_disk.TotalSize);
-                                sdavailableFSize = (int)ConvertionHelper.ConvertBytesToMegabytes(_disk.AvailableFreeSpace);
+                                sdtotSize = (int)ConvertionHelper.ConvertBytesToMegabytes(d.TotalSize);
+                                sdavailableFSize = (int)ConvertionHelper.ConvertBytesToMegabytes(d.AvailableFreeSpace);
                             }
                             else
                             {
-                                sdtotSize = (int)ConvertionHelper.ConvertBytesToGigabytes(_disk.TotalSize);
-                                sdavailableFSize = (int)ConvertionHelper.ConvertBytesToGigabytes(_disk.AvailableFreeSpace);
+                                sdtotSize = (int)ConvertionHelper.ConvertBytesToGigabytes(d.TotalSize);
+                                sdavailableFSize = (int)ConvertionHelper.ConvertBytesToGigabytes(d.AvailableFreeSpace);
                             }
 
-                    if (_disk.DriveType != DriveType.Fixed)
+                    if (d.DriveType != DriveType.Fixed)
                     {
                         // Removable drives get no size details
-                        results.Add(new Dictionary<string, string>() { { "DriveType", _disk.DriveType.ToString() }, { "DiskVolume", _disk.Name.Replace(":\\", "") }, { "Type", "Drive" }, { "Measure", sdMeasure }, { "status", status } });
+                        results.Add(new Dictionary<string, string>() { { "DriveType", d.DriveType.ToString() }, { "DiskVolume", d.Name.Replace(":\\", "") }, { "Type", "Drive" }, { "Measure", sdMeasure }, { "status", status } });
                     }
                     else
                     {
@@ -1643,7 +1643,7 @@ namespace ZalteTia
                         string PartitionInterfaceType = string.Empty;
                         try
                         {
-                            string driveletter = _disk.Name.Replace(":\\", "");
+                            string driveletter = d.Name.Replace(":\\", "");
                             PartitionNumber = DiskInfoHelpers.GetPartitionNumber(char.Parse(driveletter));
                             // This assumes the partition number equals the physical drive number.
                             // For example, "0" gives \\.\PHYSICALDRIVE0, which must match the key
@@ -1651,7 +1651,7 @@ namespace ZalteTia
                             string devicename = @"\\.\PHYSICALDRIVE" + PartitionNumber;
 
                             //If attention is needed on the disk then show that (could be RED or YELLOW)
-                            DiskInfoWmi diw = DiskInfoHelpers.GetDiskWmiInformation(PartitionNumber);
+                            DiskInfoWmi diskWmiInfo = DiskInfoHelpers.GetDiskWmiInformation(PartitionNumber);
 
                             if (hdds != null && hdds.Count > 0)
                             {
@@ -1659,18 +1659,18 @@ namespace ZalteTia
                                 {
                                     try
                                     {
-                                        HDD currHdd = hdds[devicename];
+                                        HDD hdd = hdds[devicename];
 
                                         // A healthy disk is Good or Caution. A failing disk with
                                         // SMART attributes is Bad. Otherwise the condition stays
                                         // Unknown.
-                                        if (currHdd.IsOK)
+                                        if (hdd.IsOK)
                                         {
                                             // The caution check runs only for disks that report
                                             // healthy.
-                                            DiskCondition = DiskInfoHelpers.IsDiskInCautionMode(currHdd) ? eDiskCondition.Caution : eDiskCondition.Good;
+                                            DiskCondition = DiskInfoHelpers.IsDiskInCautionMode(hdd) ? eDiskCondition.Caution : eDiskCondition.Good;
                                         }
-                                        else if (DiskInfoHelpers.HasSmartAttributes(currHdd)) //happens when the smart attributes are not ok
+                                        else if (DiskInfoHelpers.HasSmartAttributes(hdd)) //happens when the smart attributes are not ok
                                         {
                                             DiskCondition = eDiskCondition.Bad;
 
@@ -1683,15 +1683,15 @@ namespace ZalteTia
                                     }
                                 }
                             }
-                            PartitionInterfaceType = diw.InterfaceType;
+                            PartitionInterfaceType = diskWmiInfo.InterfaceType;
                             try
                             {
-                                if (diw != null)
+                                if (diskWmiInfo != null)
                                 {
                                     // Size in bytes is divided by 1e9, a decimal GB, and shown
                                     // with one decimal. For example, "500107862016" becomes
                                     // "500.1", using the current culture's decimal separator.
-                                    PartitionSize = $"{long.Parse(diw.Size) / 1e9:0.0}";
+                                    PartitionSize = $"{long.Parse(diskWmiInfo.Size) / 1e9:0.0}";
                                 }
                             }
                             catch (Exception)
@@ -1709,9 +1709,9 @@ namespace ZalteTia
                         bool IsSystemDrive = false;
                         string OsDrive = Path.GetPathRoot(Environment.SystemDirectory);
                         // This is an exact string comparison of roots, e.g. "C:\" against "C:\".
-                        if (_disk.Name == Path.GetPathRoot(OsDrive)) { IsSystemDrive = true; }
+                        if (d.Name == Path.GetPathRoot(OsDrive)) { IsSystemDrive = true; }
 
-                        results.Add(new Dictionary<string, string>() {{ "Name", "Drive" + _disk.Name.Replace(":\\", "") }, { "DriveType", _disk.DriveType.ToString() }, { "DiskVolume", _disk.Name.Replace(":\\", "") }, { "TotalSize", sdtotSize.ToString() }, { "AvailableSize", sdavailableFSize.ToString() }, { "Type", "Drive" }, { "Measure", sdMeasure }, { "SSD", Issd.ToString() }, { "status", status }, {"Condition", DiskCondition.ToString() }, {"PartitionInterfaceType", PartitionInterfaceType}, {"PartitionSize", PartitionSize}, {"PartitionNumber", PartitionNumber}, {"IsSystemDrive", IsSystemDrive.ToString() }});
+                        results.Add(new Dictionary<string, string>() {{ "Name", "Drive" + d.Name.Replace(":\\", "") }, { "DriveType", d.DriveType.ToString() }, { "DiskVolume", d.Name.Replace(":\\", "") }, { "TotalSize", sdtotSize.ToString() }, { "AvailableSize", sdavailableFSize.ToString() }, { "Type", "Drive" }, { "Measure", sdMeasure }, { "SSD", Issd.ToString() }, { "status", status }, {"Condition", DiskCondition.ToString() }, {"PartitionInterfaceType", PartitionInterfaceType}, {"PartitionSize", PartitionSize}, {"PartitionNumber", PartitionNumber}, {"IsSystemDrive", IsSystemDrive.ToString() }});
                     }
                 }
             }

@@ -96,17 +96,17 @@ using System.Linq;
 
         public int CurrentHdIndex(string DrivL)
         {
-            int Index = -1;
-            int i = 0;
-            var drvsL = System.IO.DriveInfo.GetDrives();
-            for (int j = 0; j < drvsL.Length; j++) { 
-                var d = drvsL[j];
-                i = j;
+            int result = -1;
+            int diskIndex = 0;
+            var drives = System.IO.DriveInfo.GetDrives();
+            for (int j = 0; j < drives.Length; j++) { 
+                var d = drives[j];
+                diskIndex = j;
                 string drive = d.Name.ToLower();
-                if (drive.ToCharArray()[0].ToString().Equals("c") && j > 0) i--;
-                if (drive.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))  return i; }
+                if (drive.ToCharArray()[0].ToString().Equals("c") && j > 0) diskIndex--;
+                if (drive.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))  return diskIndex; }
             // Returns -1 when no drive has the given letter.
-            return Index;
+            return result;
         }
 
         public bool IsLowSpaceDisk(int AlertLevel,string PathtoLog)
@@ -259,16 +259,16 @@ using System.Linq;
             //in XP
             if (windowsNameInfo.Contains("xp") | windowsNameInfo.Contains("server 2003"))
             {
-                Object _result = sysResLocalMachineSoft?.GetValue("DisableSR");
-                if (String.IsNullOrEmpty(Convert.ToString(_result))) return false;
-                return _result.ToString().Equals("0");
+                Object disableSR = sysResLocalMachineSoft?.GetValue("DisableSR");
+                if (String.IsNullOrEmpty(Convert.ToString(disableSR))) return false;
+                return disableSR.ToString().Equals("0");
             }
             else
             {
                 //not XP
-                Object _result = sysResLocalMachineSoft?.GetValue("RPSessionInterval");
-                if (String.IsNullOrEmpty(Convert.ToString(_result))) return false;
-                return _result.ToString().Equals("1");
+                Object rpSessionInterval = sysResLocalMachineSoft?.GetValue("RPSessionInterval");
+                if (String.IsNullOrEmpty(Convert.ToString(rpSessionInterval))) return false;
+                return rpSessionInterval.ToString().Equals("1");
             }
         }
 
@@ -449,16 +449,16 @@ using System.Linq;
             resLBLLst = new List<Label>();
            List<Label> tmpLst= new List<Label>();
             QuaviNo_Ass1.W2Log("======Entered GetMemoryBanksAvailable()======", true);
-            ManagementObjectSearcher memInfo = null;
-            ManagementObjectSearcher BanksInfo = null;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
 
             //Try getting the WMI Objs
             bool continueMemInfo = true;
             try
             {
                 QuaviNo_Ass1.W2Log("Step 1: Accessing Win32_PhysicalMemoryArray", true);
-                memInfo = new ManagementObjectSearcher(@"root\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (memInfo == null)
+                memArraySearcher = new ManagementObjectSearcher(@"root\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher == null)
                 {
                     continueMemInfo = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
@@ -466,8 +466,8 @@ using System.Linq;
                 QuaviNo_Ass1.W2Log("Step 1: OK", true);
 
                 QuaviNo_Ass1.W2Log("Step 2: Accessing Win32_PhysicalMemory", true);
-                BanksInfo = new ManagementObjectSearcher(@"root\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
-                if (BanksInfo == null)
+                memModuleSearcher = new ManagementObjectSearcher(@"root\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
+                if (memModuleSearcher == null)
                 {
                     continueMemInfo = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
@@ -485,18 +485,18 @@ using System.Linq;
                 //Set Up Memory Information
                 try
                 {
-                    String Capacity = String.Empty, Threads = String.Empty,
-                        Cores = String.Empty, MemSlotInfoStr = String.Empty;
-                    int j = 0;
-                    foreach (ManagementObject mo in memInfo.Get())
+                    String speed = String.Empty, Threads = String.Empty,
+                        Cores = String.Empty, tag = String.Empty;
+                    int arrayCount = 0;
+                    foreach (ManagementObject mo in memArraySearcher.Get())
                     {
-                        j++;
+                        arrayCount++;
                         if (null != mo["MemoryDevices"])
                         {
-                            Object MemDw = mo["MemoryDevices"];
+                            Object memoryDevices = mo["MemoryDevices"];
                             // If several memory arrays are reported, the last one's MemoryDevices
                             // sets slotsCount. That count sizes the slot array below.
-                            slotsCount = Convert.ToInt16(MemDw);
+                            slotsCount = Convert.ToInt16(memoryDevices);
                         }
 
                     }
@@ -508,27 +508,27 @@ using System.Linq;
                     // Container. If it is missing, Ctl[0] throws and the method returns the
                     // unavailable text. The lines start 4px below it.
                     int lblLineYpos = Ctl[0].Location.Y + Ctl[0].Size.Height + 4;
-                    // get the GbPerSlot setup
-                    double GbPerSlot = 0, GbPerSlotTmp;
+                    // get the totalGb setup
+                    double totalGb = 0, capacityGb;
                     //start lst index from 0, otherwise ommiting memory slots information
-                    int _jCnt = 0;
+                    int lineNo = 0;
                     Dictionary<int, string> arr_memSlotSizes = new Dictionary<int, string>();
                     string[] arr_memSN = new string[slotsCount];
 
-                    foreach (ManagementObject mo in BanksInfo.Get())
+                    foreach (ManagementObject mo in memModuleSearcher.Get())
                         {
                             #region notice BOC
                             if (mo["Tag"] != null && !String.IsNullOrEmpty(mo["Tag"].ToString()))
                             {
-                                MemSlotInfoStr = mo["Tag"].ToString();
+                                tag = mo["Tag"].ToString();
                             }
                             else
                             {
                                 QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched",true);
                                 continueMemInfo = false; break;        
                             }
-                            String[] MemSlotInfoPro = MemSlotInfoStr.Split(' ');
-                            if (MemSlotInfoPro == null || String.IsNullOrEmpty(MemSlotInfoPro[2]))
+                            String[] tagWords = tag.Split(' ');
+                            if (tagWords == null || String.IsNullOrEmpty(tagWords[2]))
                             {
                                 QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched",true);
                                 continueMemInfo = false;
@@ -538,32 +538,32 @@ using System.Linq;
                             
                             // Division by 2^30 gives gigabytes: 4294967296 bytes gives 4, and a
                             // 512 MB module 0.5.
-                            GbPerSlotTmp = (Convert.ToInt64(mo["Capacity"])) / 1073741824.0;
+                            capacityGb = (Convert.ToInt64(mo["Capacity"])) / 1073741824.0;
                             int DDRType = (Convert.ToInt32((mo["MemoryType"]).ToString()));
-                            GbPerSlot = GbPerSlot + GbPerSlotTmp;
-                            TotalMemAvailAmountGb = GbPerSlot;
+                            totalGb = totalGb + capacityGb;
+                            TotalMemAvailAmountGb = totalGb;
 
                             // A reported speed of "66" gets a "2" in front and is shown as "266".
                             // Any other speed is shown as reported.
-                            Capacity = ((mo["Speed"]).ToString().Equals("66") ? "2" : "") + (mo["Speed"]).ToString();
+                            speed = ((mo["Speed"]).ToString().Equals("66") ? "2" : "") + (mo["Speed"]).ToString();
                           
                             // The slot position is the third space-separated word of Tag, so
                             // "Physical Memory 2" gives 2. A position at or above slotsCount fails
                             // the array write below, and the catch then returns the unavailable
                             // text.
-                            int MemPos = Convert.ToInt16(MemSlotInfoStr.Split(' ')[2]);
+                            int MemPos = Convert.ToInt16(tag.Split(' ')[2]);
 
-                            arr_memSlotSizes[_jCnt] = string.Format("{0},{1},{2},{3}",
-                                MemPos, Math.Round(GbPerSlotTmp,2), Capacity,DDRType);
+                            arr_memSlotSizes[lineNo] = string.Format("{0},{1},{2},{3}",
+                                MemPos, Math.Round(capacityGb,2), speed,DDRType);
 
                             // Each entry reads "position,size,speed,type", for example
                             // "0,4,2666,26". Slots with no module stay null here and get a
                             // placeholder below.
                             arr_memSN[MemPos] = 
                                 string.Format("{0},{1},{2},{3}", MemPos,
-                                Math.Round(GbPerSlotTmp, 2), Capacity, DDRType);
+                                Math.Round(capacityGb, 2), speed, DDRType);
 
-                            _jCnt++;
+                            lineNo++;
                         }
                     if (continueMemInfo)
                     {
@@ -572,28 +572,27 @@ using System.Linq;
                         List<Dictionary<int, String>> resSlotsInfo =
                             new List<Dictionary<int, String>>();
 
-                        for (int _bc = 0; _bc < slotsCount; _bc++)
+                        for (int i = 0; i < slotsCount; i++)
                         {
                             // Placeholders have no comma, which is how the drawing loop below
                             // tells an empty slot from a used one.
-                            if (arr_memSN!=null && arr_memSN[_bc]==null)
-                                arr_memSN[_bc] = String.Format("{0} {1}", "חריץ", "SN");
+                            if (arr_memSN!=null && arr_memSN[i]==null)
+                                arr_memSN[i] = String.Format("{0} {1}", "חריץ", "SN");
                         }
 
-                        _jCnt = 0;
+                        lineNo = 0;
 
                         List<LablMemBankLineSet> LMBLLst = new List<LablMemBankLineSet>();
-                        foreach(var B in arr_memSN)
+                        foreach(var slotLine in arr_memSN)
                         {
                             //Move The Next Ram Info line 16px down
-                            if (_jCnt > 0) { lblLineYpos += 16; }
-                            _jCnt++;
+                            if (lineNo > 0) { lblLineYpos += 16; }
+                            lineNo++;
 
-                            String localMemInfo = B;
                             String freq, siz;
                             LablMemBankLineSet LMBL;
                             //memory that is not used
-                            if (localMemInfo.Split(',').Length < 2)
+                            if (slotLine.Split(',').Length < 2)
                             {
                                 LMBL = new LablMemBankLineSet(Container);
 
@@ -603,7 +602,7 @@ using System.Linq;
                                 LMBL.LBLTMP2.ForeColor = System.Drawing.Color.Blue;
 
                                 //this text
-                                String tx = localMemInfo.Replace("SN", _jCnt.ToString());
+                                String slotText = slotLine.Replace("SN", lineNo.ToString());
                                 // The labels are laid out from the right edge. With a 600px
                                 // container, LBLTMP1 sits at x=470 and LBLTMP2 at x=315, ending
                                 // 40px before it.
@@ -613,7 +612,7 @@ using System.Linq;
                                 LMBL.LBLTMP1.Location = new System.Drawing.Point
                                     (UIWindWidth - 35 - LMBL.LBLTMP1.Width, lblLineYpos);
 
-                                LMBL.LBLTMP1.Text = tx;
+                                LMBL.LBLTMP1.Text = slotText;
                                 LMBL.LBLTMP2.Text = "לא בשימוש";
                                 LMBLLst.Add(LMBL);
 
@@ -635,12 +634,12 @@ using System.Linq;
                             LMBL.LBLTMP1.Location = new System.Drawing.Point
                                 (UIWindWidth - 35 - LMBL.LBLTMP1.Width, lblLineYpos);
 
-                            siz = localMemInfo.Split(',')[1];
-                            freq = localMemInfo.Split(',')[2];
+                            siz = slotLine.Split(',')[1];
+                            freq = slotLine.Split(',')[2];
 
-                            LMBL.LBLTMP1.Text = "חריץ "+_jCnt + "     בשימוש עם "+siz + "Gb";
-                            String _type = General.CheckDDRTypeOf(Convert.ToInt32(localMemInfo.Split(',')[3]));
-                            LMBL.LBLTMP2.Text = String.Format(" זיכרון במהירות {0} {1}Mhz", _type, freq);
+                            LMBL.LBLTMP1.Text = "חריץ "+lineNo + "     בשימוש עם "+siz + "Gb";
+                            String memTypeText = General.CheckDDRTypeOf(Convert.ToInt32(slotLine.Split(',')[3]));
+                            LMBL.LBLTMP2.Text = String.Format(" זיכרון במהירות {0} {1}Mhz", memTypeText, freq);
                             // Only the first label of a used slot goes into resLBLLst. Empty slots
                             // are drawn but not returned.
                             resLBLLst.Add(LMBL.LBLTMP1);

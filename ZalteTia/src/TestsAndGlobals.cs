@@ -85,9 +85,9 @@ namespace ZalteTia
             using (EventLog eventLog = new EventLog("System"))
             {
                 EventLogEntryCollection eventLogEntryColl = eventLog.Entries;
-                DateTime dtParsInLimits = DateTime.Now;
-                DateTime dtPastLimit = dtParsInLimits.AddMinutes(-CurTimeLimitInMinutes);
-                Dictionary<string, string> tmpALret = new Dictionary<string, string>();
+                DateTime now = DateTime.Now;
+                DateTime dtPastLimit = now.AddMinutes(-CurTimeLimitInMinutes);
+                Dictionary<string, string> dictEventIdToReportStr = new Dictionary<string, string>();
                 // Row and cell prefixes pick CSS classes that tell existing events from new ones.
                 // The description cell is always rendered hidden.
                 string strTrDirAssView = "<tr class=\"CssClass_TR_EventIDExists\"><td class=\"CssClass_TD_Exists_ID\">";
@@ -101,7 +101,7 @@ namespace ZalteTia
                     List<string> lstMsgsToCheck = new List<string> { "problem has been detected", "has been shut down to prevent damage", "" };
                     List<string> lstIdsToCheck = new List<string> { "512", "2", "3" };
 
-                    bool bRetStrDictShortROut = false;
+                    bool caseExists = false;
                     // Only entries strictly newer than now minus the limit count. With a limit of
                     // 60 at 14:00, only entries after 13:00 are examined, and a limit of 0 admits
                     // none.
@@ -118,10 +118,10 @@ namespace ZalteTia
                             if (QuaviNo_AssDB.GetDbVal(0, "CaseID",
                                 "tblCases", "CaseAssEvId", logEntry.InstanceId.ToString(), false) != 0)
                             {
-                                bRetStrDictShortROut = true;
+                                caseExists = true;
                             }
 
-                            if (bRetStrDictShortROut)
+                            if (caseExists)
                             {
                                 thisDir = strTrDirAssView;
                                 thisDirDesc = strTdDirAssView;
@@ -131,7 +131,7 @@ namespace ZalteTia
                             {
                                 // Keyed by InstanceId, so only the first matching entry per event
                                 // id is kept and later entries with the same id are skipped.
-                                if (!tmpALret.ContainsKey(logEntry.InstanceId.ToString()))
+                                if (!dictEventIdToReportStr.ContainsKey(logEntry.InstanceId.ToString()))
                                 {
                                     // The event text is HTML-encoded because it is embedded in
                                     // table markup.
@@ -151,7 +151,7 @@ namespace ZalteTia
                                 {
                                     if (logEntry.Message.ToLower().Contains(thisMsgToCheck))
                                     {
-                                        if (!tmpALret.ContainsKey(logEntry.InstanceId.ToString()))
+                                        if (!dictEventIdToReportStr.ContainsKey(logEntry.InstanceId.ToString()))
                                         {
                                             StrCritErrorDescription = "תקלה קריטית מס'" + "<table>";
                                             StrCritErrorDescription +=
@@ -167,7 +167,7 @@ namespace ZalteTia
 
                             if (bCountNow)
                             {
-                                tmpALret.Add(logEntry.InstanceId.ToString(), StrCritErrorDescription);
+                                dictEventIdToReportStr.Add(logEntry.InstanceId.ToString(), StrCritErrorDescription);
                                 // The description is a shared static field built up with +=, so it
                                 // is cleared after each stored entry to keep text from one entry
                                 // out of the next.
@@ -178,14 +178,14 @@ namespace ZalteTia
                 }
 
 
-                if (tmpALret != null)
+                if (dictEventIdToReportStr != null)
                 {
-                    if (tmpALret.Count > 0)
+                    if (dictEventIdToReportStr.Count > 0)
                     {
                         retALDictOut = new Dictionary<long, string>();
-                        foreach (var keyValPair in tmpALret)
+                        foreach (var keyValPair in dictEventIdToReportStr)
                         {
-                            string thisKey = (string)keyValPair.Key;
+                            string thisKey = keyValPair.Key;
                             if (!EventReportedAlreadyByThisStation(statName, thisKey))
                             {
                                 // The key came from InstanceId.ToString(), so it always converts

@@ -100,46 +100,46 @@ namespace ZalteTia
         /// </summary>
         public string RegValue(RegistryHive Hive, string Key, string ValueName)
         {
-            string tmp = "";
-            RegistryKey BaseReaded = null;
+            string result = "";
+            RegistryKey RootKey = null;
             switch (Hive)
             {
                 case RegistryHive.ClassesRoot:
-                    BaseReaded = Registry.ClassesRoot;
+                    RootKey = Registry.ClassesRoot;
                     break;
                 case RegistryHive.CurrentConfig:
-                    BaseReaded = Registry.CurrentConfig;
+                    RootKey = Registry.CurrentConfig;
                     break;
                 case RegistryHive.CurrentUser:
-                    BaseReaded = Registry.CurrentUser;
+                    RootKey = Registry.CurrentUser;
                     break;
                 case RegistryHive.DynData:
-                    BaseReaded = Registry.DynData;
+                    RootKey = Registry.DynData;
                     break;
                 case RegistryHive.LocalMachine:
-                    BaseReaded = Registry.LocalMachine;
+                    RootKey = Registry.LocalMachine;
                     break;
                 case RegistryHive.PerformanceData:
-                    BaseReaded = Registry.PerformanceData;
+                    RootKey = Registry.PerformanceData;
                     break;
                 case RegistryHive.Users:
-                    BaseReaded = Registry.Users;
+                    RootKey = Registry.Users;
                     break;
             }
             try
             {
-                RegistryKey RegKey = BaseReaded.OpenSubKey(Key);
-                if (RegKey != null)
+                RegistryKey subKey = RootKey.OpenSubKey(Key);
+                if (subKey != null)
                 {
-                    tmp = RegKey.GetValue(ValueName).ToString();
+                    result = subKey.GetValue(ValueName).ToString();
                 }
             }
             catch (Exception)
             {
-                tmp = null;
+                result = null;
             }
             
-            return tmp;
+            return result;
 
         }
         /// <summary>
@@ -163,21 +163,21 @@ namespace ZalteTia
         /// </summary>
         public int CurrentHdIndex(string DrivL)
         {
-            int index = -1;
-            int tempcounter = 0;
-            DriveInfo[] Drivinf = DriveInfo.GetDrives();
-            for (int i = 0; i < Drivinf.Length; i++)
+            int result = -1;
+            int diskIndex = 0;
+            DriveInfo[] drives = DriveInfo.GetDrives();
+            for (int i = 0; i < drives.Length; i++)
             {
-                tempcounter = i;
-                string al = Drivinf[i].Name.ToLower();
-                if ((al.ToCharArray()[0].ToString().Equals("c")) && (i > 0))
-                    tempcounter--;
-                if (al.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
+                diskIndex = i;
+                string currentHDLetter = drives[i].Name.ToLower();
+                if ((currentHDLetter.ToCharArray()[0].ToString().Equals("c")) && (i > 0))
+                    diskIndex--;
+                if (currentHDLetter.ToCharArray()[0].ToString().Equals(DrivL.ToLower()))
                 {
-                    return tempcounter;
+                    return diskIndex;
                 }
             }
-            return index;
+            return result;
         }
 
         /// <summary>
@@ -327,12 +327,12 @@ namespace ZalteTia
                     {
                         return false;
                     }
-                    object a = rk.GetValue("EnableFirewall", null);
-                    if (a == null)
+                    object enableFirewall = rk.GetValue("EnableFirewall", null);
+                    if (enableFirewall == null)
                     {
                         return false;
                     }
-                    else if ((int)a == 1)
+                    else if ((int)enableFirewall == 1)
                     {
                         return true; // Firewall Is On
                     }
@@ -356,20 +356,20 @@ namespace ZalteTia
         /// </summary>
         public string GetLanIPAddress()
         {
-            string tVal = null;
+            string LANAddress = null;
             try
             {
-                IPAddress[] ipAdd = Dns.GetHostByName(Dns.GetHostName()).AddressList;
-                int loopTo = ipAdd.GetUpperBound(0);
+                IPAddress[] addresslist = Dns.GetHostByName(Dns.GetHostName()).AddressList;
+                int loopTo = addresslist.GetUpperBound(0);
                 for (int i = 0; i <= loopTo; i++)
-                    tVal = ipAdd[i].ToString();
+                    LANAddress = addresslist[i].ToString();
 
             }
             catch (Exception ex)
             {
                 QuaviNo_Ass1.W2Log("GetLanIPAddress: " + ex.Message, false);
             }
-            return tVal;
+            return LANAddress;
         }
 
         /// <summary>
@@ -541,12 +541,12 @@ namespace ZalteTia
                     {
                         return false;
                     }
-                    string sd = rk.GetValue("RPSessionInterval").ToString();
-                    if (sd == null)
+                    string rpSessionInterval = rk.GetValue("RPSessionInterval").ToString();
+                    if (rpSessionInterval == null)
                     {
                         return false;
                     }
-                    if (sd.Contains("1"))
+                    if (rpSessionInterval.Contains("1"))
                     {
                         return true;
                     }
@@ -737,10 +737,10 @@ namespace ZalteTia
             //C:\Users\USER_NAME\AppData\Local\Temp\EdgeTempFiles
             try
             {
-                string picPath1 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Temp\EdgeTempFiles");
-                if (System.IO.Directory.Exists(picPath1))
+                string tempFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Temp\EdgeTempFiles");
+                if (System.IO.Directory.Exists(tempFilePath))
                 {
-                    Directory.Delete(picPath1, true);
+                    Directory.Delete(tempFilePath, true);
                 }
                 QuaviNo_Ass1.W2Log("emptyTemporaryfileedges", false);
             }
@@ -809,10 +809,10 @@ namespace ZalteTia
             try
             {
                 //C:\Users\USER_NAME\AppData\Local\Microsoft\Windows\Temporary Internet Files
-                string picPath1 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Microsoft\Windows\Temporary Internet Files");
-                if (System.IO.Directory.Exists(picPath1))
+                string temporaryfilepath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Microsoft\Windows\Temporary Internet Files");
+                if (System.IO.Directory.Exists(temporaryfilepath))
                 {
-                    Directory.Delete(picPath1, true);
+                    Directory.Delete(temporaryfilepath, true);
                 }
                 QuaviNo_Ass1.W2Log("emptytemporaryfileie", false);
             }
@@ -892,11 +892,11 @@ namespace ZalteTia
         public bool isAnAntiVirusSoftwareInstalled(string CenterType)
         {
             ManagementObjectCollection managementObjectCollection;
-            string buffer;
+            string antiVirusStateString;
             object productState;
-            var Result = false;
+            var antiVirusInstalled = false;
             QuaviNo_Ass1.W2Log("Entered Rsi.isAnAntiVirusSoftwareInstalled()", true);
-            var strResult = "";
+            var strAntiVirusDetails = "";
             var oConnection = new ConnectionOptions();
             oConnection.EnablePrivileges = true;
             oConnection.Impersonation = ImpersonationLevel.Impersonate;
@@ -908,10 +908,10 @@ namespace ZalteTia
             var oManagementObjectSearcher = new ManagementObjectSearcher(oManagementScope, oObjectQuery);
             managementObjectCollection = oManagementObjectSearcher.Get();
 
-            strResult = "";
+            strAntiVirusDetails = "";
             if (managementObjectCollection.Count > 0)
             {
-                Result = true;
+                antiVirusInstalled = true;
 
                 QuaviNo_Ass1.W2Log("[====> AntiVirus Sofware Exists, Installed Application Info", true);
                 foreach (ManagementObject AntivirusObj in managementObjectCollection)
@@ -922,18 +922,18 @@ namespace ZalteTia
                         {
                             // Get display name from object
                             dynamic displayNameProp = AntivirusObj["displayName"];
-                            strResult += "\r\n\t==> " + displayNameProp.ToString();
+                            strAntiVirusDetails += "\r\n\t==> " + displayNameProp.ToString();
                         }
                         else
                         {
-                            strResult += "\r\n\t==>[No Wmi AntiVirus property \"displayName\"]";
+                            strAntiVirusDetails += "\r\n\t==>[No Wmi AntiVirus property \"displayName\"]";
                         }
                     }
                     catch (Exception ex)
                     {
                         QuaviNo_Ass1.W2Log("[====>Exception Error Trying ManagementObject \"displayName\"" + ex.Message, true);
                     }
-                    buffer = "NOT Up To Date !!!";
+                    antiVirusStateString = "NOT Up To Date !!!";
                     try
                     {
                         if (AntivirusObj["productState"] != null)
@@ -946,14 +946,14 @@ namespace ZalteTia
                                 // other value keeps the "NOT Up To Date" text.
                                 if ((productState.ToString().Equals("266240")) || (productState.ToString().Equals("262144")))
                                 {
-                                    buffer = "it IS Up-To-Date (:";
+                                    antiVirusStateString = "it IS Up-To-Date (:";
                                 }
                             }
-                            strResult = strResult + ",\t status: " + buffer;
+                            strAntiVirusDetails = strAntiVirusDetails + ",\t status: " + antiVirusStateString;
                         }
                         else
                         {
-                            strResult += "\r\n\t==>[No Wmi AntiVirus property \"productState\"]";
+                            strAntiVirusDetails += "\r\n\t==>[No Wmi AntiVirus property \"productState\"]";
                         }
                     }
                     catch (Exception ex)
@@ -961,13 +961,13 @@ namespace ZalteTia
                         QuaviNo_Ass1.W2Log("[====>Exception Error Trying ManagementObject \"productState\"" + ex.Message, true);
                     }
                 }
-                QuaviNo_Ass1.W2Log(strResult, true);
+                QuaviNo_Ass1.W2Log(strAntiVirusDetails, true);
             }
             else
             {
                 QuaviNo_Ass1.W2Log("[====> NO AntiVirus Sofware Exists !!!!!", true);
             }
-            return Result;
+            return antiVirusInstalled;
         }
 
         /// <summary>
@@ -998,15 +998,15 @@ namespace ZalteTia
 
         public double GetWindowsVer()
         {
-            string tmp = "0.0";
+            string version = "0.0";
             try
             {
-                tmp = this.RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion");
+                version = this.RegValue(RegistryHive.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion", "CurrentVersion");
             }
             catch (Exception)
             {
             }
-            return Convert.ToDouble(tmp, System.Globalization.CultureInfo.InvariantCulture);
+            return Convert.ToDouble(version, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -1144,30 +1144,28 @@ namespace ZalteTia
 
             List<Label> Lbllist = new List<Label>();
 
-            string Result = "";
-            bool Success = false;
+            bool wmiDataIntact = true;
             QuaviNo_Ass1.W2Log("======Entered GetMemoryBanksAvailable()======", true);
-            ManagementObjectSearcher memory_devices_collection = null;
-            ManagementObjectSearcher mems_collection = null;
-            Success = true;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
             try
             {
                 QuaviNo_Ass1.W2Log("Step 1: Accessing Win32_PhysicalMemoryArray", true);
 
-                memory_devices_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (memory_devices_collection == null)
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher == null)
                 {
-                    Success = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
                 QuaviNo_Ass1.W2Log("Step 1: OK", true);
 
                 QuaviNo_Ass1.W2Log("Step 2: Accessing Win32_PhysicalMemory", true);
 
-                mems_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
-                if (mems_collection == null)
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
+                if (memModuleSearcher == null)
                 {
-                    Success = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
                 QuaviNo_Ass1.W2Log("Step 2: OK", true);
@@ -1178,23 +1176,23 @@ namespace ZalteTia
                 QuaviNo_Ass1.W2Log("Exeption Was Thrown:\r\n\t====> " + ex.Message, false);
             }
 
-            if (Success)
+            if (wmiDataIntact)
             {
                 try
                 {
-                    string RawTagStrng = string.Empty;
-                    string speedCast = string.Empty;
-                    string DescripSubStr = string.Empty;
-                    int memTmpCounter = 0;
-                    int memLineOnActiveForms;
-                    double tmpMemSizeTot;
+                    string tag = string.Empty;
+                    string speed = string.Empty;
+                    string strRet = string.Empty;
+                    int arrayCount = 0;
+                    int rowTop;
+                    double totalCapacity;
                     int tmpSpencer;
-                    Dictionary<int, string> dic = new Dictionary<int, string>();
-                    string[] slotNumbers;
-                    foreach (ManagementObject mobj in memory_devices_collection.Get())
+                    Dictionary<int, string> resDict = new Dictionary<int, string>();
+                    string[] slotLines;
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        memTmpCounter++;
-                        object memoryDevices = mobj["MemoryDevices"];
+                        arrayCount++;
+                        object memoryDevices = memArray["MemoryDevices"];
                         if (memoryDevices != null)
                         {
                             //get the number of memory slots
@@ -1202,75 +1200,75 @@ namespace ZalteTia
                         }
                     }
 
-                    memLineOnActiveForms = 1;
-                    tmpMemSizeTot = 0.0;
+                    rowTop = 1;
+                    totalCapacity = 0.0;
                     tmpSpencer = 0;
                     // The slot array is sized from the last memory array's MemoryDevices value.
                     // With zero slots, any module's index overflows the array.
-                    slotNumbers = new string[slotsCount];
+                    slotLines = new string[slotsCount];
 
-                    foreach (ManagementObject MEMInstance in mems_collection.Get())
+                    foreach (ManagementObject memModule in memModuleSearcher.Get())
                     {
                         //1. Check tag has a valid value
-                        if (MEMInstance["Tag"] != null && string.IsNullOrEmpty(MEMInstance["Tag"].ToString()) == false)
+                        if (memModule["Tag"] != null && string.IsNullOrEmpty(memModule["Tag"].ToString()) == false)
                         {
-                            RawTagStrng = MEMInstance["Tag"].ToString();
+                            tag = memModule["Tag"].ToString();
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched", false);
-                            Success = false;
+                            wmiDataIntact = false;
                             break;
                         }
 
                         //2. Spilt Tag information by space
-                        string[] MemoryTags = RawTagStrng.Split(' ');
+                        string[] tagWords = tag.Split(' ');
 
                         //Validation
-                        if (MemoryTags != null && string.IsNullOrEmpty(MemoryTags[2]) == false)
+                        if (tagWords != null && string.IsNullOrEmpty(tagWords[2]) == false)
                         {
-                            var MemCapacity = 0.0;   // Memory physical size    
+                            var capacityGb = 0.0;   // Memory physical size    
                             // For example, 8589934592 bytes gives 8, and a 512 MiB module
                             // gives 0.5.
-                            MemCapacity = Convert.ToInt64(MEMInstance["Capacity"]) / 1024.0 / 1024 / 1024;
-                            var memType = Convert.ToInt32(MEMInstance["MemoryType"].ToString());   // Memory type (Manuf)    
-                            tmpMemSizeTot += MemCapacity;
-                            TotalMemAvailAmountGb = tmpMemSizeTot;
+                            capacityGb = Convert.ToInt64(memModule["Capacity"]) / 1024.0 / 1024 / 1024;
+                            var memType = Convert.ToInt32(memModule["MemoryType"].ToString());   // Memory type (Manuf)    
+                            totalCapacity += capacityGb;
+                            TotalMemAvailAmountGb = totalCapacity;
 
                                 //Set final output of memory speed Manually
-                                speedCast = (MEMInstance["Speed"].ToString().Equals("66") ? "2" : "") + MEMInstance["Speed"].ToString() + (MEMInstance["Speed"].ToString().Equals("66") ? "" : "");
+                                speed = (memModule["Speed"].ToString().Equals("66") ? "2" : "") + memModule["Speed"].ToString() + (memModule["Speed"].ToString().Equals("66") ? "" : "");
 
                                 // The slot index is the third space-separated token of Tag, e.g.
                                 // "Physical Memory 2" gives 2. A Tag with fewer than three tokens,
                                 // or an index of slotsCount or above, throws and ends in the outer
                                 // catch.
-                                int MemoryTagIndex = Convert.ToInt16(RawTagStrng.Split(' ')[2]);
-                                //dic holds the active memoey slots
-                                dic[tmpSpencer] = string.Format("{0},{1},{2},{3}", MemoryTagIndex, Math.Round(MemCapacity, (2)), speedCast, memType);
+                                int slotIdx = Convert.ToInt16(tag.Split(' ')[2]);
+                                //resDict holds the active memoey slots
+                                resDict[tmpSpencer] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
                                  
-                                //slots holds all memory slots
-                                slotNumbers[MemoryTagIndex] = string.Format("{0},{1},{2},{3}", MemoryTagIndex, Math.Round(MemCapacity, (2)), speedCast, memType);
+                                //slotLines holds all memory slots
+                                slotLines[slotIdx] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
                                 tmpSpencer++;
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                            Success = false;
+                            wmiDataIntact = false;
                             break;
                         }
                     }
 
-                    if (Success)
+                    if (wmiDataIntact)
                     {
                         List<Dictionary<int,string>> CollectionPopulation = new List<Dictionary<int, string>>();
                         //Mark empty slots
-                        for (int i = 0; i < slotsCount; i = i + 1)
+                        for (int i = 0; i < slotsCount; i++)
                         {
-                            if (slotNumbers != null && slotNumbers[i] == null)
+                            if (slotLines != null && slotLines[i] == null)
                             {
                                 // Empty slots get the placeholder "slot SN". SN is later replaced
                                 // by the 1-based position, so index 2 becomes "slot 3".
-                                slotNumbers[i] = string.Format("{0} {1}", "slot", "SN");
+                                slotLines[i] = string.Format("{0} {1}", "slot", "SN");
                             } 
                         }
 
@@ -1278,35 +1276,33 @@ namespace ZalteTia
 
                         List<LablMemBankLineSet> Lablsk = new List<LablMemBankLineSet>();
 
-                        foreach (string lne in slotNumbers)
+                        foreach (string arrayMember in slotLines)
                         {
                             if (tmpSpencer > 0)
                             {
                                 // The line offset starts at 1 and grows by 16 for every slot after
                                 // the first: 1, 17, 33 and so on.
-                                memLineOnActiveForms = memLineOnActiveForms + 16;
+                                rowTop = rowTop + 16;
                             }
                             tmpSpencer++;
-                            string OrigString = lne;
-                            string MemTypeCast = "";
-                            if (lne.Split(',').Length < 2)
+                            string memTypeText = "";
+                            if (arrayMember.Split(',').Length < 2)
                             {
-                                DescripSubStr = OrigString.Replace("SN", tmpSpencer.ToString());
+                                strRet = arrayMember.Replace("SN", tmpSpencer.ToString());
                             }
                             else
                             {
-                                DescripSubStr = lne.Split(',')[2];
-                                MemTypeCast = General.CheckDDRTypeOf(Convert.ToInt32((lne.Split(',')[3])));
-                                DescripSubStr = string.Format(" זיכרון במהירות {0} {1}Mhz", MemTypeCast, DescripSubStr);
-                                QuaviNo_Ass1.W2Log("Ret" + DescripSubStr, false);
+                                strRet = arrayMember.Split(',')[2];
+                                memTypeText = General.CheckDDRTypeOf(Convert.ToInt32((arrayMember.Split(',')[3])));
+                                strRet = string.Format(" זיכרון במהירות {0} {1}Mhz", memTypeText, strRet);
+                                QuaviNo_Ass1.W2Log("Ret" + strRet, false);
                             }
                         }
                     }
 
                     // Only the description of the last slot in index order is returned. Earlier
                     // slots are computed but overwritten.
-                    Result = DescripSubStr;
-                    return Result;
+                    return strRet;
 
                 }
                 catch (Exception ex)
@@ -1321,16 +1317,16 @@ namespace ZalteTia
 
         public string GetRamMemoryAvailable()
         {
-            string Return = string.Empty;
+            string results = string.Empty;
 
             try
             {
-                ManagementObjectSearcher memory_devices_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (memory_devices_collection != null)
+                ManagementObjectSearcher memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher != null)
                 {
-                    foreach (ManagementObject mobj in memory_devices_collection.Get().Cast<ManagementObject>())
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        object memoryDevices = mobj["MemoryDevices"];
+                        object memoryDevices = memArray["MemoryDevices"];
                     }
                 }
             }
@@ -1340,7 +1336,7 @@ namespace ZalteTia
             }
 
 
-            return Return;
+            return results;
         }
 
         /// <summary>
@@ -1352,28 +1348,28 @@ namespace ZalteTia
         /// </summary>
         public string GetRamMemoryAvailable1()
         {
-            string Return = string.Empty;
+            string results = string.Empty;
             int slotsCount = 0;
             var Lblsk = new List<Label>();
-            var Av = new List<object>();
+            var slotEntries = new List<object>();
 
-            ManagementObjectSearcher memory_devices_collection = null;
-            ManagementObjectSearcher mems_collection = null;
-            bool Success = true;
+            ManagementObjectSearcher memArraySearcher = null;
+            ManagementObjectSearcher memModuleSearcher = null;
+            bool wmiDataIntact = true;
             try
             {
 
-                memory_devices_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-                if (memory_devices_collection == null)
+                memArraySearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
+                if (memArraySearcher == null)
                 {
-                    Success = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
 
-                mems_collection = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
-                if (mems_collection == null)
+                memModuleSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemory");
+                if (memModuleSearcher == null)
                 {
-                    Success = false;
+                    wmiDataIntact = false;
                     QuaviNo_Ass1.W2Log("Step 1: Failed", true);
                 }
             }
@@ -1382,17 +1378,17 @@ namespace ZalteTia
                 QuaviNo_Ass1.W2Log("GetRamMemoryAvailable1  Exeption Was Thrown:\r\n\t====> " + ex.Message, false);
             }
 
-            if (Success)
+            if (wmiDataIntact)
             {
                 try
                 {
-                    string RawTagStrng = string.Empty;
-                    string speedCast = string.Empty;
-                    int memTmpCounter = 0;
-                    foreach (ManagementObject mobj in memory_devices_collection.Get())
+                    string tag = string.Empty;
+                    string speed = string.Empty;
+                    int arrayCount = 0;
+                    foreach (ManagementObject memArray in memArraySearcher.Get())
                     {
-                        memTmpCounter++;
-                        object memoryDevices = mobj["MemoryDevices"];
+                        arrayCount++;
+                        object memoryDevices = memArray["MemoryDevices"];
                         if (memoryDevices != null)
                         {
                             //get the number of memory slots
@@ -1400,134 +1396,134 @@ namespace ZalteTia
                         }
                     }
 
-                    var memLineOnActiveForms = 1;
-                    var tmpMemSizeTot = 0.0;
+                    var rowTop = 1;
+                    var totalCapacity = 0.0;
                     var tmpSpencer = 0;
 
-                    Dictionary<int, string> dic = new Dictionary<int, string>();
-                    string[] slots = new string[slotsCount];
+                    Dictionary<int, string> resDict = new Dictionary<int, string>();
+                    string[] slotLines = new string[slotsCount];
 
-                    foreach (ManagementObject MEMInstance in mems_collection.Get())
+                    foreach (ManagementObject memModule in memModuleSearcher.Get())
                     {
                         //1. Check tag has a valid value
-                        if (MEMInstance["Tag"] != null && string.IsNullOrEmpty(MEMInstance["Tag"].ToString()) == false)
+                        if (memModule["Tag"] != null && string.IsNullOrEmpty(memModule["Tag"].ToString()) == false)
                         {
-                            RawTagStrng = MEMInstance["Tag"].ToString();
+                            tag = memModule["Tag"].ToString();
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error! MemoryLoaction-Position Not Fetched", false);
-                            Success = false;
+                            wmiDataIntact = false;
                             break;
                         }
 
                         //2. Spilt Tag information by space
-                        string[] MemoryTags = RawTagStrng.Split(' ');
+                        string[] tagWords = tag.Split(' ');
 
                         //Validation
-                        if (MemoryTags != null && string.IsNullOrEmpty(MemoryTags[2]) == false)
+                        if (tagWords != null && string.IsNullOrEmpty(tagWords[2]) == false)
                         {
-                            var MemCapacity = 0.0;   // Memory physical size    
-                            MemCapacity = Convert.ToInt64(MEMInstance["Capacity"]) / 1024.0 / 1024 / 1024;
-                            var memType = Convert.ToInt32(MEMInstance["MemoryType"].ToString());   // Memory type (Manuf)    
-                            tmpMemSizeTot += MemCapacity;
+                            var capacityGb = 0.0;   // Memory physical size    
+                            capacityGb = Convert.ToInt64(memModule["Capacity"]) / 1024.0 / 1024 / 1024;
+                            var memType = Convert.ToInt32(memModule["MemoryType"].ToString());   // Memory type (Manuf)    
+                            totalCapacity += capacityGb;
 
                                 //Set final output of memory speed Manually
-                                speedCast = (MEMInstance["Speed"].ToString().Equals("66") ? "2" : "") + MEMInstance["Speed"].ToString() + (MEMInstance["Speed"].ToString().Equals("66") ? "" : "");
+                                speed = (memModule["Speed"].ToString().Equals("66") ? "2" : "") + memModule["Speed"].ToString() + (memModule["Speed"].ToString().Equals("66") ? "" : "");
 
-                                int MemoryTagIndex = Convert.ToInt16(RawTagStrng.Split(' ')[2]);
-                                //dic holds the active memoey slots
-                                dic[tmpSpencer] = string.Format("{0},{1},{2},{3}", MemoryTagIndex, Math.Round(MemCapacity, (2)), speedCast, memType);
+                                int slotIdx = Convert.ToInt16(tag.Split(' ')[2]);
+                                //resDict holds the active memoey slots
+                                resDict[tmpSpencer] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
 
-                                //slots holds all memory slots
-                                slots[MemoryTagIndex] = string.Format("{0},{1},{2},{3}", MemoryTagIndex, Math.Round(MemCapacity, (2)), speedCast, memType);
+                                //slotLines holds all memory slots
+                                slotLines[slotIdx] = string.Format("{0},{1},{2},{3}", slotIdx, Math.Round(capacityGb, 2), speed, memType);
                                 tmpSpencer++;
                         }
                         else
                         {
                             QuaviNo_Ass1.W2Log("UnExpected Error MEMORY2! MemoryLoaction-Position Not Fetched", true);
-                            Success = false;
+                            wmiDataIntact = false;
                             break;
                         }
                     }
 
 
-                    if (Success)
+                    if (wmiDataIntact)
                     {
                         List<Dictionary<int, string>> CollectionPopulation = new List<Dictionary<int, string>>();
                         //Mark empty slots
-                        for (int i = 0; i < slotsCount; i = i + 1)
+                        for (int i = 0; i < slotsCount; i++)
                         {
-                            if (slots != null && slots[i] == null)
+                            if (slotLines != null && slotLines[i] == null)
                             {
-                                slots[i] = string.Format("{0} {1}", "slot", "SN");
+                                slotLines[i] = string.Format("{0} {1}", "slot", "SN");
                             }
                         }
                         tmpSpencer = 0;
 
                         List<LablMemBankLineSet> Lablsk = new List<LablMemBankLineSet>();
 
-                        foreach (string lne in slots)
+                        foreach (string arrayMember in slotLines)
                         {
                             if (tmpSpencer > 0)
                             {
-                                memLineOnActiveForms = memLineOnActiveForms + 16;
+                                rowTop = rowTop + 16;
                             }
                             tmpSpencer++;
-                            string OrigString = lne;
-                            string outStr = "";
-                            string MemTypeCast = "";
-                            string MemVelocity = "";
-                            if (lne.Split(',').Length < 2)
+                            string memTypeText = "";
+                            string slotText = "";
+                            string capacity = "";
+                            string memSpeed = "";
+                            if (arrayMember.Split(',').Length < 2)
                             {
-                                outStr = OrigString.Replace("SN", tmpSpencer.ToString());
+                                slotText = arrayMember.Replace("SN", tmpSpencer.ToString());
                                 {
-                                    Return = outStr;
-                                    var Val1v = new
+                                    results = slotText;
+                                    var slotEntry = new
                                     {
-                                        Type = outStr,
-                                        Speed = MemVelocity,
+                                        Type = slotText,
+                                        Speed = memSpeed,
                                         NoPresence = true,
                                         presenceMessg = ""
                                     };
-                                    Av.Add(Val1v);
+                                    slotEntries.Add(slotEntry);
                                 }
                             }
                             else
                             {
                                 // Field 1 (capacity) goes into presenceMessg, and field 2 (speed)
                                 // goes into Speed.
-                                MemTypeCast = lne.Split(',')[1];
-                                MemVelocity = lne.Split(',')[2];
-                                OrigString = General.CheckDDRTypeOf(Convert.ToInt32((lne.Split(',')[3])));
-                                Return = string.Format("{0} memory quickly {1}Mhz", OrigString , MemVelocity);
-                                var Val1v = new
+                                capacity = arrayMember.Split(',')[1];
+                                memSpeed = arrayMember.Split(',')[2];
+                                memTypeText = General.CheckDDRTypeOf(Convert.ToInt32((arrayMember.Split(',')[3])));
+                                results = string.Format("{0} memory quickly {1}Mhz", memTypeText , memSpeed);
+                                var slotEntry = new
                                 {
-                                    Type = OrigString,
-                                    Speed = MemVelocity,
+                                    Type = memTypeText,
+                                    Speed = memSpeed,
                                     NoPresence = false,
-                                    presenceMessg = MemTypeCast
+                                    presenceMessg = capacity
                                 };
-                                Av.Add(Val1v);
+                                slotEntries.Add(slotEntry);
                             }
                         }
                     }
 
                     // The JSON replaces the plain text set inside the loop whenever at least one
                     // slot was listed.
-                    if (Av.Count() > 0)
-                        Return = Newtonsoft.Json.JsonConvert.SerializeObject(Av);
+                    if (slotEntries.Count() > 0)
+                        results = Newtonsoft.Json.JsonConvert.SerializeObject(slotEntries);
 
-                    return Return;
+                    return results;
                 }
                 catch (Exception)
                 {
-                    return Return;
+                    return results;
                 }
             }
             else
             {
-                return Return;
+                return results;
             }
         }
 
@@ -1536,10 +1532,10 @@ namespace ZalteTia
 
             Dictionary<string, string> Results = new Dictionary<string, string>();
 
-            ManagementObjectSearcher WmiQryObj = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DiskDrive");
+            ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_DiskDrive");
 
 
-            foreach (ManagementObject WmiDiskObj in WmiQryObj.Get().Cast<ManagementObject>())
+            foreach (ManagementObject drive in searcher.Get())
             {
 
             }
@@ -1604,39 +1600,39 @@ namespace ZalteTia
 
             try
             {
-                DriveInfo[] _Computer_drives = DriveInfo.GetDrives();
+                DriveInfo[] drives = DriveInfo.GetDrives();
 
                 Dictionary<string, HDD> hdds = DiskInfoHelpers.GetHddsOfPartitionsDevices();
 
-                foreach (DriveInfo _disk in _Computer_drives)
+                foreach (DriveInfo d in drives)
                 {
-                    string status = GetModelFromDrive(_disk.Name.Replace(@"\", ""));
+                    string status = GetModelFromDrive(d.Name.Replace(@"\", ""));
 
                     string sdMeasure = "GB";
                     // Sizes are read before the drive-type check. A drive that is not ready, such
                     // as an empty optical drive, has no sizes to read.
                     int sdtotSize; int sdavailableFSize;
-                            if (!_disk.IsReady)
+                            if (!d.IsReady)
                             {
                                 sdtotSize = sdavailableFSize = 0;
                             }
-                            else if (DiskInfoHelpers.DiskMeasure(_disk.TotalSize) == eDiskMeasureType.Megabyte)
+                            else if (DiskInfoHelpers.DiskMeasure(d.TotalSize) == eDiskMeasureType.Megabyte)
                             {
                                 sdMeasure = "MB";
                                 // The int cast truncates, so 476.9 GB is reported as 476.
-                                sdtotSize = (int)ConvertionHelper.ConvertBytesToMegabytes(_disk.TotalSize);
-                                sdavailableFSize = (int)ConvertionHelper.ConvertBytesToMegabytes(_disk.AvailableFreeSpace);
+                                sdtotSize = (int)ConvertionHelper.ConvertBytesToMegabytes(d.TotalSize);
+                                sdavailableFSize = (int)ConvertionHelper.ConvertBytesToMegabytes(d.AvailableFreeSpace);
                             }
                             else
                             {
-                                sdtotSize = (int)ConvertionHelper.ConvertBytesToGigabytes(_disk.TotalSize);
-                                sdavailableFSize = (int)ConvertionHelper.ConvertBytesToGigabytes(_disk.AvailableFreeSpace);
+                                sdtotSize = (int)ConvertionHelper.ConvertBytesToGigabytes(d.TotalSize);
+                                sdavailableFSize = (int)ConvertionHelper.ConvertBytesToGigabytes(d.AvailableFreeSpace);
                             }
 
-                    if (_disk.DriveType != DriveType.Fixed)
+                    if (d.DriveType != DriveType.Fixed)
                     {
                         // Removable drives get no size details
-                        results.Add(new Dictionary<string, string>() { { "DriveType", _disk.DriveType.ToString() }, { "DiskVolume", _disk.Name.Replace(":\\", "") }, { "Type", "Drive" }, { "Measure", sdMeasure }, { "status", status } });
+                        results.Add(new Dictionary<string, string>() { { "DriveType", d.DriveType.ToString() }, { "DiskVolume", d.Name.Replace(":\\", "") }, { "Type", "Drive" }, { "Measure", sdMeasure }, { "status", status } });
                     }
                     else
                     {
@@ -1647,7 +1643,7 @@ namespace ZalteTia
                         string PartitionInterfaceType = string.Empty;
                         try
                         {
-                            string driveletter = _disk.Name.Replace(":\\", "");
+                            string driveletter = d.Name.Replace(":\\", "");
                             PartitionNumber = DiskInfoHelpers.GetPartitionNumber(char.Parse(driveletter));
                             // This assumes the partition number equals the physical drive number.
                             // For example, "0" gives \\.\PHYSICALDRIVE0, which must match the key
@@ -1655,7 +1651,7 @@ namespace ZalteTia
                             string devicename = @"\\.\PHYSICALDRIVE" + PartitionNumber;
 
                             //If attention is needed on the disk then show that (could be RED or YELLOW)
-                            DiskInfoWmi diw = DiskInfoHelpers.GetDiskWmiInformation(PartitionNumber);
+                            DiskInfoWmi diskWmiInfo = DiskInfoHelpers.GetDiskWmiInformation(PartitionNumber);
 
                             if (hdds != null && hdds.Count > 0)
                             {
@@ -1663,18 +1659,18 @@ namespace ZalteTia
                                 {
                                     try
                                     {
-                                        HDD currHdd = hdds[devicename];
+                                        HDD hdd = hdds[devicename];
 
                                         // A healthy disk is Good or Caution. A failing disk with
                                         // SMART attributes is Bad. Otherwise the condition stays
                                         // Unknown.
-                                        if (currHdd.IsOK)
+                                        if (hdd.IsOK)
                                         {
                                             // The caution check runs only for disks that report
                                             // healthy.
-                                            DiskCondition = DiskInfoHelpers.IsDiskInCautionMode(currHdd) ? eDiskCondition.Caution : eDiskCondition.Good;
+                                            DiskCondition = DiskInfoHelpers.IsDiskInCautionMode(hdd) ? eDiskCondition.Caution : eDiskCondition.Good;
                                         }
-                                        else if (DiskInfoHelpers.HasSmartAttributes(currHdd)) //happens when the smart attributes are not ok
+                                        else if (DiskInfoHelpers.HasSmartAttributes(hdd)) //happens when the smart attributes are not ok
                                         {
                                             DiskCondition = eDiskCondition.Bad;
 
@@ -1687,15 +1683,15 @@ namespace ZalteTia
                                     }
                                 }
                             }
-                            PartitionInterfaceType = diw.InterfaceType;
+                            PartitionInterfaceType = diskWmiInfo.InterfaceType;
                             try
                             {
-                                if (diw != null)
+                                if (diskWmiInfo != null)
                                 {
                                     // Size in bytes is divided by 1e9, a decimal GB, and shown
                                     // with one decimal. For example, "500107862016" becomes
                                     // "500.1", using the current culture's decimal separator.
-                                    PartitionSize = $"{long.Parse(diw.Size) / 1e9:0.0}";
+                                    PartitionSize = $"{long.Parse(diskWmiInfo.Size) / 1e9:0.0}";
                                 }
                             }
                             catch (Exception)
@@ -1713,9 +1709,9 @@ namespace ZalteTia
                         bool IsSystemDrive = false;
                         string OsDrive = Path.GetPathRoot(Environment.SystemDirectory);
                         // This is an exact string comparison of roots, e.g. "C:\" against "C:\".
-                        if (_disk.Name == Path.GetPathRoot(OsDrive)) { IsSystemDrive = true; }
+                        if (d.Name == Path.GetPathRoot(OsDrive)) { IsSystemDrive = true; }
 
-                        results.Add(new Dictionary<string, string>() {{ "Name", "Drive" + _disk.Name.Replace(":\\", "") }, { "DriveType", _disk.DriveType.ToString() }, { "DiskVolume", _disk.Name.Replace(":\\", "") }, { "TotalSize", sdtotSize.ToString() }, { "AvailableSize", sdavailableFSize.ToString() }, { "Type", "Drive" }, { "Measure", sdMeasure }, { "SSD", Issd.ToString() }, { "status", status }, {"Condition", DiskCondition.ToString() }, {"PartitionInterfaceType", PartitionInterfaceType}, {"PartitionSize", PartitionSize}, {"PartitionNumber", PartitionNumber}, {"IsSystemDrive", IsSystemDrive.ToString() }});
+                        results.Add(new Dictionary<string, string>() {{ "Name", "Drive" + d.Name.Replace(":\\", "") }, { "DriveType", d.DriveType.ToString() }, { "DiskVolume", d.Name.Replace(":\\", "") }, { "TotalSize", sdtotSize.ToString() }, { "AvailableSize", sdavailableFSize.ToString() }, { "Type", "Drive" }, { "Measure", sdMeasure }, { "SSD", Issd.ToString() }, { "status", status }, {"Condition", DiskCondition.ToString() }, {"PartitionInterfaceType", PartitionInterfaceType}, {"PartitionSize", PartitionSize}, {"PartitionNumber", PartitionNumber}, {"IsSystemDrive", IsSystemDrive.ToString() }});
                     }
                 }
             }

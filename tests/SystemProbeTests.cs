@@ -9,6 +9,10 @@ using Microsoft.Win32;
 using Xunit;
 using ZalteTia;
 
+// Test classes run one at a time: run in parallel, Mono's test host now and then crashed with heap
+// corruption (forms and native calls on several threads at once); one at a time takes no longer.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Quavotra.Tests
 {
     // Tests that set environment variables or the culture run alone: a setenv beside another
